@@ -1,0 +1,11 @@
+namespace ZenreVex.Config
+{
+	using System.Windows.Controls;
+
+	/// <summary>
+	/// Interaction logic for ConfigPreflopDiagramView.xaml
+	/// </summary>
+	public partial class ConfigPreflopDiagramView : UserControl
+	{
+	}
+}

@@ -1,0 +1,15 @@
+namespace ZenreVex.DataView
+{
+  /// <summary>
+  /// Fans one PSD change out into one data-changed notification per filter ID. Each notification
+  /// carries the same player and game type.
+  /// </summary>
+  public class FiltersDataChangedEventAggregator : PlayerDataEventAggregator
+  {
+    private void OnPsdChanged(PsdChangedEventArgs e)
+    {
+      // ForEach throws if ChangedFiltersIds is null. An empty list raises nothing.
+      e.ChangedFiltersIds.ForEach(filterId => OnDataChanged(e.PlayerAliasKey, filterId, e.GameType));
+    }
+  }
+}

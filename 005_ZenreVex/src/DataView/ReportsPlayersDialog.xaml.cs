@@ -1,0 +1,15 @@
+using System.Data;
+using System.Windows;
+using System.Windows.Controls;
+using ZenreVex.DataModel;
+using System.Windows.Media.Effects;
+using Common;
+using ZenreVex.DataView;
+using ZenreVex.Game;
+using ZenreVex.Map;
+using ZenreVex.Poker;
+using ZenreVex.Common;
+
+namespace ZenreVex.DataView
+{
+}

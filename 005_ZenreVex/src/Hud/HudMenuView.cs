@@ -1,0 +1,11 @@
+using System.Windows.Controls;
+
+namespace ZenreVex.Hud
+{
+	/// <summary>
+	/// Appearance comes from elsewhere. Behaviour is attached in HudMenuLogical.GetRootView.
+	/// </summary>
+	public class HudMenuView : UserControl
+	{
+	}
+}

@@ -1,0 +1,19 @@
+using Hand2Note.ClientServer;
+using Hand2Note.ClientServer.Request;
+using ProtoBuf;
+
+namespace ZenreVex.Live
+{
+    /// <summary>
+    /// Optional field: PocketCards may stay null, so check before use.
+    /// </summary>
+    [ProtoContract(SkipConstructor = true)]
+	public class PlayerShowdownLive
+	{
+		[ProtoMember(1)]
+		public PlayerInfo Player;
+
+		[ProtoMember(2, IsRequired = false)]
+		public IPocketCards PocketCards;
+	}
+}

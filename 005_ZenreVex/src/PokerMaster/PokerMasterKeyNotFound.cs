@@ -1,0 +1,11 @@
+using Microsoft.Practices.Prism.Events;
+
+namespace ZenreVex.PokerMaster
+{
+    /// <summary>
+    /// Prism event raised when a needed key cannot be found.
+    /// </summary>
+    public class PokerMasterKeyNotFound : CompositePresentationEvent<object>
+    {
+    }
+}

@@ -1,0 +1,15 @@
+using System.Windows.Controls;
+
+namespace ZenreVex.PopupHudEditor
+{
+    /// <summary>
+    /// Interaction logic for HandsContainerView.xaml
+    /// </summary>
+    public partial class HandsContainerView : UserControl
+    {
+        public HandsContainerView()
+        {
+            InitializeComponent();
+        }
+    }
+}
