@@ -84,6 +84,8 @@ namespace CalsaLia.PokerMasterCore
         {
             lock (_lock)
             {
+                _processedMessages.Add(stateChange);
+
                 // Each stateChange can be empty - remove all empty states for further processing.
                 ProcessStraddleRules(stateChange);
 

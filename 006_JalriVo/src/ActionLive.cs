@@ -27,7 +27,8 @@ namespace JalriVo
                 SeatNmb = SeatNmb,
                 Type = Type,
                 IsAllin = IsAllin,
-                Amount = Amount
+                Amount = Amount,
+                RaiseAmountDifference = RaiseAmountDifference
             };
         }
 

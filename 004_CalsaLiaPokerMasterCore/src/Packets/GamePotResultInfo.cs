@@ -1,0 +1,23 @@
+using System.Linq;
+
+namespace CalsaLia.PokerMasterCore.Packets
+{
+    /// <summary>
+    /// One pot: its winners and, by the same index, what each won.
+    /// </summary>
+    public class GamePotResultInfo
+    {
+        public UserInfo[] StUserWiner;
+        public long[] LUserPots;
+
+        /// <summary>
+        /// Same winners winning the same amounts.
+        /// </summary>
+        public bool IsDuplicate(GamePotResultInfo other)
+        {
+            return other != null
+                   && (LUserPots ?? new long[0]).SequenceEqual(other.LUserPots ?? new long[0])
+                   && (StUserWiner ?? new UserInfo[0]).Select(x => x?.Uuid).SequenceEqual((other.StUserWiner ?? new UserInfo[0]).Select(x => x?.Uuid));
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace CalsaLia.PokerMasterCore.Packets
+{
+    public class GameResultInfo
+    {
+        public GamePotResultInfo[] StGamePotResultInfo;
+    }
+}

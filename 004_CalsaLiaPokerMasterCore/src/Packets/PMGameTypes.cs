@@ -1,0 +1,10 @@
+namespace CalsaLia.PokerMasterCore.Packets
+{
+    public enum PMGameTypes
+    {
+        Holdem,
+        Omaha,
+        HoldemTourney,
+        OmahaTourney
+    }
+}

@@ -1,0 +1,11 @@
+namespace JalriVo
+{
+    public enum ActionType
+    {
+        Fold,
+        Check,
+        Call,
+        Bet,
+        Raise
+    }
+}
