@@ -145,6 +145,14 @@ namespace Gurock.SmartInspect
             Write(Level.Message, "Watch " + name + " = " + value.ToString(CultureInfo.InvariantCulture));
         }
 
+        /// <summary>
+        /// Logs the title at the given level, for subclasses that choose the level.
+        /// </summary>
+        protected void LogAt(Level level, string title)
+        {
+            Write(level, title);
+        }
+
         private void Write(Level level, string text)
         {
             if (IsOn())

@@ -2,8 +2,6 @@ using System.Diagnostics;
 using System.Windows;
 using System.Windows.Documents;
 
-using global::Common.Utils;
-
 using ZenreVex.Config;
 
 namespace ZenreVex.Common

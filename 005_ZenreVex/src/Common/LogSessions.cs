@@ -7,7 +7,7 @@ using System.Threading;
 using System.Windows;
 using Common;
 using Common.CompositeEvents;
-using Common.Workflow;
+using static Common.Workflow;
 using Gurock.SmartInspect;
 using CalsaLia.PokerMasterCore.Services;
 using ZenreVex.Config;

@@ -1,5 +1,4 @@
 using System;
-using Hand2Note.Config;
 
 namespace ZenreVex.Config
 {

@@ -229,7 +229,7 @@ namespace ZenreVex.Hud
         public double SBAmount, BBAmount, Ante;
         public int TableSize;
         public string Heroname;
-        public List<PlayerMessageData> Players;
+        public List<PlayerMessageData> Players = new List<PlayerMessageData>();
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override string ToString() => $"StartHand, {GameNumber}, {TableHwnd}, {BBAmount}/{SBAmount}{(Ante > 0 ? " ante " + Ante : null)}, {TableSize}max, {Heroname}\n{Players.AggregateToStr(x => x.ToString(), "\n")}";

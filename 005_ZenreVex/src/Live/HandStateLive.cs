@@ -42,7 +42,7 @@ namespace ZenreVex.Live
 			{
 			// Preflop check is only for the straddler, or without a straddle for the big blind,
 			// and only while nobody has bet beyond the largest blind.
-			case Streets.PreFlop:
+			case Streets.Preflop:
 				if(Info.HasStraddle && player.PostedStraddle == false)
 					return false;
 				if (Info.HasStraddle == false && player.PostedBigBlind == false && player.PostedBigBlindOutOfQueue == false)
@@ -58,7 +58,7 @@ namespace ZenreVex.Live
 		/// <summary>
 		/// A bet, not a raise, is possible only after the flop with no chips in front of anyone.
 		/// </summary>
-		public bool IsBetPossible => Street != Streets.PreFlop && 
+		public bool IsBetPossible => Street != Streets.Preflop && 
 		                             PlayersStatesSet.EnumeratePlayerStates.All(x => x.BetAmount.IsAlmostZero(1e-05));
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -66,6 +66,9 @@ namespace ZenreVex.Live
 		{
 			Info            = handFrame.HandInfo.Clone(),
 			PlayersStatesSet= PlayersStatesSetLive.FromInitialHandFrame(handFrame),
+			FramesSet       = new HandStateFramesSet { Frames = new List<HandStateFrame>() },
+			BoardState      = new BoardStateLive(),
+			Street          = handFrame.StreetFrame.Street,
 			Log             = log
 		};
 
@@ -92,7 +95,7 @@ namespace ZenreVex.Live
 				return;
 
 			if (StreetStatesSet == null)
-				StreetStatesSet = new StreetStatesSet();
+				StreetStatesSet = new StreetStatesSet { StreetActionsSets = new List<StreetState> { new StreetState { Street = Street } } };
 
 			if (PotState == null)
 				PotState = PotStateLive.FromHandFrame(handFrame);
@@ -245,8 +248,8 @@ namespace ZenreVex.Live
 			var possibleHandActionsSet = new PossibleHandActionsSet();
 
 			if (IsCheckPossible(a.PlayerInfo))
-				possibleHandActionsSet.AddPossibleAction(new PossibleHandAction {Type = ActionTypes.Check, PlayerInfo = a.PlayerInfo});
-			possibleHandActionsSet.AddPossibleAction(new PossibleHandAction {Type = ActionTypes.Fold, PlayerInfo = a.PlayerInfo});
+				possibleHandActionsSet.AddPossibleAction(new PossibleHandAction {Type = ActionTypes.Check, AmountToRange = Range.FromPoint(a.BetAmount), AmountOnRange = Range.FromPoint(0), PlayerInfo = a.PlayerInfo});
+			possibleHandActionsSet.AddPossibleAction(new PossibleHandAction {Type = ActionTypes.Fold, AmountToRange = Range.FromPoint(a.BetAmount), AmountOnRange = Range.FromPoint(0), PlayerInfo = a.PlayerInfo});
 
 			if (IsBetPossible)
 			{

@@ -47,7 +47,7 @@ namespace ZenreVex.Live
                     // the next deal. This relies on Actions being in table order.
                     hand.StreetDatas.Add(currentStreetAction);
                 }
-                else if (action is ActionLive actionLive)
+                else if (action is JalriVo.ActionLive actionLive)
                 {
                     // A single action without a type fails the whole conversion rather than being
                     // skipped.

@@ -1,7 +1,6 @@
 using System;
 using ProtoBuf;
 using CalsaLia;
-using Hand2Note.ClientServer.Request;
 using ZenreVex.Poker;
 using JalriVo;
 

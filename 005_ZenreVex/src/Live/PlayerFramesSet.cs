@@ -9,7 +9,7 @@ namespace ZenreVex.Live
 {
     public class PlayerFramesSet
     {
-        public List<PlayerFrame> PlayerFrames;
+        public List<PlayerFrame> PlayerFrames = new List<PlayerFrame>();
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public PlayerFrame FindPlayerFrame(int seatNmb)
@@ -84,7 +84,7 @@ namespace ZenreVex.Live
             {   
                 // Preflop keeps the blind and straddle bets. Later streets start with bets and the
                 // per-street action cleared, while LastAction carries over.
-                if (streetData.Street != Street.PREFLOP)
+                if (streetData.Street != Streets.Preflop)
                     set.PlayerFrames.ForEach(x =>
                     {
                         x.BetAmount = 0;

@@ -1,6 +1,5 @@
-using Hand2Note.ClientServer;
-using Hand2Note.ClientServer.Request;
 using ProtoBuf;
+using ZenreVex.Poker;
 
 namespace ZenreVex.Live
 {

@@ -15,7 +15,7 @@ namespace ZenreVex.Live
     /// </summary>
     public class PossibleHandActionsSet
     {
-        public List<PossibleHandAction> PossibleActions;
+        public List<PossibleHandAction> PossibleActions = new List<PossibleHandAction>();
 
         /// <summary>
         /// True only when exactly one candidate remains and both its invested amount and its
@@ -256,13 +256,13 @@ namespace ZenreVex.Live
             return null;
         }
 
-        public ActionLive GetDefinedAction()
+        public JalriVo.ActionLive GetDefinedAction()
         {
             if (!IsDefined)
                 throw new InvalidOperationException("Action is not defined");
 
             var action = PossibleActions[0];
-            return new ActionLive
+            return new JalriVo.ActionLive
             {
                 Type = action.Type.ToActionType(),
                 SeatNmb = action.PlayerInfo.SeatNmb,

@@ -35,8 +35,8 @@ namespace ZenreVex.Live
 
 		public void HandleAction(ActionLive actionLive)
 		{
-			// Actions always go to the newest street; before any deal the list is empty and Last()
-			// throws.
+			// Actions always go to the newest street; a live set opens with the street the hand
+			// started on.
 			StreetActionsSets.Last().AddAction(actionLive);
 		}
 

@@ -102,9 +102,9 @@ namespace ZenreVex.Live
                     board = dealLive.Board;
                     continue;
                 }
-                if (action is ActionLive)
+                if (action is JalriVo.ActionLive)
                 {
-                    ActionLive actionLive = (ActionLive)action;
+                    JalriVo.ActionLive actionLive = (JalriVo.ActionLive)action;
                     // Nicknames are looked up by seat number from StartHandLive, so every action
                     // seat must exist among the starting seats.
                     string actionLine = $"Player {startHandLive.GetNickname(actionLive.SeatNmb)} {actionLive.Type.ToString().ToLower()}s";

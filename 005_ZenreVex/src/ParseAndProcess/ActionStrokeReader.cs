@@ -13,6 +13,13 @@ namespace ZenreVex.ParseAndProcess
 		public readonly PlayerParsedData Player;
 		private readonly StringReader reader;
 
+		public ActionStrokeReader(StringReader reader, PlayerParsedData player)
+		{
+			this.reader = reader;
+			Player = player;
+			Action = new ActionParsedData { Nickname = player?.Nickname };
+		}
+
 		public StringReader Reader
 		{
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -1,10 +1,8 @@
 using System.Diagnostics.CodeAnalysis;
 using Common;
-using Common.Logging;
 using ZenreVex.DataView;
 using ZenreVex.Poker;
 using ProtoBuf;
-using SmartLOG;
 
 namespace ZenreVex.ParseAndProcess
 {

@@ -16,7 +16,7 @@ namespace ZenreVex.ParseAndProcess
         /// a char exceeds c.
         /// </summary>
         char[] FirstChars; 
-        bool IsFirst; //Для контроля какой символ мы сейчас проверяем: первый или последующие
+        bool IsFirst = true; //Для контроля какой символ мы сейчас проверяем: первый или последующие
         StringTrigger CurrentTrigger;
         List<StringTrigger> Triggers;
         /// <summary>
@@ -158,7 +158,7 @@ namespace ZenreVex.ParseAndProcess
         {
             if (Triggers.Count == 0)
             {
-                FirstChars = null;
+                FirstChars = new char[0];
                 return;
             }
             FirstChars = new char[Triggers.Count];

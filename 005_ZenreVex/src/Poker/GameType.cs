@@ -2,7 +2,6 @@ using System.Runtime.CompilerServices;
 using Common;
 using ProtoBuf;
 using ZenreVex.Common;
-using ZenreVex.Common.Poker;
 using ZenreVex.ParseAndProcess;
 
 namespace ZenreVex.Poker

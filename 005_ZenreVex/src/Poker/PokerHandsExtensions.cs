@@ -1,5 +1,4 @@
 using System.Runtime.CompilerServices;
-using ZenreVex.Common.Poker;
 
 namespace ZenreVex.Poker
 {

@@ -25,7 +25,7 @@ namespace ZenreVex.ParseAndProcess.Helpers
                     }
 
                     // Added only after the check, so the fold or all-in action itself passes.
-                    if (current.Type == ActionType.Fold || current.IsAllin)
+                    if (current.Type == ActionTypes.Fold || current.IsAllin)
                     {
                         hashSet.Add(current.Nickname);
                     }

@@ -34,12 +34,12 @@ namespace ZenreVex.ParseAndProcess.Helpers
                     throw new InvalidHandDataException($"Action {action} was out of order", hand);
                 }
 
-                if(action.IsAllin || action.Type == ActionType.Fold)
+                if(action.IsAllin || action.Type == ActionTypes.Fold)
                 {
                     playersLeftNonSittingOutLeft.Remove(action.Nickname);
                 }
 
-                if(action.Type == ActionType.Fold)
+                if(action.Type == ActionTypes.Fold)
                 {
                     continue;
                 }
@@ -65,7 +65,7 @@ namespace ZenreVex.ParseAndProcess.Helpers
                     if (playersLeftNonSittingOutLeft.Count > 1 && playersLeftNonSittingOutLeft.Count != streetData.Actions.Select(x => x.Nickname).Distinct().Count())
                     {
                         var streetFirstAction = streetData.Actions.FirstOrDefault();
-                        if (streetFirstAction == null || streetFirstAction.Type != ActionType.Fold)
+                        if (streetFirstAction == null || streetFirstAction.Type != ActionTypes.Fold)
                             throw new InvalidHandDataException($"Wrong count of player involved in the actions on {streetData.Street}", hand);
                     }
 
@@ -76,12 +76,12 @@ namespace ZenreVex.ParseAndProcess.Helpers
                             throw new InvalidHandDataException($"Action {action} was out of order", hand);
                         }
 
-                        if(action.IsAllin || action.Type == ActionType.Fold)
+                        if(action.IsAllin || action.Type == ActionTypes.Fold)
                         {
                             playersLeftNonSittingOutLeft.Remove(action.Nickname);
                         }
 
-                        if(action.Type == ActionType.Fold)
+                        if(action.Type == ActionTypes.Fold)
                         {
                             continue;
                         }

@@ -35,14 +35,14 @@ namespace ZenreVex.ParseAndProcess.Helpers
                 // The previous actor is removed only after the current action is checked, because
                 // CheckAction finds the next seat from the previous one's index. Example: with
                 // order A, B, C, if B folds then C must sit at B's index 1 plus 1.
-                if (lastPreflopAction != null && (lastPreflopAction.IsAllin || lastPreflopAction.Type == ActionType.Fold))
+                if (lastPreflopAction != null && (lastPreflopAction.IsAllin || lastPreflopAction.Type == ActionTypes.Fold))
                 {
                     playersPositionsLeftPreflop.Remove(lastPreflopAction.Position);
                 }
 
                 lastPreflopAction = action;
 
-                if (!action.IsAllin && action.Type != ActionType.Fold)
+                if (!action.IsAllin && action.Type != ActionTypes.Fold)
                 {
                     continue;
                 }
@@ -64,14 +64,14 @@ namespace ZenreVex.ParseAndProcess.Helpers
                         throw new InvalidHandDataException($"Action {action} is out of order", hand);
                     }
 
-                    if (lastAction != null && (lastAction.IsAllin || lastAction.Type == ActionType.Fold))
+                    if (lastAction != null && (lastAction.IsAllin || lastAction.Type == ActionTypes.Fold))
                     {
                         playersPositionsLeftPostflop.Remove(lastAction.Position);
                     }
 
                     lastAction = action;
 
-                    if (!action.IsAllin && action.Type != ActionType.Fold)
+                    if (!action.IsAllin && action.Type != ActionTypes.Fold)
                     {
                         continue;
                     }

@@ -1,0 +1,8 @@
+namespace ZenreVex.Config
+{
+    public enum Languages
+    {
+        en_US,
+        Русский
+    }
+}

@@ -1,0 +1,10 @@
+namespace ZenreVex.Poker
+{
+    public enum PlayersCountOnFlop
+    {
+        None,
+        Two,
+        Three,
+        FourOrMore
+    }
+}

@@ -1,0 +1,10 @@
+namespace ZenreVex.Poker
+{
+    public enum Suits
+    {
+        Spades,
+        Hearts,
+        Diamonds,
+        Clubs
+    }
+}
