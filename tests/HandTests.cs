@@ -15,7 +15,7 @@ namespace CalsaLia.Tests
 	{
 		private static string Hh(string name, [CallerFilePath] string path = "")
 		{
-			return File.ReadAllText(Path.Combine(Path.GetDirectoryName(path), "Data", "Hand", name + ".txt")).Replace("\r\n", "\n");
+			return File.ReadAllText(Path.Combine(Path.GetDirectoryName(path), "Data", "Parse", name + ".txt")).Replace("\r\n", "\n");
 		}
 
 		private static Hand Process(string hh)
@@ -62,7 +62,7 @@ namespace CalsaLia.Tests
 		[Fact]
 		public void TournamentAllinPreflop()
 		{
-			var hand = Process(Hh("StarsTourneyAllin"));
+			var hand = Process(Hh("StarsTourney"));
 			var hero = hand.HeroPlayer;
 			var alpha = hand.FindPlayer("Alpha");
 
