@@ -48,7 +48,7 @@ namespace ConvertFrom2_0Lib
                         .Remove(oldFilter.Name + ".f")
                         .Remove("%");
 
-                    filterTreeMarker.RemoveLast(1);
+                    filterTreeMarker = filterTreeMarker.RemoveLast(1);
 
                     if (filterTreeMarker.Length > 0)
                         parentCategory += filterTreeMarker;
@@ -374,7 +374,7 @@ namespace ConvertFrom2_0Lib
                     continue;
 
                 d = d.Insert(bracketIndex + 1, "(");
-                d = d.Insert(bracketIndex - 1, ")");
+                d = d.Insert(bracketIndex, ")");
 
                 bool found = false;
 
@@ -393,7 +393,7 @@ namespace ConvertFrom2_0Lib
 
                     if (i == d.Length - 1)
                     {
-                        d = d.Insert(i, ")");
+                        d = d.Insert(i + 1, ")");
                         break;
                     }
                 }

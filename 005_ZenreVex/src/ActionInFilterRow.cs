@@ -9,7 +9,6 @@ namespace ZenreVex
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public ActionInFilterRow()
 		{
-			db.cbe.SLV0fFIsptsZtjvFft17();
 		}
 
 		internal static bool ReturnTrue()

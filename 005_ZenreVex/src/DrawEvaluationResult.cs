@@ -1,5 +1,3 @@
-using HandEvaluator;
-
 namespace ZenreVex
 {
 	/// <summary>

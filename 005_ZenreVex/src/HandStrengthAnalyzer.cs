@@ -12,6 +12,21 @@ namespace ZenreVex
     {
         private readonly Dictionary<string, HandHsMask> handMasks;
 
+        /// <summary>Masks of each player's hand values and of the board, by nickname.</summary>
+        public HandStrengthAnalyzer(Hand hand)
+        {
+            var board = new Board(hand.Board ?? "");
+            handMasks = hand.Players.ToDictionary(x => x.Nickname, x => new HandHsMask
+            {
+                FlopHandValueMask = GetHandValue(Streets.Flop, x, board, hand.IsOmaha),
+                TurnHandValueMask = GetHandValue(Streets.Turn, x, board, hand.IsOmaha),
+                RiverHandValueMask = GetHandValue(Streets.River, x, board, hand.IsOmaha),
+                FlopBoardMask = BoardToMaskConverter.GetFlopMask(board),
+                TurnBoardMask = BoardToMaskConverter.GetTurnMask(board),
+                RiverBoardMask = BoardToMaskConverter.GetRiverMask(board)
+            });
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public CaseOpp CheckHandForFilter(HandStrengthProxy hsProxy, string nickname)
         {

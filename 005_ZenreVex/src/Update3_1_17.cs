@@ -20,6 +20,7 @@ namespace ZenreVex
             ConfigPreflopDiagram.I.DisplayAlternativeRangeInPopups = !ConfigPreflopDiagram.I.DoNotDisplaySecondDiagramAtAll && !ConfigPreflopDiagram.I.DoNotDisplaySecondDiagramInMainPopup;
             ConfigPreflopDiagram.I.DisplayAlternativeRangeInStatInfo = !ConfigPreflopDiagram.I.DoNotDisplaySecondDiagramAtAll;
             ConfigPreflopDiagram.I.SeparateAlternativeRangeInStatInfo = ConfigPreflopDiagram.I.DisplaySecondDiagramSeparateInStatsPopup;
+            ConfigPreflopDiagram.I.Save();
         }
     }
 }

@@ -100,11 +100,11 @@ namespace LockConfig
                         // HandOptions untouched.
                         if (options.MaxBb.HasValue)
                         {
-                            filter.HandOptions.Add(HandOptionParameters.MaxBB, options.MaxBb.Value);
+                            filter.HandOptions[HandOptionParameters.MaxBB] = options.MaxBb.Value;
                         }
                         if (options.MaxBuyIn.HasValue)
                         {
-                            filter.HandOptions.Add(HandOptionParameters.MaxBuyIn, options.MaxBuyIn.Value);
+                            filter.HandOptions[HandOptionParameters.MaxBuyIn] = options.MaxBuyIn.Value;
                         }
 
                         var outputFileFilterName = GetEncryptedFileName<Filter>(file, filtersDir);
@@ -183,7 +183,7 @@ namespace LockConfig
 
                         // Swapping the source root for the pack folder keeps the original
                         // subfolder layout.
-                        var outputFileHudName = file.Replace(PathsProvider.GetAbsoluteDir<HudProfile>(), outputHudDir);
+                        var outputFileHudName = outputHudDir + file.Substring(PathsProvider.GetAbsoluteDir<HudProfile>().Length);
 
                         DirectoryHelper.CreateIfNotExists(Path.GetDirectoryName(outputFileHudName));
 
@@ -233,7 +233,7 @@ namespace LockConfig
                             popup.Popup.GetAllStatPageItems().ForEach(x => x.IsDisplayOptionsHidden = true);
                         }
 
-                        var outputFilePopupName = file.Replace(PathsProvider.GetAbsoluteDir<PopupProfile>(), outputPopupDir);
+                        var outputFilePopupName = outputPopupDir + file.Substring(PathsProvider.GetAbsoluteDir<PopupProfile>().Length);
 
                         DirectoryHelper.CreateIfNotExists(Path.GetDirectoryName(outputFilePopupName));
 
@@ -270,7 +270,7 @@ namespace LockConfig
         /// </summary>
         public static string GetEncryptedFileName<T>(string initialFileName, string outputDir) where T : MultiEntity
         {
-            return initialFileName.Replace(PathsProvider.GetAbsoluteDir<T>(), outputDir)
+            return (outputDir + initialFileName.Substring(PathsProvider.GetAbsoluteDir<T>().Length))
                 .Replace(PathsProvider.GetExtension<T>(), PathsProvider.GetExtensionLocked<T>());
         }
     }

@@ -6,7 +6,6 @@ using System.Windows.Media;
 using System.Windows.Media.Animation;
 
 using Common.Enums;
-using Common.Enums.BB;
 
 namespace ZenreVex.Common
 {

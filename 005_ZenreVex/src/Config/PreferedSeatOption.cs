@@ -1,11 +1,6 @@
 using Common;
 using ProtoBuf;
 using ProtoBuf.Meta;
-using Hand2Note.Config;
-using Hand2Note.Data;
-using Common.Stats;
-using Hand2NoteServer.Stats.Runtime.DataBase;
-using Hand2Note.Modes;
 
 namespace ZenreVex.Config
 {

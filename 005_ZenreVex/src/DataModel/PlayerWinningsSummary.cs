@@ -9,13 +9,10 @@ namespace ZenreVex.DataModel
     public class PlayerWinningsSummary
     {
         [ProtoMember(1)]
-        public PlayerStatisticsWinData CashWinData { get; set; }
+        public PlayerStatisticsWinData CashWinData { get; set; } = new PlayerStatisticsWinData();
         [ProtoMember(2)]
-        public TournamentsWinData TournamentsWinData { get; set; }
+        public TournamentsWinData TournamentsWinData { get; set; } = new TournamentsWinData();
 
-        /// <summary>
-        /// Throws if either part is null, and neither property is created by this class.
-        /// </summary>
         public int TotalHandsCount => CashWinData.HandsCount + TournamentsWinData.HandsCount;
 
         public static PlayerWinningsSummary FromPlayerInHand(PlayerInHand player, Hand hand)

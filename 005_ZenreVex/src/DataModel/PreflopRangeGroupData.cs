@@ -13,10 +13,15 @@ namespace ZenreVex.DataModel
         public PreflopRangeGroup Group;
         public PreflopRangeHoldem IntersectionRange;
 
+        public PreflopRangeGroupData(PreflopRangeGroup group)
+        {
+            Group = group;
+            HandIds = new List<int>();
+            IntersectionRange = new PreflopRangeHoldem();
+        }
+
         public void AddPreflopHand(int handNumber, int handId)
         {
-            // Both overloads expect IntersectionRange and HandIds to be set before use; neither is
-            // created here, so a fresh instance throws on the first add.
             IntersectionRange.AddHandNumber(handNumber);
             HandIds.Add(handId);
         }

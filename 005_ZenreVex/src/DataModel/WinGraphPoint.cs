@@ -4,6 +4,7 @@ using ProtoBuf;
 
 namespace ZenreVex.DataModel
 {
+	[ProtoContract]
 	public class WinGraphPoint
 	{
 		/// <summary>
@@ -57,6 +58,10 @@ namespace ZenreVex.DataModel
 				AmountWonAtSD = vector.AmountWonAtSD,
 				AmountWonWithoutSD = vector.AmountWonWithoutSD,
 				AllinEV = vector.AllinEV,
+				AmountWonInBB = vector.AmountWonInBB,
+				AmountWonAtSDInBB = vector.AmountWonAtSDInBB,
+				AmountWonWithoutSDInBB = vector.AmountWonWithoutSDInBB,
+				AllinEVInBB = vector.AllinEVInBB,
 				TimePlayed = vector.TimePlayed
 			};
 		}
@@ -96,6 +101,10 @@ namespace ZenreVex.DataModel
 			AllinEV += vector.AllinEV;
 			AmountWonAtSD += vector.AmountWonAtSD;
 			AmountWonWithoutSD += vector.AmountWonWithoutSD;
+			AllinEVInBB += vector.AllinEVInBB;
+			AmountWonInBB += vector.AmountWonInBB;
+			AmountWonWithoutSDInBB += vector.AmountWonWithoutSDInBB;
+			AmountWonAtSDInBB += vector.AmountWonAtSDInBB;
 			TimePlayed += vector.TimePlayed;
 			return this;
 		}

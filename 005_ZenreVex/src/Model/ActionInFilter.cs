@@ -6,9 +6,6 @@ using System.Windows.Documents;
 using ProtoBuf;
 using ZenreVex.DataView;
 using ZenreVex.Common;
-using static ZenreVex.Model.HandAction;
-using static ZenreVex.Model.AdditionalPar;
-using ZenreVex.DataStorage;
 using ZenreVex.Properties;
 using System.Runtime.CompilerServices;
 using System.Windows;
@@ -48,6 +45,8 @@ namespace ZenreVex.Model
                 Pars = pars;
             }
         }
+
+        public ActionInFilter() : this(default, false) { }
 
         public static ActionInFilterBuilder Build()
         {
@@ -192,7 +191,7 @@ namespace ZenreVex.Model
             // set.
             if (StatRanges.Count > 0 && IsStatRangesAppliedToLeftVillains)
             {
-                yield return new System.Windows.Documents.Run("*" + PopupHudEditor.StatRangesAppliedToLeftVillains).WithFontOptions(D.FootnoteFont);
+                yield return new System.Windows.Documents.Run("*" + Properties.PopupHudEditor.StatRangesAppliedToLeftVillains).WithFontOptions(D.FootnoteFont);
             }
         }
 

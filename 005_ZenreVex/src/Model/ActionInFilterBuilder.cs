@@ -13,11 +13,7 @@ namespace ZenreVex.Model
     /// </summary>
     public class ActionInFilterBuilder
     {
-        /// <summary>
-        /// Never assigned in this class, so every setter and Build dereference a null filter unless
-        /// it is set elsewhere.
-        /// </summary>
-        ActionInFilter _filter;
+        ActionInFilter _filter = new ActionInFilter();
 
         /// <summary>
         /// A getter with a side effect: just reading Villain marks the filter as matching actions

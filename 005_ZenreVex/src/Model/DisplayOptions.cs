@@ -18,6 +18,8 @@ using DynamicAttribute = ZenreVex.Common.DynamicAttribute;
 
 namespace ZenreVex.Model
 {
+    using PopupHudEditor = Properties.PopupHudEditor;
+
     [ProtoContract]
     public class DisplayOptions : IHasDisplayFilters, IHasFiltersToImport
     {
@@ -263,6 +265,18 @@ namespace ZenreVex.Model
         /// fields changes what counts as default everywhere.
         /// </summary>
         public static DisplayOptions Default = new DisplayOptions();
+
+        public DisplayOptions()
+        {
+            foreach (var field in GetType().GetFields().Where(x => x.FieldType == typeof(Range)))
+                field.SetValue(this, Range.ZeroToInf);
+            InitialPlayersRange = new Range(2, 10);
+            PlayersLeftRange = new Range(2, 10);
+            Position = HerosPosition = PositionExtensions.AllPositions;
+            ShowOnPreflop = ShowOnFlop = ShowOnTurn = ShowOnRiver = true;
+            FiltersToHit = new List<int>();
+            ExcludingFilters = new List<int>();
+        }
 
         #region Strings
          

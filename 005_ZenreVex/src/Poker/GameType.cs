@@ -74,10 +74,9 @@ namespace ZenreVex.Poker
         #endregion
 
         /// <summary>
-        /// Only three flags are set here, so the four ranges stay at whatever the constructor
-        /// leaves them; Equals, IsSubtypeOf and Hits dereference those ranges.
+        /// Demands nothing: no flag, and the widest ranges (2-10 players and seats, any BB and ante).
         /// </summary>
-        public static GameType Empty => new GameType { IsHoldem = false, IsCash = false, IsNoLimitOrPotLimit = false };
+        public static GameType Empty => new GameType { IsHoldem = false, IsCash = false, IsNoLimitOrPotLimit = false, PlayersInHandRange = new Common.Range(2, 10), TableSizeRange = new Common.Range(2, 10), BBAmountRange = Common.Range.ZeroToInf, AnteRange = Common.Range.ZeroToInf };
 
         /// <summary>The equals.</summary> 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -7,7 +7,7 @@ using System.Windows;
 
 using Common;
 using Common.CompositeEvents;
-using Common.Workflow;
+using static Common.Workflow;
 
 using ZenreVex.Hud;
 using ZenreVex.Import;

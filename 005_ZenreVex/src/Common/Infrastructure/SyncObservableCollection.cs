@@ -18,6 +18,12 @@ namespace ZenreVex.Common.Infrastructure
     {
         private readonly ObservableCollection<TIn> sourceObservableCollection;
 
+        public SyncObservableCollection(ObservableCollection<TIn> sourceObservableCollection)
+        {
+            this.sourceObservableCollection = sourceObservableCollection;
+            sourceObservableCollection.CollectionChanged += sourceObservableCollection_CollectionChanged;
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void sourceObservableCollection_CollectionChanged(object sender,
             System.Collections.Specialized.NotifyCollectionChangedEventArgs e)

@@ -1,0 +1,10 @@
+namespace ZenreVex.Common
+{
+    /// <summary>
+    /// A view model whose name can be switched into editing.
+    /// </summary>
+    public interface IHasEditableMode
+    {
+        bool IsInEditMode { get; set; }
+    }
+}

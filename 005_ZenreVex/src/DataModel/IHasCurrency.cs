@@ -1,0 +1,9 @@
+using ZenreVex.Poker;
+
+namespace ZenreVex.DataModel
+{
+    public interface IHasCurrency
+    {
+        Currencies Currency { get; }
+    }
+}

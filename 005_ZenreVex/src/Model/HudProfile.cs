@@ -1,0 +1,12 @@
+using ProtoBuf;
+using ZenreVex.Common;
+
+namespace ZenreVex.Model
+{
+    [ProtoContract]
+    public class HudProfile : MultiEntity
+    {
+        [ProtoMember(1)]
+        public Popup Popup = new Popup();
+    }
+}

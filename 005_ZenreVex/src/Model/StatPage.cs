@@ -1,0 +1,20 @@
+using System.Collections.Generic;
+using ProtoBuf;
+
+namespace ZenreVex.Model
+{
+    [ProtoContract]
+    public class StatPage
+    {
+        [ProtoMember(1)]
+        public int Id;
+        [ProtoMember(2)]
+        public string Name;
+        [ProtoMember(3)]
+        public string Title;
+        [ProtoMember(4)]
+        public List<StatPageItem> StatPageItems = new List<StatPageItem>();
+
+        public StatPage Clone() => this.CloneByProto();
+    }
+}
