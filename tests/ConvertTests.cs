@@ -42,6 +42,7 @@ namespace CalsaLia.Tests
         [Fact]
         public void ConvertFiltersImportsAnOldFilterUnderItsCategory()
         {
+            ModelModule.LoadProtoMetadata(); // as the program does at start, before any entity is saved
             string dir = Path.Combine(Path.GetTempPath(), "convert" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             string cwd = Environment.CurrentDirectory, root = Directories.Root;
