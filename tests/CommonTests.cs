@@ -11,11 +11,11 @@ namespace CalsaLia.Tests
         [Fact]
         public void OpenReachesTheNamedDatabase()
         {
-            using (var connection = TestDb.Server.Open("template1"))
+            using (var connection = TestDb.Server.Open("postgres"))
             using (var command = new NpgsqlCommand("select current_database()", connection))
             {
                 Assert.Equal(ConnectionState.Open, connection.State);
-                Assert.Equal("template1", command.ExecuteScalar());
+                Assert.Equal("postgres", command.ExecuteScalar());
             }
 
             Assert.True(TestDb.Server.TryOpen());

@@ -1,5 +1,9 @@
 using System;
 using Common;
+using Xunit;
+
+// The tests share process-wide state (working directory, Directories.Root, Workflow, ConfigDbServer): run them one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace CalsaLia.Tests
 {

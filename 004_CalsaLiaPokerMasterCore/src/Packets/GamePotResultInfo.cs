@@ -1,13 +1,17 @@
 using System.Linq;
+using ProtoBuf;
 
 namespace CalsaLia.PokerMasterCore.Packets
 {
     /// <summary>
     /// One pot: its winners and, by the same index, what each won.
     /// </summary>
+    [ProtoContract]
     public class GamePotResultInfo
     {
+        [ProtoMember(1)]
         public UserInfo[] StUserWiner;
+        [ProtoMember(2)]
         public long[] LUserPots;
 
         /// <summary>

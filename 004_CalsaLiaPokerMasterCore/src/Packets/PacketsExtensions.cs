@@ -91,15 +91,16 @@ namespace CalsaLia.PokerMasterCore.Packets
         }
 
         /// <summary>
-        /// The action a player state tells of, if any: chips put in read as a bet, which the
-        /// caller still has to tell apart from a call or raise.
+        /// The action a player state tells of: a call or a fold; null for the others.
         /// </summary>
         public static ActionType? ToAction(this UserGameStates userGameState)
         {
             switch (userGameState)
             {
                 case UserGameStates.STATE_CHIP:
-                    return ActionType.Bet;
+                    return ActionType.Call;
+                case UserGameStates.STATE_FINISH:
+                    return ActionType.Fold;
                 default:
                     return null;
             }

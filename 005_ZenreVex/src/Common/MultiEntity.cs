@@ -20,6 +20,7 @@ namespace ZenreVex.Common
     [ProtoInclude(105, typeof(TemplatedBackground))]
     [ProtoInclude(106, typeof(TemplatedBorder))]
     [ProtoInclude(107, typeof(FilterGroup))]
+    [ProtoInclude(108, typeof(PlayerAlias))]
     public abstract class MultiEntity
     {
         [ProtoMember(1)]

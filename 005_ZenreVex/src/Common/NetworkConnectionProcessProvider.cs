@@ -23,7 +23,7 @@ namespace ZenreVex.Common
 
         // LocalIPconnections cached
         // Required to find a given connection 
-        private List<LocalIPConnection> _localIpConnections;
+        private List<LocalIPConnection> _localIpConnections = new List<LocalIPConnection>();
 
         public class NetworkConnectionProcessInfo
         {

@@ -16,6 +16,18 @@ namespace ZenreVex.Common
         private readonly Dictionary<SourceDestination, List<PacketReceivedLogged>> _packetsBySourceDestination;
         private readonly string _filesDirectory;
         private readonly object _sync;
+        private readonly System.Threading.Timer _timer;
+
+        /// <summary>
+        /// The directory must end with a separator. Everything collected is written every minute.
+        /// </summary>
+        public PokerMasterTrafficLogger(string filesDirectory)
+        {
+            _filesDirectory = filesDirectory;
+            _packetsBySourceDestination = new Dictionary<SourceDestination, List<PacketReceivedLogged>>();
+            _sync = new object();
+            _timer = new System.Threading.Timer(TimeElapsedCallback, null, TimeSpan.FromMinutes(1), TimeSpan.FromMinutes(1));
+        }
 
         public void OnPacketReceived(PacketReceivedEventArgs e)
         {

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using Common;
-using Common.Workflow;
+using static Common.Workflow;
 using ZenreVex.Common;
 using ZenreVex.DataModel;
 using ZenreVex.Model;
@@ -12,6 +12,14 @@ namespace ZenreVex.Database
     {
         private readonly PlayerNotesProvider playerNotesProvider;
         private readonly AliasNotesSaveLoad aliasNotesSaveLoad;
+
+        public AliasNotesProvider(PlayerNotesProvider playerNotesProvider)
+        {
+            this.playerNotesProvider = playerNotesProvider;
+            aliasNotesSaveLoad = new AliasNotesSaveLoad();
+            EventAggregator.GetEvent<MultiEntitySaved<PlayerAlias>>().Subscribe(PlayerAliasesChanged);
+            EventAggregator.GetEvent<MultiEntityDeleted<PlayerAlias>>().Subscribe(RemoveFromCache);
+        }
 
         /// <summary>
         /// Load notes by aliasId.

@@ -9,6 +9,13 @@ namespace ZenreVex.Database
         private readonly string directoryPath;
         private readonly string fileExt;
 
+        public AliasNotesSaveLoad()
+        {
+            saveLoadLock = new object();
+            directoryPath = Config.Directories.Config + "\\AliasNotes";
+            fileExt = ".aliasnotes";
+        }
+
         /// <summary>
         /// Must be called from os db lock
         /// </summary>

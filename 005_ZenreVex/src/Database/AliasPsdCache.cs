@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using Common;
-using Common.Workflow;
+using static Common.Workflow;
 using ZenreVex.Common;
 using ZenreVex.DataModel;
 using ZenreVex.Import;
@@ -12,6 +12,14 @@ namespace ZenreVex.Database
     public class AliasPsdCache : KeyValueCache<int, PlayerStatisticsData>
     {
         private readonly PsdCache psdCache;
+
+        public AliasPsdCache(PsdCache psdCache)
+        {
+            this.psdCache = psdCache;
+            psdCache.Cleared += PsdCacheCleared;
+            EventAggregator.GetEvent<MultiEntitySaved<PlayerAlias>>().Subscribe(PlayerAliasesChanged);
+            EventAggregator.GetEvent<MultiEntityDeleted<PlayerAlias>>().Subscribe(RemoveFromCache);
+        }
 
         public bool ClearOnManualImportStopped
         {

@@ -1,10 +1,13 @@
 using System;
 using System.Threading.Tasks;
 using Common;
+using ZenreVex.Helpers.Database;
 using ZenreVex.Telemetry;
 
 namespace ZenreVex.Database
 {
+    using Common = global::Common;
+
     public class DatabaseModule
     {
         /// <summary>

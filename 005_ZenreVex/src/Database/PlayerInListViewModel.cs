@@ -22,6 +22,11 @@ namespace ZenreVex.Database
 
 		private ColorMarkerViewModel _colorMarker;
 
+		public PlayerInListViewModel(PlayerHandsData handsData, BaseStats baseStats, bool hasNotes = false)
+		{
+			Update(handsData, baseStats, hasNotes);
+		}
+
 		public PlayerAliasKey PlayerAliasKey
 		{
 			get

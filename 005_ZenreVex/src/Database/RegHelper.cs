@@ -24,6 +24,16 @@ namespace ZenreVex.Database
 
 		public object _lockObject;
 
+		public RegHelper()
+		{
+			_lockObject = new object();
+			_cache = new Dictionary<NicknameRoom, bool>();
+			_aliasCache = new Dictionary<int, bool>();
+			_playersBaseStatsRepository = Workflow.Get<PlayersBaseStatsRepository>();
+			Workflow.EventAggregator.GetEvent<global::Common.CompositeEvents.SingletonChanged<ConfigGameTypes>>().Subscribe(OnConfigGameTypesChanged);
+			Workflow.EventAggregator.GetEvent<ColorMarkerChanged>().Subscribe(OnColorMarkerChanged);
+		}
+
 		private IColorMarkersProvider ColorMarkersProvider => _colorMarkersProvider ?? (_colorMarkersProvider = Workflow.Get<IColorMarkersProvider>());
 
 		public bool IsReg(string nickname, Rooms room, GameTypeOption gameTypeOption)

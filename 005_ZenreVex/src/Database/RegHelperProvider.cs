@@ -2,7 +2,7 @@ namespace ZenreVex.Database
 {
     using System.Runtime.CompilerServices;
 
-    using Common;
+    using global::Common;
 
     public class RegHelperProvider
     {

@@ -53,6 +53,18 @@ namespace ZenreVex.Import
 
         public int HandsBuiltCount;
 
+        public BuildStatsHelper()
+        {
+            PsdCache = Workflow.Get<PsdCache>();
+            _filtersHelper = Workflow.Get<PreparedFiltersRepository>();
+            _playersBaseStatsRepository = Workflow.Get<PlayersBaseStatsRepository>();
+            _tournamentInfoRepository = Workflow.Get<TournamentInfoRepository>();
+            _processedSummariesProvider = Workflow.Get<ProcessedSummariesProvider>();
+            _aliasPsdCache = Workflow.Get<AliasPsdCache>();
+            _heroIdProvider = new HeroIdProvider();
+            _buildStatsDataHelper = new BuildStatsDataHelper(_heroIdProvider, PsdCache);
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void HandleHand(Hand hand, bool updateCachedDatas = false, bool markPsdAsChangedByAutoImport = false)
         {

@@ -72,7 +72,7 @@ namespace ZenreVex.Import
             SavingPlayersClock.Stop();
 
             // Logs the duration of the latest save only, in seconds.
-            Common.Logger.Main.WatchDouble("SavinglayersCacheParallelTime", SavingPlayersClock.Elapsed.TotalSeconds);
+            global::Common.Logger.Main.WatchDouble("SavinglayersCacheParallelTime", SavingPlayersClock.Elapsed.TotalSeconds);
         }
 
         public void OnErrorInHand(ZenreVex.ParseAndProcess.Hand hand)

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Runtime.CompilerServices;
 using Common;
-using Common.Tasks;
 using Gurock.SmartInspect;
 using ZenreVex.ParseAndProcess;
 

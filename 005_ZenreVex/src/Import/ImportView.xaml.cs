@@ -5,6 +5,11 @@ namespace ZenreVex.Import
 {
     public partial class ImportView : UserControl
     {
+        public ImportView()
+        {
+            InitializeComponent();
+        }
+
         /// <summary>
         /// Button sits outside the Menu, so it toggles the menu item's drop-down itself.
         /// </summary>

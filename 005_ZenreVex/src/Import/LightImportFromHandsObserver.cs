@@ -22,7 +22,7 @@ namespace ZenreVex.Import
 		public override string ProgressDetails => HandsToImportCount > 0
 			? $"{HandsProcessedCount}/{HandsToImportCount} {MainWindow.Hands}, {Speed.Rounded()} {MainWindow.HandsPerSecond}"
 			+ (DuplicatesCount > 0 ? $", {DuplicatesCount} {MainWindow.Duplicates}" : "")
-			: $"{HandsProcessedCount} {MainWindow.Hands},{Speed.Rounded()} {MainWindow.HandsPerSecond}"
+			: $"{HandsProcessedCount} {MainWindow.Hands}, {Speed.Rounded()} {MainWindow.HandsPerSecond}"
 			+ (DuplicatesCount > 0 ? $", {DuplicatesCount} {MainWindow.Duplicates}" : "");
 	}
 }

@@ -39,6 +39,16 @@ namespace ZenreVex.Import
 			set => cancellationToken = value;
 		}
 
+		public LightManualImportHelper(LightImportObserver observer, DateTime lowerBound, int heroId)
+		{
+			this.observer = observer;
+			this.lowerBound = lowerBound;
+			this.heroId = heroId;
+			playersBaseStatsRepository = Workflow.Get<PlayersBaseStatsRepository>();
+			checkDuplicates = Workflow.Get<CheckDuplicates>();
+			Init();
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void Init()
 		{

@@ -9,13 +9,19 @@ namespace ZenreVex.Import
 {
 	public class SaveHandLightServiceCopyIn : PgCopyIn<HandLightParseResult>
 	{
-		private readonly string helperString;
+		private readonly int helperString;
 		private static string CrLfReplace;
+
+		public SaveHandLightServiceCopyIn(int heroId)
+			: base("COPY handhistory (date_played, room_id, gamenumber, hh, last_import_nmb) FROM STDIN (FORMAT BINARY)")
+		{
+			helperString = heroId;
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void WriteIntoStream(HandLightParseResult hand, NpgsqlBinaryImporter writer)
 		{
-			writer.Write(hand.DatePlayed, NpgsqlDbType.Timestamp);
+			writer.Write((object)hand.DatePlayed, NpgsqlDbType.Timestamp);
 			writer.Write((short)hand.Room, NpgsqlDbType.Smallint);
 			writer.Write(hand.GameNumber, NpgsqlDbType.Bigint);
 			writer.Write(hand.HH.ToString().Replace("\r\n", "\n").Remove(CrLfReplace).Remove("\0"), NpgsqlDbType.Text);

@@ -8,11 +8,7 @@ namespace ZenreVex.Import
 
 		public IWorkerObserver WorkerObserver;
 		protected bool StopRequested { get; set; }
-		/// <summary>
-		/// Never assigned here; a derived class must set it before Start or Stop, or lock throws on
-		/// null.
-		/// </summary>
-		protected object LockObject;
+		protected object LockObject = new object();
 		public bool IsStopping;
 
 		// Methods

@@ -22,5 +22,9 @@ namespace ZenreVex.Model
 
 		[ProtoMember(3)]
 		public int HudProfileId;
+
+		/// <summary>Tells regulars from fish in this game type (RegHelper).</summary>
+		[ProtoMember(4)]
+		public FishRegOption FishRegOption = new FishRegOption();
 	}
 }

@@ -35,6 +35,7 @@ namespace ZenreVex.Model
             Workflow.RegisterInstance(new Repository<PopupProfile>());
             Workflow.RegisterInstance(new Repository<TemplatedBackground>());
             Workflow.RegisterInstance(new Repository<TemplatedBorder>());
+            Workflow.RegisterInstance(new Repository<PlayerAlias>());
         }
 
         /// <summary>

@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Xml.Linq;
 using Common;
 using ZenreVex.ParseAndProcess.Fluent;
 using ZenreVex.ParseAndProcess.Parsers;
@@ -12,8 +13,9 @@ using ZenreVex.Poker;
 namespace ZenreVex.ParseAndProcess
 {
 	/// <summary>
-	/// Reads PokerStars hand histories, the WPN-style text that Live/WPN*HhConverter write and the
-	/// PartyPoker text that the PartyCaption side software sends. Any other text, or a text that
+	/// Reads PokerStars hand histories, the WPN-style text that Live/WPN*HhConverter write, the
+	/// PartyPoker text that the PartyCaption side software sends and iPoker XML games (the session's
+	/// &lt;general&gt; followed by one &lt;game&gt;, as HandsFromFilesProvider cuts them). Any other text, or a text that
 	/// breaks off where a line is required, throws HandParsingException.
 	/// </summary>
 	public class ParseHelper
@@ -40,7 +42,9 @@ namespace ZenreVex.ParseAndProcess
 			var result = new HandParseResult { HH = hh, Strokes = strokes };
 			try
 			{
-				if (first.StartsWith("PokerStars ", StringComparison.Ordinal))
+				if (first.StartsWith("<", StringComparison.Ordinal))
+					ParseIPoker(hh.ToString(), new Builder(result));
+				else if (first.StartsWith("PokerStars ", StringComparison.Ordinal))
 					ParsePokerStars(lines, new Builder(result));
 				else if (first.StartsWith("Game started at: ", StringComparison.Ordinal))
 					ParseWpn(lines, new Builder(result));
@@ -547,6 +551,129 @@ namespace ZenreVex.ParseAndProcess
 
 		#endregion
 
+		#region iPoker XML
+
+		private static readonly string[] IPokerDateFormats =
+			{ "yyyy-MM-dd HH:mm:ss", "dd-MM-yyyy HH:mm:ss", "MM/dd/yyyy HH:mm:ss", "dd.MM.yyyy HH:mm:ss", "dd/MM/yyyy HH:mm:ss" };
+
+		/// <summary>
+		/// The session's &lt;general&gt; gives the game, stakes, currency and the hero; the &lt;game&gt; gives
+		/// the players (win = what each collected), then rounds 0 (blinds, antes), 1 (preflop), 2-4 with
+		/// their board cards. Each action's sum is what it puts in; cards are suit first ("HA", "S10").
+		/// </summary>
+		private static void ParseIPoker(string hh, Builder b)
+		{
+			var r = b.R;
+			var xml = hh.Substring(hh.IndexOf("<general>", StringComparison.Ordinal));
+			var root = XElement.Parse("<session>" + xml + "</session>");
+			var general = root.Element("general");
+			var game = root.Element("game");
+			r.Room = Rooms.IPoker;
+			r.GameNumber = long.Parse((string)game.Attribute("gamecode"), CultureInfo.InvariantCulture);
+			r.DatePlayed = DateTime.ParseExact((string)game.Element("general")?.Element("startdate") ?? (string)general.Element("startdate"),
+				IPokerDateFormats, CultureInfo.InvariantCulture, DateTimeStyles.None);
+			r.TableName = (string)general.Element("tablename");
+			r.TableSize = (int?)general.Element("tablesize");
+			ReadGame(r, ((string)general.Element("gametype")).Replace("Holdem", "Hold'em").Replace("Hi-Lo", "Hi/Lo"));
+			string gameType = " " + general.Element("gametype").Value + " ";
+			r.IsPotLimit = gameType.Contains(" PL ");
+			r.IsLimit = gameType.Contains(" L ") || gameType.Contains(" FL ");
+			r.SBAmount = IPokerAmount((string)general.Element("smallblind"));
+			r.BBAmount = IPokerAmount((string)general.Element("bigblind"));
+			var currency = ReadCurrency((string)general.Element("currency") ?? "");
+			var tournament = (string)general.Element("tournamentcode");
+			if (tournament != null)
+			{
+				r.IsTourney = true;
+				r.TournamentId = long.Parse(tournament, CultureInfo.InvariantCulture);
+				r.TournamentCurrency = currency;
+				r.TournamentBuyIn = ((string)general.Element("buyin"))?.Split('+').Sum(IPokerAmount);
+				r.Currency = Currencies.Chips;
+			}
+			else
+				r.Currency = (string)general.Element("mode") == "play" ? Currencies.PlayMoney : currency ?? Currencies.PlayMoney;
+			string hero = (string)general.Element("nickname");
+
+			foreach (var seat in game.Element("general").Element("players").Elements("player"))
+			{
+				var player = new PlayerParsedData
+				{
+					SeatNmb = (int)seat.Attribute("seat"),
+					Nickname = (string)seat.Attribute("name"),
+					Stacksize = IPokerAmount((string)seat.Attribute("chips")),
+					AmountWon = IPokerAmount((string)seat.Attribute("win") ?? "0"),
+					IsHero = (string)seat.Attribute("name") == hero,
+				};
+				if ((string)seat.Attribute("dealer") == "1")
+					r.ButtonSeatNmb = player.SeatNmb;
+				if (player.IsHero)
+					r.Heroname = hero;
+				r.PlayersParseData.Add(player);
+			}
+
+			foreach (var round in game.Elements("round"))
+			{
+				int no = (int)round.Attribute("no");
+				foreach (var cards in round.Elements("cards"))
+				{
+					string read = ReadIPokerCards(cards.Value);
+					if ((string)cards.Attribute("type") == "Pocket")
+					{
+						var player = r.FindPlayer((string)cards.Attribute("player"));
+						if (read == null || player == null)
+							continue;
+						player.Cards = read;
+						player.ShowedCards = !player.IsHero;
+						r.HasShowDown |= player.ShowedCards;
+					}
+					else if (no >= 2)
+						b.NewStreet(no == 2 ? Streets.Flop : no == 3 ? Streets.Turn : Streets.River, r.Board + read);
+				}
+
+				foreach (var action in round.Elements("action"))
+				{
+					var player = r.FindPlayer((string)action.Attribute("player"))
+						?? throw new HandParsingException("Action of an unknown player", hh);
+					double sum = IPokerAmount((string)action.Attribute("sum") ?? "0");
+					switch ((int)action.Attribute("type"))
+					{
+						case 0: b.Act(player, ActionTypes.Fold, 0, null, false); break;
+						case 1: b.PostSmallBlind(player, sum); break;
+						case 2: b.PostBigBlind(player, sum); break;
+						case 3: b.Act(player, ActionTypes.Call, sum, null, false); break;
+						case 4: b.Act(player, ActionTypes.Check, 0, null, false); break;
+						case 5: b.Act(player, ActionTypes.Bet, sum, null, false); break;
+						case 7: b.ActAllin(player, sum); break;
+						case 15: b.PostAnte(player, sum); break;
+						case 23: b.Act(player, ActionTypes.Raise, sum, null, false); break;
+					}
+				}
+			}
+		}
+
+		/// <summary>"$1,234.50", "€0,25", "1 500": a comma is a decimal point only when there is no dot.</summary>
+		private static double IPokerAmount(string text)
+		{
+			var digits = new string(text.Where(c => char.IsDigit(c) || c == '.' || c == ',' || c == '-').ToArray());
+			digits = digits.Contains('.') ? digits.Replace(",", "") : digits.Replace(',', '.');
+			return digits.Length == 0 ? 0 : double.Parse(digits, NumberStyles.Float, CultureInfo.InvariantCulture);
+		}
+
+		/// <summary>"HA S10 C7" gives "AhTs7c"; null when the cards are hidden ("X X").</summary>
+		private static string ReadIPokerCards(string text)
+		{
+			var cards = new StringBuilder();
+			foreach (var card in text.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
+			{
+				if (card.Length < 2 || card[0] == 'X')
+					return null;
+				cards.Append(card.Substring(1) == "10" ? "T" : card.Substring(1)).Append(char.ToLowerInvariant(card[0]));
+			}
+			return cards.Length == 0 ? null : cards.ToString();
+		}
+
+		#endregion
+
 		#region Common
 
 		/// <summary>
@@ -586,7 +713,7 @@ namespace ZenreVex.ParseAndProcess
 			r.BBAmount = big;
 		}
 
-		private static Currencies? ReadCurrency(string text)
+		internal static Currencies? ReadCurrency(string text)
 		{
 			if (text.Contains("USD") || text.Contains("$"))
 				return Currencies.Dollar;

@@ -12,7 +12,7 @@ namespace ZenreVex.PokerMaster
     /// </summary>
     public class MemuTableHwndProvider : TableHwndProvider
     {
-        public LocalIpAdressHelper _LocalIpAdressHelper;
+        public LocalIpAdressHelper _LocalIpAdressHelper = new LocalIpAdressHelper();
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override bool CanProvide(int processId)

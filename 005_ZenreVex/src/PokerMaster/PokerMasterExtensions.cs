@@ -89,7 +89,7 @@ namespace ZenreVex.PokerMaster
         {
             var playerInfo = new PlayerInfo
             {
-                InitialStacksize = scState.LRemainStacks, IsDealer = scState.IsDealer, Nickname = $"{scState.UserInfo.SShowID}", IsHero = scState.IsHero(SCGameRoomStateChange.Uuid), PostedBigBlind = scState.EGameRoles == UserGameRoles.BIG_BLIND, PostedSmallBlind = scState.EGameRoles == UserGameRoles.SMALL_BLIND, PostedStraddle = scState.EGameRoles == UserGameRoles.GAND
+                SeatNmb = scState.SeatNmb, InitialStacksize = scState.LRemainStacks, IsDealer = scState.IsDealer, Nickname = $"{scState.UserInfo.SShowID}", IsHero = scState.IsHero(SCGameRoomStateChange.Uuid), PostedBigBlind = scState.EGameRoles == UserGameRoles.BIG_BLIND, PostedSmallBlind = scState.EGameRoles == UserGameRoles.SMALL_BLIND, PostedStraddle = scState.EGameRoles == UserGameRoles.GAND
             };
             var handState = SCGameRoomStateChange.HandStateInfo.HandState;
             switch (handState)

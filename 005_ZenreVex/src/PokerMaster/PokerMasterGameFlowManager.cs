@@ -14,14 +14,14 @@ namespace ZenreVex.PokerMaster
     /// </summary>
     public class PokerMasterGameFlowManager
     {
-        private readonly Dictionary<GameFlowKey, SCStateToHandFrameConverter> _scStateToHandFrameConverters;
-        private readonly Dictionary<GameFlowKey, HandStateLive> _currentHandStates;
-        private readonly Dictionary<GameFlowKey, List<SCGameRoomStateChange>> _processedScStatesPerGame;
+        private readonly Dictionary<GameFlowKey, SCStateToHandFrameConverter> _scStateToHandFrameConverters = new();
+        private readonly Dictionary<GameFlowKey, HandStateLive> _currentHandStates = new();
+        private readonly Dictionary<GameFlowKey, List<SCGameRoomStateChange>> _processedScStatesPerGame = new();
         /// <summary>
         /// Maps table and UUID to the game key last seen there, so a new game number on the same
         /// table reveals that the previous hand ended.
         /// </summary>
-        private readonly Dictionary<InitialPacketKey, GameFlowKey> _gameKeyPerInitialRoomInfo;
+        private readonly Dictionary<InitialPacketKey, GameFlowKey> _gameKeyPerInitialRoomInfo = new();
         private readonly object _gameFlowManagerLock = new object();
 
         public class HandleSCStateResult

@@ -29,7 +29,7 @@ namespace ZenreVex.PokerMaster
                 {
                     // Blinds mean a preflop wager always faces a bet, so a bet-or-raise ambiguity
                     // there is treated as invalid data.
-                    if (handFrame.StreetFrame.Street == Street.Preflop)
+                    if (handFrame.StreetFrame.Street == Streets.Preflop)
                         throw new InvalidHandLiveDataException("Uncertain action between bet or raise is not possible on preflop");
 
                     if (!fillActions && playerState.LastActionOnStreet.HasValue)
@@ -55,7 +55,7 @@ namespace ZenreVex.PokerMaster
                         if (playerFrame.BetAmount.IsAlmostEqual(playerState.BetAmount))
                         {
                             // On preflop the tracked action is copied even when it is null.
-                            if (playerState.LastActionOnStreet.HasValue || handFrame.StreetFrame.Street == Street.Preflop)
+                            if (playerState.LastActionOnStreet.HasValue || handFrame.StreetFrame.Street == Streets.Preflop)
                             {
                                 playerFrame.LastActionOnStreetType = playerState.LastActionOnStreet;
                             }
@@ -65,7 +65,7 @@ namespace ZenreVex.PokerMaster
                                     .Select(x => handFrame.GetPlayerFrame(x.PlayerInfo.SeatNmb)).Any(x => x.BetAmount.IsGreaterZero()) ? (ActionTypes?)ActionTypes.Check : null;
                             }
                         }
-                        else if (handState.Street == Street.Preflop)
+                        else if (handState.Street == Streets.Preflop)
                         {
                             // Matching the largest blind counts as a call, except for the player
                             // who posted that blind.

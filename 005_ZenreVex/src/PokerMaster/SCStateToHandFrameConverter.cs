@@ -23,6 +23,24 @@ namespace ZenreVex.PokerMaster
         private readonly List<HandFrame> _frames = new List<HandFrame>();
         private List<SCGameRoomStateChange> _sentScStates = new List<SCGameRoomStateChange>();
 
+        /// <summary>
+        /// Seeds the starting snapshot from the first message of the hand: table data, hero and one
+        /// frame per seated player.
+        /// </summary>
+        public SCStateToHandFrameConverter(SCGameRoomStateChange scState)
+        {
+            _lastHandFrame.HandInfo = scState.ExtractHandInfo();
+            _lastHandFrame.StreetFrame = new StreetFrame
+            {
+                Street = scState.HandStateInfo.Street?.ToStreets() ?? Streets.Preflop,
+                Board = scState.HandStateInfo.Board,
+                PlayerFramesSet = new PlayerFramesSet
+                {
+                    PlayerFrames = scState.HandStateInfo.PlayerHandStateInfosNotEmpty.Select(x => x.ExtractInitialPlayerFrame(scState)).ToList()
+                }
+            };
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool IsSameHand(SCGameRoomStateChange scState)
         {
@@ -60,9 +78,8 @@ namespace ZenreVex.PokerMaster
             // changes made there also show through every frame of the hand.
             frame.HandInfo = _lastHandFrame.HandInfo;
 
-            // LastFrame is null until a frame has been added, so a non-initial state must only
-            // arrive after at least one frame exists in _frames.
-            frame.StreetFrame = LastFrame.StreetFrame.Clone();
+            // The first non-initial state starts from the starting snapshot.
+            frame.StreetFrame = (LastFrame ?? _lastHandFrame).StreetFrame.Clone();
             frame.IsCompleted = scState.HandStateInfo.HandState == HandStates.ShowDown 
                 || scState.HandStateInfo.HandState == HandStates.Finish;
 

@@ -5,5 +5,7 @@ namespace ZenreVex.ParseAndProcess.Entities
 	{
 		/// <summary>Prize won, in the tournament's currency.</summary>
 		public double Prize;
+		/// <summary>Finishing place; 0 while still playing.</summary>
+		public int Place;
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using ZenreVex.Poker;
 
 namespace ZenreVex.ParseAndProcess.Entities
@@ -12,5 +13,7 @@ namespace ZenreVex.ParseAndProcess.Entities
 		/// <summary>Buy-in plus fee, in Currency.</summary>
 		public double BuyInWithRake;
 		public Currencies Currency;
+		/// <summary>The players listed, by nickname.</summary>
+		public Dictionary<string, PlayerTournamentSummaryParseData> PlayersData = new Dictionary<string, PlayerTournamentSummaryParseData>();
 	}
 }

@@ -1,0 +1,22 @@
+using ZenreVex.Model;
+
+namespace ZenreVex.Database
+{
+    public interface IColorMarkersProvider
+    {
+        /// <summary>
+        /// The marker the user put on the player or alias, or null.
+        /// </summary>
+        ColorMarker GetMarkerSetByUser(PlayerAliasKey key);
+
+        /// <summary>
+        /// The marker set by the user, else the first regular or fish marker as the player is one.
+        /// </summary>
+        ColorMarker GetMarker(PlayerAliasKey key, GameTypeOption gameTypeOption);
+
+        /// <summary>
+        /// Sets the user's marker (null removes it) and publishes ColorMarkerChanged.
+        /// </summary>
+        void SetMarker(PlayerAliasKey key, ColorMarker marker);
+    }
+}

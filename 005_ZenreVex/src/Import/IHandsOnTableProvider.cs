@@ -1,0 +1,14 @@
+using System;
+using System.Collections.Generic;
+using ZenreVex.ParseAndProcess;
+
+namespace ZenreVex.Import
+{
+	/// <summary>The last hands played at a table window.</summary>
+	public interface IHandsOnTableProvider
+	{
+		List<Hand> GetLastHandsOnTable(IntPtr tableHwnd);
+
+		bool HasHandsOnTable(IntPtr tableHwnd);
+	}
+}

@@ -1,0 +1,226 @@
+using System;
+using System.IO;
+using Common;
+using Npgsql;
+using NpgsqlTypes;
+using Xunit;
+using ZenreVex.Database;
+using ZenreVex.Database.Queries;
+
+namespace CalsaLia.Tests
+{
+    /// <summary>
+    /// A database built as the program builds it, set as the custom server; dropped at the end.
+    /// </summary>
+    public class BuiltTestDatabase : IDisposable
+    {
+        public const string Name = "calsalia_test_db_main";
+
+        public BuiltTestDatabase()
+        {
+            PgDatabaseHelper.DropDatabase(TestDb.Server, Name);
+            DatabaseLoader.CreateDatabaseIfNotExists(Name, TestDb.Server, null).Wait();
+        }
+
+        public void Use()
+        {
+            ConnectionProvider.IConnectionProvider = ConfigDbServer.I.SetCustomServer(TestDb.Server, Name);
+        }
+
+        public void Dispose()
+        {
+            PgDatabaseHelper.DropDatabase(TestDb.Server, Name);
+        }
+    }
+
+    [CollectionDefinition("Database")]
+    public class DatabaseCollection
+    {
+    }
+
+    [Collection("Database")]
+    public class DbTests : IClassFixture<BuiltTestDatabase>
+    {
+        private class HandRow
+        {
+            public DateTime Date;
+            public long GameNumber;
+            public string Hh;
+        }
+
+        private class HandCopyIn : PgCopyIn<HandRow>
+        {
+            public HandCopyIn() : base("COPY handhistory (date_played, room_id, gamenumber, hh, last_import_nmb) FROM STDIN (FORMAT BINARY)")
+            {
+            }
+
+            protected override void WriteIntoStream(HandRow hand, NpgsqlBinaryImporter writer)
+            {
+                writer.Write(hand.Date, NpgsqlDbType.Timestamp);
+                writer.Write((short)1, NpgsqlDbType.Smallint);
+                writer.Write(hand.GameNumber, NpgsqlDbType.Bigint);
+                writer.Write(hand.Hh, NpgsqlDbType.Text);
+                writer.Write(7, NpgsqlDbType.Integer);
+            }
+        }
+
+        public DbTests(BuiltTestDatabase database)
+        {
+            database.Use();
+        }
+
+        // Loader.LoadAsync's bundled-server steps on a database whose build stopped after CREATE DATABASE.
+        [Fact]
+        public void AHalfBuiltDatabaseIsDroppedAndRebuiltAndABuiltOneKept()
+        {
+            const string name = "calsalia_test_db_rebuild";
+            ServerConnection server = TestDb.Server;
+            PgDatabaseHelper.DropDatabase(server, name);
+            using (var connection = server.Open())
+                connection.Execute(CreateDatabaseQueries.CreateDatabase(name));
+            try
+            {
+                for (int run = 0; run < 2; run++)
+                {
+                    bool halfBuilt = PgDatabaseHelper.DatabaseExists(name, server) && !DatabaseService.IsBuilt(server, name);
+                    Assert.Equal(run == 0, halfBuilt);
+                    if (halfBuilt)
+                        PgDatabaseHelper.DropDatabase(server, name);
+                    DatabaseLoader.CreateDatabaseIfNotExists(name, server, null).Wait();
+
+                    Assert.True(DatabaseService.IsBuilt(server, name));
+                    using (var connection = server.Open(name))
+                    {
+                        Assert.Equal(12L, connection.Scalar("SELECT count(*) FROM key_value"));
+                        Assert.Equal(10L, connection.Scalar("SELECT count(*) FROM pg_tables WHERE schemaname = 'public'"));
+                        if (run == 0)
+                            connection.Execute("INSERT INTO heroes (nickname, room_id, heroid) VALUES (@p0, 1, 1)", "kept");
+                        else
+                            Assert.Equal("kept", connection.Scalar("SELECT nickname FROM heroes"));
+                    }
+                }
+            }
+            finally
+            {
+                PgDatabaseHelper.DropDatabase(server, name);
+            }
+            Assert.False(PgDatabaseHelper.DatabaseExists(name, server));
+        }
+
+        [Fact]
+        public void CopyInRowsAppearWhenDisposedAndReadBack()
+        {
+            var date = new DateTime(2019, 3, 4, 5, 6, 7);
+            using (var connection = ConnectionProvider.Open())
+            {
+                connection.Execute("DELETE FROM handhistory");
+                using (var copy = new HandCopyIn())
+                {
+                    copy.Write(new HandRow { Date = date, GameNumber = 5000000000, Hh = "PokerStars Hand #1: Hold'em ‘Ñ’\nline 2" });
+                    copy.Write(new HandRow { Date = date.AddDays(1), GameNumber = 2, Hh = "" });
+                    Assert.Equal(0L, connection.Scalar("SELECT count(*) FROM handhistory"));
+                }
+
+                using (var command = connection.Command("SELECT date_played, room_id, gamenumber, hh, last_import_nmb FROM handhistory ORDER BY hh_id"))
+                using (var reader = command.ExecuteReader())
+                {
+                    Assert.True(reader.Read());
+                    Assert.Equal(date, reader.GetDateTime(0));
+                    Assert.Equal((short)1, reader.GetInt16(1));
+                    Assert.Equal(5000000000, reader.GetInt64(2));
+                    Assert.Equal("PokerStars Hand #1: Hold'em ‘Ñ’\nline 2", reader.GetString(3));
+                    Assert.Equal(7, reader.GetInt32(4));
+                    Assert.True(reader.Read());
+                    Assert.Equal(2, reader.GetInt64(2));
+                    Assert.False(reader.Read());
+                }
+            }
+        }
+
+        // Loader's UpdateDatabase and DatabaseModule's first steps, as at every start.
+        [Fact]
+        public void UpdatesAtStartAreIdempotentAndRestoreMissingKeys()
+        {
+            DatabaseService.SetValue(DatabaseService.BuiltHandsCountKey, "5");
+            using (var connection = ConnectionProvider.Open())
+                connection.Execute("DELETE FROM key_value WHERE key = @p0", DatabaseService.HhCountKey);
+            for (int run = 0; run < 2; run++)
+            {
+                DatabaseService.UpdateDatabase();
+                UpdateDbHelper.Update();
+                LargeObjectsTableHelper.CreateTableIfNotExists();
+            }
+
+            Assert.Equal(0, DatabaseService.GetHandsCount());
+            Assert.Equal(5, DatabaseService.GetBuiltHandsCount());
+            using (var connection = ConnectionProvider.Open())
+            {
+                Assert.Equal(12L, connection.Scalar("SELECT count(*) FROM key_value"));
+                Assert.Equal("bytea", connection.Scalar("SELECT data_type FROM information_schema.columns WHERE table_name = 'player_pdi' AND column_name = @p0", "winnings_summary"));
+            }
+            Assert.StartsWith("PostgreSQL", PgDatabaseHelper.GetVersion());
+        }
+
+        [Fact]
+        public void LargeObjectsSaveOverwritesAndLoadsBack()
+        {
+            LargeObjectsTableHelper.CreateTableIfNotExists();
+            Assert.Null(LargeObjectsTableHelper.Load("absent"));
+            LargeObjectsTableHelper.Save("blob", new byte[] { 1, 2 });
+            LargeObjectsTableHelper.Save("blob", new byte[] { 3, 0, 4 });
+            Assert.Equal(new byte[] { 3, 0, 4 }, LargeObjectsTableHelper.Load("blob"));
+        }
+
+        // The way LightManualImportHelper.Deinit and BuildStatsHelper.SaveProgress use the key_value entries.
+        [Fact]
+        public void KeyValueCountersFlagsAndDates()
+        {
+            DatabaseService.SetValue(DatabaseService.MinDatePlayedKey, "");
+            DatabaseService.SetValue(DatabaseService.MaxDatePlayedKey, "");
+            DatabaseService.SetValue(DatabaseService.BuiltHandsCountKey, "0");
+            Assert.Equal(DateTime.MaxValue, DatabaseService.MinDatePlayed);
+            Assert.Equal(DateTime.MinValue, DatabaseService.MaxDatePlayed);
+
+            var date = new DateTime(2020, 1, 2, 3, 4, 5);
+            DatabaseService.MinDatePlayed = date;
+            DatabaseService.MaxDatePlayed = date.AddHours(1);
+            Assert.Equal(date, DatabaseService.MinDatePlayed);
+            Assert.Equal(date.AddHours(1), DatabaseService.MaxDatePlayed);
+
+            DatabaseService.IsHandHistoryConstistent = false;
+            Assert.False(DatabaseService.IsHandHistoryConstistent);
+            DatabaseService.IsHandHistoryConstistent = true;
+            Assert.True(DatabaseService.IsHandHistoryConstistent);
+
+            DatabaseService.IncrementValue(DatabaseService.BuiltHandsCountKey, 3);
+            DatabaseService.IncrementValue(DatabaseService.BuiltHandsCountKey, 4);
+            Assert.Equal(7, DatabaseService.GetBuiltHandsCount());
+        }
+
+        // ApplicationHelper stops the bundled server only when it runs: the running test cluster, no pid file, a stale pid.
+        [Theory]
+        [InlineData("running", true)]
+        [InlineData("", false)]
+        [InlineData("999999999\n", false)]
+        public void IsServerActiveReadsThePostmasterPid(string pidFile, bool expected)
+        {
+            string directory;
+            if (pidFile == "running")
+            {
+                using (var connection = TestDb.Server.Open())
+                    directory = (string)connection.Scalar("SHOW data_directory");
+            }
+            else
+            {
+                directory = Path.Combine(Path.GetTempPath(), "calsalia_test_pgdata_" + Guid.NewGuid().ToString("N"));
+                Directory.CreateDirectory(directory);
+                if (pidFile != "")
+                    File.WriteAllText(Path.Combine(directory, "postmaster.pid"), pidFile);
+            }
+
+            Assert.Equal(expected, PgBundledServerHelper.IsServerActive(directory, null));
+            if (pidFile != "running")
+                Directory.Delete(directory, true);
+        }
+    }
+}

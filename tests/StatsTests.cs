@@ -1,0 +1,195 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using ClientServerCommon;
+using Common;
+using Xunit;
+using ZenreVex;
+using ZenreVex.Common;
+using ZenreVex.Database;
+using ZenreVex.DataModel;
+using ZenreVex.Import;
+using ZenreVex.Import.Deals.Hands;
+using ZenreVex.Model;
+using ZenreVex.ParseAndProcess;
+using ZenreVex.Poker;
+
+namespace CalsaLia.Tests
+{
+	/// <summary>The database of the stats tests, built as the program builds it; dropped at the end.</summary>
+	public class StatsTestDatabase : IDisposable
+	{
+		public const string Name = "calsalia_test_stats";
+
+		public StatsTestDatabase()
+		{
+			PgDatabaseHelper.DropDatabase(TestDb.Server, Name);
+			DatabaseLoader.CreateDatabaseIfNotExists(Name, TestDb.Server, null).Wait();
+		}
+
+		public void Dispose() => PgDatabaseHelper.DropDatabase(TestDb.Server, Name);
+	}
+
+	[Collection("Database")]
+	public class StatsTests : IClassFixture<StatsTestDatabase>
+	{
+		private static readonly byte[] Key = Enumerable.Range(1, 16).Select(x => (byte)x).ToArray(), Iv = new byte[16];
+
+		/// <summary>The vendor server's client as far as the licence check reads it.</summary>
+		private class Sender : IEncryptedMessageSender
+		{
+			public Decryptor Decryptor { get; } = new Decryptor(Key, Iv);
+		}
+
+		private static string Data(string name, [CallerFilePath] string source = "") => Path.Combine(Path.GetDirectoryName(source), "Data", "Parse", name + ".txt");
+
+		private static Hand Load(string name) => Hand.FromHandHistoryOrThrow(File.ReadAllText(Data(name)).Replace("\r\n", "\n"), null, new RegHelper_EveryoneFish());
+
+		/// <summary>
+		/// "Preflop: VR1 PF | PC; Flop: PB @BTN =Straight": per street rows split by '|', actions P/V
+		/// (player/villain) + F X C B R, flags 1 (first non-fold action on the street), a (all-in);
+		/// @ the player's position, = his river hand value.
+		/// </summary>
+		private static Filter Filter(int id, string spec)
+		{
+			var filter = new Filter { Id = id };
+			var words = spec.Split(' ');
+			foreach (var word in words.Where(x => x.StartsWith("@")))
+				filter.HandOptions[HandOptionParameters.PlayersPosition] = (double)(Positions)Enum.Parse(typeof(Positions), word.Substring(1));
+			foreach (var word in words.Where(x => x.StartsWith("=")))
+				filter.HandStregth.Card.Items.Add(new HandStrengthCardCell { RiverHandValueMask = (HandValues)Enum.Parse(typeof(HandValues), word.Substring(1)) });
+			foreach (var street in string.Join(" ", words.Where(x => !x.StartsWith("@") && !x.StartsWith("="))).Split(';'))
+			{
+				var parts = street.Split(':');
+				filter.Streets.Add(new StreetFilterOptions
+				{
+					Street = (Streets)Enum.Parse(typeof(Streets), parts[0].Trim()),
+					ActionRows = parts[1].Split('|').Select(row => new ActionRow
+					{
+						Actions = row.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(a =>
+						{
+							var action = new ActionInFilter(new[] { ActionTypes.Fold, ActionTypes.Check, ActionTypes.Call, ActionTypes.Bet, ActionTypes.Raise }["FXCBR".IndexOf(a[1])], a[0] == 'P');
+							if (a.Contains("1"))
+								action.SetPar(ActionParameters.IsFirstNonFoldActionOnStreet);
+							if (a.Contains("a"))
+								action.SetPar(ActionParameters.OnlyAllin);
+							return action;
+						}).ToList()
+					}).ToList()
+				});
+			}
+			return filter;
+		}
+
+		// StarsCash: Villain One (CO) opens, Hero (BTN) 3-bets, the blinds fold, Villain One calls; flop: he checks, Hero bets,
+		// he calls; turn: he bets all-in, Hero calls. He shows a straight, Hero high card; Sleeper sits out.
+		[Theory]
+		[InlineData("Preflop: PC | PR", "Villain One 1/1, Hero 1/1, BlindGuy 0/1, BigB 0/1")]
+		[InlineData("Preflop: VR PR", "Villain One 0/1, Hero 1/1, BlindGuy 0/1, BigB 0/1")]
+		[InlineData("Preflop: VR1 PF", "Hero 0/1, BlindGuy 1/1, BigB 1/1")]
+		[InlineData("Preflop: PR; Flop: PB", "Villain One 0/1, Hero 1/1")]
+		[InlineData("Flop: VB PF", "Villain One 0/1")]
+		[InlineData("Flop: VB", "Villain One 1/1")]
+		[InlineData("Turn: VBa PC", "Hero 1/1")]
+		[InlineData("Preflop: PC | PR @BTN", "Hero 1/1")]
+		[InlineData("Preflop: PC | PR =Straight", "Villain One 1/1")]
+		public void AFiltersCasesAndOpportunitiesInAHand(string spec, string expected)
+		{
+			var hand = Load("StarsCash");
+			var data = new BuildStatsDataHelper(null, null).GetBuildStatsHandData(hand, new List<FilterGroupProxy>(), new List<FilterCheckProxy> { new FilterCheckProxy(Filter(7, spec), 1) });
+
+			Assert.Equal(expected, string.Join(", ", data.PlayerDatas.Where(x => x.FilterDatas.ContainsKey(7)).Select(x =>
+				$"{x.Player.Nickname} {(x.FilterDatas[7].HitCaseOpp.Case ? 1 : 0)}/1")));
+			Assert.DoesNotContain(data.PlayerDatas, x => x.Player.Nickname == "Sleeper");
+		}
+
+		// The stake rule of TableHudManager.CreateHud, on answers opened with the session's key. Trial: -1 none, 0 over, 1 active;
+		// subscription: 0 none, else the days it still runs (negative: ended).
+		[Theory]
+		[InlineData("StarsOmaha", -1, 0, 0, 0, true)] // PL big blind 0.25: free
+		[InlineData("StarsTourney", -1, 0, 0, 0, true)] // buy-in 1.98: free
+		[InlineData("StarsCash", -1, 0, 0, 0, false)] // NL big blind 0.50
+		[InlineData("StarsCash", 1, 0, 0, 0, true)]
+		[InlineData("StarsCash", 0, 0, 0, 0, false)]
+		[InlineData("StarsCash", -1, 50, 0, 30, true)]
+		[InlineData("StarsCash", -1, 25, 0, 30, false)]
+		[InlineData("StarsCash", -1, 50, 0, -1, false)]
+		[InlineData("StarsTourney", -1, 50, 100, 30, false)]
+		public void AHandPassesTheLicenceByItsStakes(string name, int trial, int nlMaxBb, int maxBuyIn, int subscriptionDays, bool expected)
+		{
+			byte[] Encrypt<T>(T info) => SymmetricCryptHelper.Encrypt(ProtoHelper.SerializeToBytes(info), Key, Iv);
+			var trialAnswer = trial < 0 ? new TrialInfoAnswer() : new TrialInfoAnswer { EncryptedTrialInfo = Encrypt(new TrialInfo { IsActive = trial == 1, DaysLeft = 3 }) };
+			var licenceAnswer = subscriptionDays == 0 ? null : new LicenseInfoAnswer { EncryptedSubscriptionInfo = Encrypt(new SubscriptionInfo
+			{
+				IsActive = true, DateEnds = DateTime.Now.AddDays(subscriptionDays), NlCashMaxBb = nlMaxBb, LimCashMaxBb = nlMaxBb, MaxBuyinInCents = maxBuyIn
+			}) };
+			var decryptor = new Sender().Decryptor;
+
+			Assert.Equal(expected, LicenseProvider.Hits(Load(name), trialAnswer.TrialInfo(decryptor), licenceAnswer?.SubscriptionInfo(decryptor)));
+		}
+
+		private static string CaseOpp(PlayerStatisticsData psd, int filterId)
+		{
+			var stats = psd.GameTypeDatas.Where(x => x.HeroId == 0).Select(x => psd.GetGameTypeDataFull(x.GameTypeId).GetStatData(filterId)).Where(x => x != null).ToList();
+			return stats.Count == 0 ? "-" : stats.Sum(x => x.Cases) + "/" + stats.Sum(x => x.Opportunities);
+		}
+
+		[Fact]
+		public void StatsAreBuiltFromTheImportedHandsSavedAndLoadedBack()
+		{
+			ModelModule.LoadProtoMetadata();
+			ConnectionProvider.IConnectionProvider = ConfigDbServer.I.SetCustomServer(TestDb.Server, StatsTestDatabase.Name);
+			LargeObjectsTableHelper.CreateTableIfNotExists();
+			var filters = new Repository<Filter>();
+			filters.ListObjects.Clear();
+			filters.ListObjects.AddRange(new[]
+			{
+				Filter(1, "Preflop: PC | PR"), Filter(2, "Preflop: PR"), Filter(3, "Preflop: PR; Flop: PB"), Filter(4, "Flop: VB PF")
+			});
+			Workflow.RegisterInstance(filters);
+			Workflow.RegisterInstance(new PreparedFiltersRepository());
+			Workflow.Get<PreparedFiltersRepository>().GetFiltersGraphToImport(null);
+			var psdCache = new PsdCache();
+			Workflow.RegisterInstance(psdCache);
+			Workflow.RegisterInstance(new AliasPsdCache(psdCache));
+			Workflow.RegisterInstance(new PlayersBaseStatsRepository());
+			Workflow.RegisterInstance(new TournamentInfoRepository());
+			Workflow.RegisterInstance(new ProcessedSummariesProvider());
+			Workflow.RegisterInstance<IUnbuiltHandsProvider>(new UnbuiltHandsProvider());
+			Workflow.RegisterInstance<IEncryptedMessageSender>(new Sender());
+			Workflow.RegisterInstance(new CheckDuplicates());
+			Workflow.RegisterInstance(new GamenumbersDatabaseProvider());
+			Workflow.RegisterInstance(new UnbuiltTournamentSummariesProvider());
+
+			var folder = Path.Combine(Path.GetTempPath(), "calsalia_stats_" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(folder);
+			foreach (var name in new[] { "StarsCash", "StarsOmaha", "StarsTourney" })
+				File.Copy(Data(name), Path.Combine(folder, name + ".txt"));
+			Assert.Equal(3, new ImportStateProvider().ImportFiles(new[] { folder }, new LightImportFromHandsObserver(), DateTime.MinValue, CancellationToken.None));
+			Directory.Delete(folder, true);
+
+			var controller = new BuildStatsWorkerObserversController();
+			var done = new ManualResetEventSlim();
+			controller.Completed += done.Set;
+			BuildStatsWorker.BuildUnbuiltHands(controller.CreateObserver(), 2);
+			Assert.True(done.Wait(TimeSpan.FromSeconds(60)));
+			Assert.Equal((0, 3, 3), (controller.ErrorsCount, controller.HandsProcessedCount, DatabaseService.GetBuiltHandsCount()));
+
+			// Read back from player_pdi and filters_ids. Without a licence the NL 0.50 hand gives nobody statistics; Hero's other
+			// hands: the Omaha hand (raise, flop bet) and the tournament (3-bet all-in preflop); Bb called the Omaha raise and
+			// folded to the flop bet; Sb folded.
+			Workflow.RegisterInstance(new PreparedFiltersRepository());
+			var loaded = new PsdCache();
+			string Stats(string nickname)
+			{
+				var psd = loaded.GetPsd(new NicknameRoom(nickname, Rooms.PokerStars));
+				return psd == null ? nickname + " none" : $"{nickname} {psd.TotalHandsCount}: " + string.Join(" ", Enumerable.Range(1, 4).Select(id => CaseOpp(psd, id)));
+			}
+			Assert.Equal("Hero 2: 2/2 2/2 1/1 -, Bb 1: 1/1 0/1 - 1/1, Sb 1: 0/1 0/1 - -, Alpha 1: 1/1 1/1 - -, Villain One none",
+				string.Join(", ", new[] { "Hero", "Bb", "Sb", "Alpha", "Villain One" }.Select(Stats)));
+		}
+	}
+}
