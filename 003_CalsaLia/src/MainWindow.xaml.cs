@@ -15,7 +15,7 @@ using ZenreVex.Database;
 using ZenreVex.FilterEditor;
 using ZenreVex.Hud;
 using ZenreVex.Import;
-using ZenreVex.Loader;
+using static ZenreVex.Loader;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.PopupHudEditor;
 using ZenreVex.Telemetry;

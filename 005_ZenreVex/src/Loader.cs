@@ -30,9 +30,10 @@ namespace ZenreVex
 
 			if (!WindowsRolesHelper.IsAdministrator())
 			{
-				MessageBox.Show("Please, start application from Administrator. (Right click on hand2note's icon -> Run as Administrator)");
+				MessageBox.Show("Please, start application from Administrator. (Right click on CalsaLia's icon -> Run as Administrator)");
 				Telemetric.Main.TrackEvent(TeleEvents.RunNotFromAdmin);
 				ApplicationHelper.ShutDown();
+				return false;
 			}
 
 			observer.OnStatusChanged("Connecting to database...");
@@ -225,7 +226,7 @@ namespace ZenreVex
 
 			// This path skips the admin check, server connection and licence steps, and starts the
 			// bundled server whenever it is not already running.
-			CommonModule commonModule = new CommonModule();
+			global::Common.CommonModule commonModule = new global::Common.CommonModule();
 			commonModule.Initialize();
 
 			if (!PgBundledServerHelper.IsServerActive(ConfigDbServer.I.DataDirectory, LogSessions.Database))

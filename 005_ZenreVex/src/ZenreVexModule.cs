@@ -10,7 +10,6 @@ using HudBase;
 using ZenreVex.Replayer;
 using ZenreVex.Common;
 using ZenreVex.Database;
-using ZenreVex.Database.Services;
 using ZenreVex.DataView;
 using ZenreVex.Hud;
 using ZenreVex.Import;

@@ -71,5 +71,8 @@ namespace ClientServerCommon
         public string WhySidesoftwareRequiredUrlEn;
         [ProtoMember(31)]
         public string WhySidesoftwareRequiredUrlRu;
+        /// <summary>The installer of CurrentVersion (UpdateHelper).</summary>
+        [ProtoMember(32)]
+        public string DownloadUrl;
     }
 }

@@ -67,8 +67,8 @@ namespace ZenreVex.Telemetry
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static TelemetryClient SetContextProperty(string property, object value)
         {
-            // A null value throws here; setting an existing property again overwrites it.
-            Main.Context.Properties[property] = value.ToString();
+            // A null value is stored as null; setting an existing property again overwrites it.
+            Main.Context.Properties[property] = value?.ToString();
             return Main;
         }
 
