@@ -15,7 +15,7 @@ namespace Common
         {
             public Point Delta;
         }
-        public enum ContainerTypes { Grid, Canvas, Desktop }
+        public enum ContainerTypes { Grid, Canvas, Desktop, SizeableDialog, parentFixedSize }
         public delegate void MovedEventHandler(object sender, MovedEventArgs args);
 
         /// <summary>
@@ -254,10 +254,12 @@ namespace Common
                 {
                     // Desktop mode casts the element to Window, so it must only be set on windows.
                     case ContainerTypes.Desktop:
+                    case ContainerTypes.SizeableDialog:
                         ((Window)el).Left += delta.X;
                         ((Window)el).Top += delta.Y;
                         break;
                     case ContainerTypes.Grid:
+                    case ContainerTypes.parentFixedSize:
                         scale = ((el.Parent as Grid)?.GetScaleTransform());
                         if (scale.HasValue)
                         {

@@ -60,11 +60,11 @@ namespace CalsaLia
             }
 
             // On a 32-bit OS, startup goes on only if the bundled PgSQL bin directory exists.
-            // Unlike the other checks, this branch does not return after calling ShutDown.
             if (!Environment.Is64BitOperatingSystem && !Directory.Exists(PgBundledServerHelper.PgsqlBinDirectory))
             {
                 MessageBox.Show("32bit OS is not supported by this instanse. Please, download 32bit installer of CalsaLia");
                 ApplicationHelper.ShutDown();
+                return;
             }
 
             // Waits up to 5000 ms to find another running copy, then exits before any handler or

@@ -3,7 +3,7 @@ namespace ZenreVex.Common
     public static class BitHelper
     {
         /// <summary>The <paramref name="count"/> bits of <paramref name="value"/> from bit <paramref name="offset"/> up.</summary>
-        public static int GetBits(int value, int count, int offset) => (value >> offset) & ((1 << count) - 1);
+        public static int GetBits(this int value, int count, int offset) => (value >> offset) & ((1 << count) - 1);
 
         /// <summary>
         /// Writes the low <paramref name="count"/> bits of <paramref name="bits"/> into <paramref name="value"/> at

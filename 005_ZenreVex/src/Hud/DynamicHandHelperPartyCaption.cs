@@ -17,6 +17,12 @@ namespace ZenreVex.Hud
         private ExpirableHashSet<long> _dynamicHands = new ExpirableHashSet<long>();
         private IRegHelper regHelper;
 
+        public DynamicHandHelperPartyCaption(IHeronameProvider heronameProvider, IRegHelper regHelper)
+        {
+            this.heronameProvider = heronameProvider;
+            this.regHelper = regHelper;
+        }
+
         /// <summary>
         /// Calls are serialized under syncRoot so the startup-hand set is checked and updated by
         /// one caller at a time.

@@ -60,7 +60,7 @@ namespace ZenreVex.Hud
         /// </summary>
         public static bool OnMessageReceived(IDynamicMessageData data, out List<IDynamicMessageData> earlyActions)
         {
-            if (data.Type == DynamicMessageType.NewHand)
+            if (data.Type == DynamicMessageTypes.StartHand)
             {
                 _handLoadedGameNumbers.Add(data.GameNumber);
 

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Common;
 using ZenreVex.Config;
-using ZenreVex.HudElements;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.ParseAndProcess.Parsers;
 using ZenreVex.Poker;

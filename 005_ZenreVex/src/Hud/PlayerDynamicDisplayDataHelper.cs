@@ -1,6 +1,7 @@
 namespace ZenreVex.Hud
 {
   using System.Collections.Generic;
+  using System.Linq;
   using System.Runtime.CompilerServices;
   using Common;
   using global::Common;

@@ -5,7 +5,7 @@ namespace ZenreVex.Hud.Entities
     public class ShowdownSeatHudInfo
     {
         public int SeatNmb { get; set; }
-        public IPocketCards Cards { get; set; }
+        public Poker.IPocketCards Cards { get; set; }
         public double? AllinEquity { get; set; }
         public string Nickname { get; private set; }
 

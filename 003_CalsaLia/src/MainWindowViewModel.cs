@@ -1,0 +1,7 @@
+namespace CalsaLia
+{
+    public class MainWindowViewModel
+    {
+        public NewsFeedViewModel NewsFeed { get; } = new NewsFeedViewModel();
+    }
+}
