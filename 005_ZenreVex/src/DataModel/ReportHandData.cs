@@ -48,6 +48,14 @@ namespace ZenreVex.DataModel
         [ProtoMember(28)] public double AmountWon;
         [ProtoMember(29)] public double AmountWonInBB;
         [ProtoMember(30)] public double AllinEvInBB;
+        /// <summary>The player's first action on preflop, flop, turn and river; Unknown where he had none.</summary>
+        [ProtoMember(31)] public ActionTypes[] FirstActionsOnStreets;
+
+        public ActionTypes GetFirstAction(Streets street)
+        {
+            int index = street - Streets.Preflop;
+            return FirstActionsOnStreets != null && index < FirstActionsOnStreets.Length ? FirstActionsOnStreets[index] : ActionTypes.Unknown;
+        }
 
         public static ReportHandData FromHand(Hand hand, PlayerInHand player, int handId, PlayersBaseStatsRepository baseStatsRepository)
         {
@@ -86,7 +94,10 @@ namespace ZenreVex.DataModel
                 IsRegularTable = !hand.IsZoom && !hand.IsCap,
                 AmountWon = hand.IsTourney ? player.AmountWonInHand : player.AmountWonInHand.ConvertCurrencies(hand.Currency, ConfigCurrencies.I.MainCurrency),
                 AmountWonInBB = player.AmountWonInHand / hand.BBAmount,
-                AllinEvInBB = (player.AmountWonInHand + player.AllInEvDiff) / hand.BBAmount
+                AllinEvInBB = (player.AmountWonInHand + player.AllInEvDiff) / hand.BBAmount,
+                FirstActionsOnStreets = new[] { Streets.Preflop, Streets.Flop, Streets.Turn, Streets.River }
+                    .Select(s => hand.StreetDatas.FirstOrDefault(x => x.Street == s)?.Actions.FirstOrDefault(x => x.Nickname == player.Nickname)?.Type ?? ActionTypes.Unknown)
+                    .ToArray()
             };
         }
 

@@ -31,6 +31,8 @@ namespace ZenreVex.DataView
         private bool isDialogOpened;
         public event Action<ReportDateRange> DateRangeChanged;
         public ReportDateRange LastAppliedDateRange;
+
+        public ReportDateRangeViewModel() => PropertyChanged += HandlePropertyChanged;
         
         public void SetModel(ReportDateRange model)
         {

@@ -1,10 +1,6 @@
 using System;
 using System.Linq;
-using ClientServerCommon.Protocol;
-using HandHistoryEngine;
 using ZenreVex.Common;
-using ZenreVex.Data.Repositories;
-using ZenreVex.Data.ValueObjects;
 using ZenreVex.DataModel;
 using ZenreVex.Database;
 using CalsaLia.PokerMasterCore;

@@ -1,12 +1,9 @@
 using System;
 using ProtoBuf;
 using ZenreVex.Common;
-using ZenreVex.Data.ValueObjects;
 using ZenreVex.DataModel;
-using ZenreVex.IO;
 using ZenreVex.Poker;
 using ZenreVex.Poker.Entities;
-using ZenreVex.Utils.ProtoBuf;
 
 namespace ZenreVex.DataView
 {
@@ -26,10 +23,10 @@ namespace ZenreVex.DataView
         public Rooms? Room;
 
         [ProtoMember(2)]
-        public Range FishCount;
+        public Range FishCount = new Range(0, 10);
 
         [ProtoMember(3)]
-        public Range BbAmount;
+        public Range BbAmount = Range.ZeroToInf;
 
         [ProtoMember(4)]
         public bool IsZoom;
@@ -44,13 +41,13 @@ namespace ZenreVex.DataView
         public bool IsPotLimit;
 
         [ProtoMember(8)]
-        public Range PlayersInHand;
+        public Range PlayersInHand = new Range(2, 10);
 
         [ProtoMember(9)]
-        public Range TableSize;
+        public Range TableSize = new Range(2, 10);
 
         [ProtoMember(10)]
-        public Range InitialStacksize;
+        public Range InitialStacksize = Range.ZeroToInf;
 
         [ProtoMember(11)]
         public bool? WentToShowdown;
@@ -59,7 +56,7 @@ namespace ZenreVex.DataView
         public int? DistanceToFish;
 
         [ProtoMember(13)]
-        public Range MaxFishVpip;
+        public Range MaxFishVpip = Range.ZeroTo100;
 
         [ProtoMember(14)]
         public bool IsNoLimit;
@@ -71,7 +68,7 @@ namespace ZenreVex.DataView
         public bool IsOmaha;
 
         [ProtoMember(17)]
-        public Range CurrentSessionLengthMinutes;
+        public Range CurrentSessionLengthMinutes = Range.ZeroToInf;
 
         [ProtoMember(18)]
         public PreflopRangeHoldem PreflopRange;
@@ -83,7 +80,7 @@ namespace ZenreVex.DataView
         public bool SomeonePostedBlindsOutOfQueue;
 
         [ProtoMember(21)]
-        public ReportHandDataActionFilter ActionFilter;
+        public ReportHandDataActionFilter ActionFilter = new ReportHandDataActionFilter();
 
         [ProtoMember(22)]
         public Positions PlayerPositions;

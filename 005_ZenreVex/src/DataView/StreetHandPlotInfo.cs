@@ -21,7 +21,7 @@ namespace ZenreVex.DataView
         [ProtoBuf.ProtoMember(5)]
         public int PlayersCount;
         [ProtoBuf.ProtoMember(6)]
-        public List<IActionHandPlotInfo> Actions;
+        public List<IActionHandPlotInfo> Actions = new List<IActionHandPlotInfo>();
 
         /// <summary>
         /// Builds one chart row for a street. Consecutive folds are collapsed into a single grouped
@@ -48,7 +48,7 @@ namespace ZenreVex.DataView
             foreach (var action in streetData.Actions)
             {
 
-                if (action.Type == ActionType.Fold)
+                if (action.Type == ActionTypes.Fold)
                 {
 
 

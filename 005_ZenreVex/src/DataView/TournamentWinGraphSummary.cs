@@ -4,7 +4,7 @@ namespace ZenreVex.DataView
 
 	using System;
 	using ZenreVex.Poker;
-	using Common;
+	using global::Common;
 
 	#endregion
 

@@ -43,7 +43,7 @@ namespace ZenreVex.Replayer
             // Dealing states describe the board, so their text is the card abbreviations joined by
             // spaces rather than the last action.
             if (!IsBoardDealingState)
-                return LastActionInHand.ToString();
+                return LastActionInHand?.ToString();
             else return BoardCards.AggregateToStr(x => x.Abbreviation, " ");
         }
     }

@@ -1,4 +1,3 @@
-using ZenreVex.Common.Controls;
 using System.Windows;
 using System.Windows.Controls;
 
