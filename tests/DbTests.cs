@@ -12,24 +12,12 @@ namespace CalsaLia.Tests
     /// <summary>
     /// A database built as the program builds it, set as the custom server; dropped at the end.
     /// </summary>
-    public class BuiltTestDatabase : IDisposable
+    public class BuiltTestDatabase : TestDatabase
     {
         public const string Name = "calsalia_test_db_main";
 
-        public BuiltTestDatabase()
+        public BuiltTestDatabase() : base(Name)
         {
-            PgDatabaseHelper.DropDatabase(TestDb.Server, Name);
-            DatabaseLoader.CreateDatabaseIfNotExists(Name, TestDb.Server, null).Wait();
-        }
-
-        public void Use()
-        {
-            ConnectionProvider.IConnectionProvider = ConfigDbServer.I.SetCustomServer(TestDb.Server, Name);
-        }
-
-        public void Dispose()
-        {
-            PgDatabaseHelper.DropDatabase(TestDb.Server, Name);
         }
     }
 

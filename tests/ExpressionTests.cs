@@ -57,17 +57,13 @@ namespace CalsaLia.Tests
     }
 
     /// <summary>The badges tests' own database, as the custom server; dropped at the end.</summary>
-    public class ExpressionTestDatabase : IDisposable
+    public class ExpressionTestDatabase : TestDatabase
     {
         public const string Name = "calsalia_test_expr_badges";
 
-        public ExpressionTestDatabase()
+        public ExpressionTestDatabase() : base(Name)
         {
-            PgDatabaseHelper.DropDatabase(TestDb.Server, Name);
-            DatabaseLoader.CreateDatabaseIfNotExists(Name, TestDb.Server, null).Wait();
         }
-
-        public void Dispose() => PgDatabaseHelper.DropDatabase(TestDb.Server, Name);
     }
 
     [Collection("Database")]

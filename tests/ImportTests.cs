@@ -17,17 +17,13 @@ using ZenreVex.Poker;
 namespace CalsaLia.Tests
 {
 	/// <summary>The database of the import tests, built as the program builds it; dropped at the end.</summary>
-	public class ImportTestDatabase : IDisposable
+	public class ImportTestDatabase : TestDatabase
 	{
 		public const string Name = "calsalia_test_import";
 
-		public ImportTestDatabase()
+		public ImportTestDatabase() : base(Name)
 		{
-			PgDatabaseHelper.DropDatabase(TestDb.Server, Name);
-			DatabaseLoader.CreateDatabaseIfNotExists(Name, TestDb.Server, null).Wait();
 		}
-
-		public void Dispose() => PgDatabaseHelper.DropDatabase(TestDb.Server, Name);
 	}
 
 	[Collection("Database")]

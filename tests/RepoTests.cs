@@ -17,25 +17,18 @@ namespace CalsaLia.Tests
     /// The repository tests' own database (with the large_objects table), as the custom server;
     /// dropped at the end.
     /// </summary>
-    public class RepoTestDatabase : IDisposable
+    public class RepoTestDatabase : TestDatabase
     {
         public const string Name = "calsalia_test_repo";
 
-        public RepoTestDatabase()
+        public RepoTestDatabase() : base(Name)
         {
-            PgDatabaseHelper.DropDatabase(TestDb.Server, Name);
-            DatabaseLoader.CreateDatabaseIfNotExists(Name, TestDb.Server, null).Wait();
         }
 
-        public void Use()
+        public override void Use()
         {
-            ConnectionProvider.IConnectionProvider = ConfigDbServer.I.SetCustomServer(TestDb.Server, Name);
+            base.Use();
             LargeObjectsTableHelper.CreateTableIfNotExists();
-        }
-
-        public void Dispose()
-        {
-            PgDatabaseHelper.DropDatabase(TestDb.Server, Name);
         }
     }
 

@@ -20,17 +20,13 @@ using ZenreVex.Poker;
 namespace CalsaLia.Tests
 {
 	/// <summary>The database of the stats tests, built as the program builds it; dropped at the end.</summary>
-	public class StatsTestDatabase : IDisposable
+	public class StatsTestDatabase : TestDatabase
 	{
 		public const string Name = "calsalia_test_stats";
 
-		public StatsTestDatabase()
+		public StatsTestDatabase() : base(Name)
 		{
-			PgDatabaseHelper.DropDatabase(TestDb.Server, Name);
-			DatabaseLoader.CreateDatabaseIfNotExists(Name, TestDb.Server, null).Wait();
 		}
-
-		public void Dispose() => PgDatabaseHelper.DropDatabase(TestDb.Server, Name);
 	}
 
 	[Collection("Database")]
