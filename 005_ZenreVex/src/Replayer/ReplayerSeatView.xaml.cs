@@ -14,6 +14,8 @@ namespace ZenreVex.Replayer
     /// </summary>
     public partial class ReplayerSeatView
     {
+        public ReplayerSeatView() => InitializeComponent();
+
         #region Animation Duration
         
         /// <summary>

@@ -16,6 +16,8 @@ namespace ZenreVex.Replayer
     /// </summary>
     public partial class ReplayingHandView : UserControl
     {
+        public ReplayingHandView() => InitializeComponent();
+
         protected override void OnPropertyChanged(DependencyPropertyChangedEventArgs e)
         {
             base.OnPropertyChanged(e);
