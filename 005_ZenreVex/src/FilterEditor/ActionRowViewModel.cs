@@ -7,7 +7,7 @@ using ZenreVex.Model;
 
 namespace ZenreVex.FilterEditor
 {
-	public class ActionRowViewModel : ViewModelBase<ActionRow>, ISelectable
+	public partial class ActionRowViewModel : ViewModelBase<ActionRow>, ISelectable
 	{
 		private readonly UndoRedoManager _undoRedoManager;
 		private bool _dummy;

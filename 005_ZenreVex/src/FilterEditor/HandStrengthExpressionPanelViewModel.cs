@@ -21,7 +21,7 @@ namespace ZenreVex.FilterEditor
     /// condition, and the selection follows removals so that a card stays selected while any
     /// remain.
     /// </summary>
-    public class HandStrengthExpressionPanelViewModel : ViewModelBase<HandStrengthCard>, ISelectionScope
+    public partial class HandStrengthExpressionPanelViewModel : ViewModelBase<HandStrengthCard>, ISelectionScope
     {
         [UndoRedoTestIgnore]
         private readonly UndoRedoManager undoRedoManager;
