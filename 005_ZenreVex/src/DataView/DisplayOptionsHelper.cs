@@ -5,9 +5,7 @@ using ZenreVex.Model;
 using ZenreVex.Poker;
 using ZenreVex.ParseAndProcess;
 using System.Linq;
-using ZenreVex.StatisticCollection;
 using System;
-using ZenreVex.Common.DataBase;
 using System.Data;
 
 namespace ZenreVex.DataView

@@ -4,12 +4,12 @@ namespace ZenreVex.DataView
   /// Fans one PSD change out into one data-changed notification per filter ID. Each notification
   /// carries the same player and game type.
   /// </summary>
-  public class FiltersDataChangedEventAggregator : PlayerDataEventAggregator
+  public class FiltersDataChangedEventAggregator : PlayerDataEventAggregator<PsdChangedEventArgs>
   {
     private void OnPsdChanged(PsdChangedEventArgs e)
     {
       // ForEach throws if ChangedFiltersIds is null. An empty list raises nothing.
-      e.ChangedFiltersIds.ForEach(filterId => OnDataChanged(e.PlayerAliasKey, filterId, e.GameType));
+      e.ChangedFiltersIds.ForEach(filterId => OnDataChanged(e.PlayerAliasKey, filterId, e.GameType, e));
     }
   }
 }

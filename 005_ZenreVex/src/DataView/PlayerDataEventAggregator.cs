@@ -50,7 +50,7 @@ namespace ZenreVex.DataView
 		{
 			// Notifications go out only when the player's nick passes CroupierData.IsNick; for any
 			// other player nothing is invoked.
-			if (CroupierData.IsNick(player.Nick))
+			if (CroupierData.IsNick(player.TitleUncachedOrThrow))
 			{
 				var key = new DataKey { Player=player, Dataid = dataId, GameType= gameType };
 
