@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using Common;
 using ZenreVex.Config;
 using ZenreVex.Model;
@@ -10,13 +9,11 @@ namespace ZenreVex.Database
     {
         private readonly ColorMarkersRepository colorMarkersRepository;
         private readonly AliasColorMarkersRepository aliasColorMarkersRepository;
-        private readonly IRegHelper regHelper;
 
         public ColorMarkersProvider(ColorMarkersRepository colorMarkersRepository, AliasColorMarkersRepository aliasColorMarkersRepository, IRegHelper regHelper)
         {
             this.colorMarkersRepository = colorMarkersRepository;
             this.aliasColorMarkersRepository = aliasColorMarkersRepository;
-            this.regHelper = regHelper;
         }
 
         /// <summary>
@@ -26,17 +23,6 @@ namespace ZenreVex.Database
         {
             Guid? id = key.IsAlias ? aliasColorMarkersRepository.Get(key.AliasId) : colorMarkersRepository.Get(key.SinglePlayer);
             return id.HasValue ? ConfigColorMarkers.I.Find(id.Value) : null;
-        }
-
-        public ColorMarker GetMarker(PlayerAliasKey key, GameTypeOption gameTypeOption)
-        {
-            var marker = GetMarkerSetByUser(key);
-            if (marker != null)
-                return marker;
-            bool isReg = key.IsAlias
-                ? regHelper.IsReg(key.AliasId, gameTypeOption)
-                : regHelper.IsReg(key.SinglePlayer.Nickname, key.SinglePlayer.Room, gameTypeOption);
-            return ConfigColorMarkers.I.ColorMarkers.FirstOrDefault(x => x.IsReg == isReg && x.Color != null);
         }
 
         public void SetMarker(PlayerAliasKey key, ColorMarker marker)

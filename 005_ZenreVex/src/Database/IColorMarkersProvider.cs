@@ -10,11 +10,6 @@ namespace ZenreVex.Database
         ColorMarker GetMarkerSetByUser(PlayerAliasKey key);
 
         /// <summary>
-        /// The marker set by the user, else the first regular or fish marker as the player is one.
-        /// </summary>
-        ColorMarker GetMarker(PlayerAliasKey key, GameTypeOption gameTypeOption);
-
-        /// <summary>
         /// Sets the user's marker (null removes it) and publishes ColorMarkerChanged.
         /// </summary>
         void SetMarker(PlayerAliasKey key, ColorMarker marker);

@@ -1,20 +1,10 @@
-using ZenreVex.DataModel;
-using ZenreVex.Model;
-
 namespace ZenreVex.Database
 {
     /// <summary>
-    /// Quick notes: a hand noted in one of the user's note groups, added to the notes of the
-    /// player or alias and saved.
+    /// Quick notes on hands; DatabaseModule registers it. It gets its members with the notes views
+    /// that call them.
     /// </summary>
     public class QuickNotesService
     {
-        public PlayerNotes AddQuickNote(PlayerAliasKey player, NoteGroup noteGroup, int handId, string text)
-        {
-            var notes = PlayerAliasNotesProvider.GetNotes(player);
-            notes.Notes.Add(new PlayerNote { NoteGroupId = noteGroup.Id, HandId = handId, Text = text });
-            PlayerAliasNotesProvider.SaveNotes(notes);
-            return notes;
-        }
     }
 }

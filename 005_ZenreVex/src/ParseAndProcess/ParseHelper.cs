@@ -154,16 +154,12 @@ namespace ZenreVex.ParseAndProcess
 				string line = lines[i];
 				if (line.StartsWith("*** ", StringComparison.Ordinal))
 				{
-					if (line.StartsWith("*** FLOP", StringComparison.Ordinal))
-						b.NewStreet(Streets.Flop, ReadCards(line));
-					else if (line.StartsWith("*** TURN", StringComparison.Ordinal))
-						b.NewStreet(Streets.Turn, ReadCards(line));
-					else if (line.StartsWith("*** RIVER", StringComparison.Ordinal))
-						b.NewStreet(Streets.River, ReadCards(line));
-					else if (line.StartsWith("*** SHOW DOWN", StringComparison.Ordinal))
+					if (line.StartsWith("*** SHOW DOWN", StringComparison.Ordinal))
 						r.HasShowDown = true;
 					else if (line.StartsWith("*** SUMMARY", StringComparison.Ordinal))
 						summary = true;
+					else
+						ReadStreetHeader(line, b);
 					continue;
 				}
 
@@ -326,12 +322,7 @@ namespace ZenreVex.ParseAndProcess
 				string line = lines[i];
 				if (line.StartsWith("*** ", StringComparison.Ordinal))
 				{
-					if (line.StartsWith("*** FLOP", StringComparison.Ordinal))
-						b.NewStreet(Streets.Flop, ReadCards(line));
-					else if (line.StartsWith("*** TURN", StringComparison.Ordinal))
-						b.NewStreet(Streets.Turn, ReadCards(line));
-					else if (line.StartsWith("*** RIVER", StringComparison.Ordinal))
-						b.NewStreet(Streets.River, ReadCards(line));
+					ReadStreetHeader(line, b);
 					continue;
 				}
 
@@ -726,6 +717,23 @@ namespace ZenreVex.ParseAndProcess
 			if (text.Contains("INR") || text.Contains("₹"))
 				return Currencies.IndianRupee;
 			return null;
+		}
+
+		/// <summary>
+		/// Starts the street that a "*** FLOP/TURN/RIVER ***" line deals; any other line is left alone.
+		/// </summary>
+		private static void ReadStreetHeader(string line, Builder b)
+		{
+			Streets street;
+			if (line.StartsWith("*** FLOP", StringComparison.Ordinal))
+				street = Streets.Flop;
+			else if (line.StartsWith("*** TURN", StringComparison.Ordinal))
+				street = Streets.Turn;
+			else if (line.StartsWith("*** RIVER", StringComparison.Ordinal))
+				street = Streets.River;
+			else
+				return;
+			b.NewStreet(street, ReadCards(line));
 		}
 
 		/// <summary>
