@@ -295,7 +295,7 @@ namespace CalsaLia
             }
             catch (Exception ex)
             {
-                session.LogException($"in MainWindow.OnMsgReceived\b{msg}", ex);
+                session.LogException($"in MainWindow.OnMsgReceived\n{msg}", ex);
             }
 
             session.LeaveMethod("OnMsgReceived");
@@ -340,9 +340,11 @@ namespace CalsaLia
         {
             _telemetricFlushTimer = new System.Timers.Timer(1000 * 60 * 5);
             _telemetricFlushTimer.Elapsed += (s, e) => Telemetric.Main.Flush();
+            _telemetricFlushTimer.Start();
 
             InitializeComponent();
             Loaded += OnLoaded;
+            _dynamicHandHelper = Workflow.Get<IDynamicHandHelper>();
             _hudManager = new HudManager(this);
             
             Workflow.MainWindow = this;

@@ -3,7 +3,6 @@ using Common;
 using ZenreVex.Model;
 using ZenreVex.PopupHudEditor;
 using System.Collections.Generic;
-using ClientServerCommon.SmartHands.NetworkSession;
 
 namespace ZenreVex.Common
 {

@@ -21,6 +21,7 @@ namespace ZenreVex.Common
     [ProtoInclude(106, typeof(TemplatedBorder))]
     [ProtoInclude(107, typeof(FilterGroup))]
     [ProtoInclude(108, typeof(PlayerAlias))]
+    [ProtoInclude(109, typeof(RangeResearch.RangeReport))]
     public abstract class MultiEntity
     {
         [ProtoMember(1)]
@@ -57,6 +58,11 @@ namespace ZenreVex.Common
         public string GetFileName() => Id + PathsProvider.GetExtension(GetType());
 
         public string GetFilePath() => FilePath;
+
+        /// <summary>
+        /// The name, as lists show it.
+        /// </summary>
+        public override string ToString() => Name;
 
         /// <summary>
         /// Writes the entity to its file (a file with the locked extension encrypted with the pack key).

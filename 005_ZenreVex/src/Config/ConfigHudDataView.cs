@@ -12,10 +12,10 @@ namespace ZenreVex.Config
     {
         private static ConfigHudDataView instance;
 
-        [ProtoMember(1)]
+        [ProtoMember(1, IsRequired = true)]
         public bool ShowOpportunities = true;
 
-        [ProtoMember(6)]
+        [ProtoMember(6, IsRequired = true)]
         public bool ShowAutoVsHero = true;
 
         /// <summary>
@@ -27,7 +27,7 @@ namespace ZenreVex.Config
         [ProtoMember(5, IsRequired = true)]
         public int MinOppsToSubstituteByAutoVsHero = 10;
 
-        [ProtoMember(7)]
+        [ProtoMember(7, IsRequired = true)]
         public bool AddLeadingZeroToSingleDigitStats = true;
 
         /// <summary>

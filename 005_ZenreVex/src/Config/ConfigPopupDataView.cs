@@ -23,7 +23,7 @@ namespace ZenreVex.Config
         [ProtoMember(3, IsRequired = true)]
         public int MinOppsToSubstituteByAutoVsHero = 10;
 
-        [ProtoMember(4)]
+        [ProtoMember(4, IsRequired = true)]
         public bool AddLeadingZeroToSingleDigitStats = true;
 
         /// <summary>

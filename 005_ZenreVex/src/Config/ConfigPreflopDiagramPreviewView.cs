@@ -19,11 +19,11 @@ namespace ZenreVex.Config
 	/// </summary>
 	public class ConfigPreflopDiagramPreviewView : SimpleGrid
 	{
-		private PreflopDiagramSize size;
+		private PreflopDiagramSize size = PopupHudEditor.PreflopDiagramAllowedSizes.Sizes.Last();
 
 		public static BrushCache PreflopDiagramBrushCache = new BrushCache();
 
-		private List<PreflopDiagramCellRenderData> Cells;
+		private List<PreflopDiagramCellRenderData> Cells = new List<PreflopDiagramCellRenderData>();
 
 		private ConfigPreflopDiagramViewModel ViewModelPrivate => DataContext.Cast<ConfigPreflopDiagramViewModel>();
 
@@ -43,9 +43,16 @@ namespace ZenreVex.Config
 			set => SetValue(IsRaiseDiagramProperty, value);
 		}
 
-		private int[][] handsPerceivedInRaise;
+		private int[][] handsPerceivedInRaise = SampleHands((i, j) => Math.Max(0, 12 - i - j) / 12.0);
 
-		private int[][] handsPerceivedInCall;
+		private int[][] handsPerceivedInCall = SampleHands((i, j) => Math.Max(0, 6 - Math.Abs(i + j - 12)) / 12.0);
+
+		/// <summary>
+		/// The sample range the preview shows: raises fade out from the strongest hands, calls form
+		/// a band through the middle, so the cells span the colour ranges.
+		/// </summary>
+		private static int[][] SampleHands(Func<int, int, double> share) =>
+			Enumerable.Range(0, 13).Select(i => Enumerable.Range(0, 13).Select(j => (int)Math.Round(PreflopDiagramHelper.GetCellWeight(i * 13 + j) * share(i, j))).ToArray()).ToArray();
 
 		/// <summary>
 		/// Raises the <see cref="E:System.Windows.FrameworkElement.Initialized" /> event.

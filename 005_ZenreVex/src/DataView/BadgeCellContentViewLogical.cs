@@ -23,6 +23,19 @@ namespace ZenreVex.DataView
             badgesCache = Workflow.Get<BadgesCache>();
         }
 
+        public BadgeCellContentViewLogical(BadgeCellContent badgeCellContent, StatisticsViewData data, StatisticsViewContext context)
+        {
+            this.badgeCellContent = badgeCellContent;
+            statisticsViewData = data;
+            Context = context;
+            // Shown from the start when the player already earns the badge in this game type.
+            IsVisible = data.GameTypeOption != null && badgesCache?.GetItem(new PlayerGameTypeId
+            {
+                PlayerAliasKey = data.PlayerAliasKey,
+                GameTypeId = data.GameTypeOption.Id
+            })?.Contains(badgeCellContent.EntityId) == true;
+        }
+
         /// <summary>
         /// Activation and deactivation only flag a redraw when visibility actually changes, which
         /// avoids needless rebuilds.

@@ -6,6 +6,7 @@ using Common;
 using ZenreVex.Common;
 using ZenreVex.Config;
 using ZenreVex.Model;
+using Border = System.Windows.Controls.Border;
 
 namespace ZenreVex.DataView
 {
@@ -25,6 +26,11 @@ namespace ZenreVex.DataView
         static BadgeViewLogical()
         {
             ImageCache = Workflow.Get<ImageCache>();
+        }
+
+        public BadgeViewLogical(Badge badge)
+        {
+            this.badge = badge;
         }
 
         public override FrameworkElement GetRootView()

@@ -8,6 +8,7 @@ using ZenreVex.Common;
 using ZenreVex.Config;
 using ZenreVex.DataModel;
 using ZenreVex.Model;
+using ZenreVex.Statistic;
 
 namespace ZenreVex.DataView
 {
@@ -18,6 +19,16 @@ namespace ZenreVex.DataView
         private readonly StatisticsViewContext m_viewContext;
         private double? m_minColorValueInfinity;
         private ExpressionStat m_entity;
+
+        public ExpressionStatCellContentViewLogical(StatCellContent<ExpressionStat> statCellContent, StatisticsViewData userData, StatisticsViewContext viewContext)
+        {
+            m_statCellContent = statCellContent;
+            m_userData = userData;
+            m_viewContext = viewContext;
+            HorizontalAlignment = statCellContent.HorizontalAlignment;
+            VerticalAlignment = statCellContent.VerticalAlignment;
+            Update();
+        }
 
         /// <summary>
         /// The colour comes from the dependency stat; only a change in colour marks the view for

@@ -59,6 +59,18 @@ namespace ZenreVex.DataView
 		private bool m_isLimiterDependent;
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
+		public FilterCellContentViewLogical(StatCellContent statCellContent, StatisticsViewData data, StatisticsViewContext context,
+			int xCoordinate, int yCoordinate, int xDimension, int yDimension)
+		{
+			m_filter = statCellContent.EntityId.GetFilter();
+			m_xCoordinate = xCoordinate;
+			m_yCoordinate = yCoordinate;
+			m_xDimension = xDimension;
+			m_yDimension = yDimension;
+			Update(statCellContent, data, context);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Update(StatCellContent statCellContent, StatisticsViewData data, StatisticsViewContext context)
 		{
 			m_statCellContent = statCellContent;

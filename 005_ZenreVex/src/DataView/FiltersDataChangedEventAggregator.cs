@@ -6,6 +6,12 @@ namespace ZenreVex.DataView
   /// </summary>
   public class FiltersDataChangedEventAggregator : PlayerDataEventAggregator<PsdChangedEventArgs>
   {
+    /// <summary>Hears every PSD change for as long as the aggregator lives (a weak subscription).</summary>
+    public FiltersDataChangedEventAggregator()
+    {
+      global::Common.Workflow.EventAggregator.GetEvent<PsdChanged>().Subscribe(OnPsdChanged);
+    }
+
     private void OnPsdChanged(PsdChangedEventArgs e)
     {
       // ForEach throws if ChangedFiltersIds is null. An empty list raises nothing.

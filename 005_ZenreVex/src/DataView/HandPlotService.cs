@@ -2,11 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Common;
-using Common.Logging;
 using ZenreVex.DataView.Controls;
 using ZenreVex.Database;
 using ZenreVex.ParseAndProcess;
-using SmartLOG;
 
 namespace ZenreVex.DataView
 {

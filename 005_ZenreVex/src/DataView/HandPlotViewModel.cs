@@ -1,18 +1,10 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Windows;
 using Common;
-using Common.Logging;
 using ZenreVex.Common;
-using ZenreVex.Common.Player;
 using ZenreVex.Database;
-using ZenreVex.ParseAndProcess.ParseBehaviors;
-using ZenreVex.ParseAndProcess.Actions;
 using ZenreVex.Poker;
-using Tournament = ZenreVex.Poker.Tournament;
-using SmartLOG;
 using ZenreVex.ParseAndProcess;
-using Common.WPF;
-using ZenreVex.Database.Stat;
 
 namespace ZenreVex.DataView
 {

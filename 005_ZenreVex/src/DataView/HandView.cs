@@ -52,6 +52,31 @@ namespace ZenreVex.DataView
         /// </summary>
         public FrameworkElement MarkedHandLabel => _markedHandLabel ?? (_markedHandLabel = new MarkedHandLabelView());
 
+        public HandView(Hand hand, string playerInFocus) : this(HandViewProps.Create(hand).Player(playerInFocus).Build())
+        {
+        }
+
+        /// <summary>
+        /// Columns: the cards and actions, then the blinds and date; a marked hand shows its label.
+        /// The view drags its hand.
+        /// </summary>
+        public HandView(HandViewProps props)
+        {
+            this.props = props;
+            hand = props.Hand;
+            playerInFocus = props.ProvidePlayerInFocus();
+            filterGroupAbbr = props.Group?.Name;
+            cardsRootPanel = new StackPanel { Orientation = Orientation.Horizontal };
+            ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
+            ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
+            ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
+            isMarked = _markedHandsProvider != null && _markedHandsProvider.IsHandMarked(hand);
+            UpdateView();
+            BuildMenu(hand);
+            StartDragEvent.SetEnabled(this, true);
+            StartDragEvent.AddDragInitiatedHandler(this, OnPreviewDragInitiated);
+        }
+
         private void OnPreviewDragInitiated(object sender, RoutedEventArgs e)
         {
             try

@@ -25,6 +25,17 @@ namespace ZenreVex.DataView
 
         private const int MaxHandsCount = 500;
 
+        public HandsContainerViewLogical(StatisticsViewData statisticsViewData, StatisticsViewContext context, Filter filter, Size maximumSize, bool? preflopHandsFlag = null)
+        {
+            this.statisticsViewData = statisticsViewData;
+            this.context = context;
+            this.filter = filter;
+            this.maximumSize = maximumSize;
+            this.preflopHandsFlag = preflopHandsFlag;
+            isPreflop = filter != null && filter.IsPreflopFilter();
+            newHandIds = new List<int>();
+        }
+
         /// <summary>
         /// Queues the id of the most recent hand in the current stat data and flags a redraw.
         /// Nothing is queued when any link in the chain (filter, stat data, diagram data, hand
@@ -136,7 +147,7 @@ namespace ZenreVex.DataView
                         : handsIds
                             .Last(x => x.HandId == hand.IdInDatabase)
                             .FilterGroupId
-                            .Cast<int>()
+                            .GetFilterGroupLongId()
                             .GetEntity<FilterGroup>();
                 }
 

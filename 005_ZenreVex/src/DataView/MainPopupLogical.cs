@@ -9,7 +9,7 @@ using System.Windows.Controls;
 
 namespace ZenreVex.DataView
 {
-	public class MainPopupLogical : PopupViewLogical
+	public partial class MainPopupLogical : PopupViewLogical
 	{
 		public StatisticsViewData Data { get; set; }
 		public StatisticsViewContext Context { get; set; }

@@ -43,6 +43,11 @@ namespace ZenreVex.DataView
                 if ((c.NewValue as NoteTabData)?.HandFlowDocument != null)
                     SetDocument(((NoteTabData) c.NewValue).HandFlowDocument);
             };
+            AllowDrop = true;
+            AddHandler(DragOverEvent, new DragEventHandler(OnDragOver), true);
+            AddHandler(DropEvent, new DragEventHandler(OnDrop), true);
+            AddHandler(MouseLeftButtonUpEvent, new MouseButtonEventHandler(Notebox_OnClick), true);
+            KeyUp += Notebox_OnKeyUp;
         }
 
         public bool IsEmpty

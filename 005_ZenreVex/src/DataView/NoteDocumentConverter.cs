@@ -15,6 +15,11 @@ namespace ZenreVex.DataView
     {
         private readonly PlayerAliasKey _playerAlias;
 
+        public NoteDocumentConverter(PlayerAliasKey playerAlias)
+        {
+            _playerAlias = playerAlias;
+        }
+
         public FlowDocument Convert(NoteBoxData data)
         {
             FlowDocument result = null;

@@ -16,6 +16,22 @@ namespace ZenreVex.DataView
 
         private NotesIconManualViewModel notesViewModel => (NotesIconManualViewModel)DataContext;
 
+        /// <summary>
+        /// A left click opens the player's notes, a right click the colour marker with the last
+        /// hands; the nearly transparent background takes the clicks.
+        /// </summary>
+        public NotesIconManualView()
+        {
+            InitializeComponent();
+            Background = "#01000000".ToBrush();
+            MouseLeftButtonUp += (s, e) => CreateWindow().Show();
+            MouseRightButtonUp += (s, e) =>
+            {
+                CreateMarkerWindow().Show();
+                e.Handled = true;
+            };
+        }
+
         private Window CreateWindow()
         {
             // In table-stats mode with a known player, notes are keyed to that single player

@@ -11,6 +11,12 @@ namespace ZenreVex.DataView
         private readonly StatisticsViewData statData;
         private readonly StatisticsViewContext Context;
 
+        public NotesIconViewLogical(StatisticsViewData statData, StatisticsViewContext context)
+        {
+            this.statData = statData;
+            Context = context;
+        }
+
         /// <summary>
         /// Fixed 15-pixel height with at least 20 pixels of width. The view model is built from the
         /// element's player and game-type option.

@@ -27,7 +27,7 @@ namespace ZenreVex.DataView
         /// </summary>
         public static readonly DependencyProperty ChildPopupWindowProperty = DependencyProperty.RegisterAttached("ChildPopupWindow", typeof(Window), typeof(PopupTreeHelper));
         public static readonly DependencyProperty CreatePopupFuncProperty = DependencyProperty.RegisterAttached("CreatePopupFunc", typeof(Func<Window>), typeof(PopupTreeHelper));
-        public static readonly DependencyProperty ParentDrawnElementProperty = DependencyProperty.RegisterAttached("ParentDrawnElement", typeof(IDrawnElement), typeof(PopupTreeHelper));
+        public static readonly DependencyProperty ParentDrawnElementProperty = DependencyProperty.RegisterAttached("ParentDrawnElement", typeof(object), typeof(PopupTreeHelper));
         /// <summary>
         /// Mouse cursor position when popup-window was shown.
         /// </summary>

@@ -25,7 +25,7 @@ using Grid = System.Windows.Controls.Grid;
 
 namespace ZenreVex.DataView
 {
-	public class PreflopDiagramViewLogical : GridLogical
+	public partial class PreflopDiagramViewLogical : GridLogical
 	{
 		private readonly PreflopDiagramOptions _options;
 		private readonly StatisticsViewData _data;
@@ -57,7 +57,7 @@ namespace ZenreVex.DataView
 
 			// The rebuild happens only when the newest hand is not yet in any cell. No stat data,
 			// or a hand id of 0, leaves the current cells untouched.
-			if(!lastHandId.HasValue || lastHandId.Value == 0 || !Cells.Any(x => x.CallHands.Contains(lastHandId.Value) || x.RaiseHands.Contains(lastHandId.Value)))
+			if(!lastHandId.HasValue || lastHandId.Value == 0 || Cells.Any(x => x.CallHands.Contains(lastHandId.Value) || x.RaiseHands.Contains(lastHandId.Value)))
 				return;
 
 			// RequiresUpdate is set before the cells are cleared and refilled, so the caller

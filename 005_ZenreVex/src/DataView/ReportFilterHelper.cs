@@ -10,7 +10,7 @@ namespace ZenreVex.DataView
     /// <summary>
     /// Helps to filter report list.
     /// </summary>
-    public class ReportFilterHelper
+    public partial class ReportFilterHelper
     {
         #region Fields
 

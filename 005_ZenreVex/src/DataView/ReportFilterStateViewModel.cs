@@ -6,6 +6,7 @@ using System.Linq;
 using System.Windows.Input;
 using Common;
 using ZenreVex.DataView.Reports;
+using ZenreVex.Model;
 using ZenreVex.Poker;
 using ZenreVex.Properties;
 using Microsoft.Practices.Prism;
@@ -17,7 +18,7 @@ namespace ZenreVex.DataView
     /// loaded model (_appliedFilter, kept as a separate clone), and the chips in FilterCells. A
     /// null filter and one that hits all hands both mean "no filter".
     /// </summary>
-    public class ReportFilterStateViewModel : ObservableObject, IActiveReportFilterProvider
+    public partial class ReportFilterStateViewModel : ObservableObject, IActiveReportFilterProvider
     {
         private readonly IReportFiltersStateChangedObserver _reportFiltersStateChangedObserver;
         private ReportFiltersStateInfo _reportFilterStateInfo;

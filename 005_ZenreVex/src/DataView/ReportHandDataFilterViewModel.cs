@@ -13,7 +13,7 @@ namespace ZenreVex.DataView
     /// ReportHandDataFilter. It also acts as the observer for its range editors, so any range
     /// change republishes the whole filter.
     /// </summary>
-    public class ReportHandDataFilterViewModel :
+    public partial class ReportHandDataFilterViewModel :
         global::Common.ViewModelBase<ReportHandDataFilter>,
         IRangeChangedObserver
     {

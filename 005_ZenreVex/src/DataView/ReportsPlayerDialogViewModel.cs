@@ -1,6 +1,5 @@
 using Common;
 using ZenreVex.DataView;
-using ZenreVex.Game;
 using System;
 using System.Collections.Generic;
 

@@ -5,8 +5,6 @@ using ZenreVex.DataModel;
 using System.Windows.Media.Effects;
 using Common;
 using ZenreVex.DataView;
-using ZenreVex.Game;
-using ZenreVex.Map;
 using ZenreVex.Poker;
 using ZenreVex.Common;
 

@@ -15,7 +15,7 @@ using ZenreVex.Properties;
 
 namespace ZenreVex.DataView
 {
-    public class ReportsWindowViewModel : ObservableObject, IPlayerDialogObserver
+    public partial class ReportsWindowViewModel : ObservableObject, IPlayerDialogObserver
     {
         private TournamentInfoRepository _tournamentInfoRepo;
         private PlayersRepository _playersRepo;

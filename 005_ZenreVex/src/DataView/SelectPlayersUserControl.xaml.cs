@@ -1,8 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using Common;
-using ZenreVex.Game;
-using ZenreVex.Map;
 using ZenreVex.DataModel;
 using ZenreVex.Poker;
 using ZenreVex.Common;

@@ -14,7 +14,7 @@ namespace ZenreVex.DataView
     /// Holds separate cash and tournament session views and shows one at a time; the selected
     /// player, date range and mode are written to ConfigSessions as they change.
     /// </summary>
-    public class SessionsWindowViewModel: ObservableObject, IPlayerDialogObserver, IDisposable
+    public partial class SessionsWindowViewModel: ObservableObject, IPlayerDialogObserver, IDisposable
     {
         private PlayersRepository mRepository;
         private ReportDateRangeViewModel dateRangeVm;

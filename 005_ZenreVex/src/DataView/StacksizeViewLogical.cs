@@ -5,7 +5,6 @@ using System.Linq;
 using ZenreVex.Common;
 using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
-using ZenreVex.RecognitionLogic;
 using Common;
 
 namespace ZenreVex.DataView
@@ -21,6 +20,7 @@ namespace ZenreVex.DataView
             this.statCellContent = statCellContent;
             this.context = context;
             Update(statCellContent, data, context);
+            context.PlayerStacksizeDataChangedEventAggregator?.Subscribe(data.Player, UpdateStacksizeInBbDependingOfPlayer);
         }
 
         /// <summary>

@@ -17,8 +17,7 @@ using ZenreVex.Hud;
 using ZenreVex.Hud.Helpers;
 using ZenreVex.Model;
 using ZenreVex.Poker;
-using ZenreVex.PokerClient;
-using ZenreVex.StatsParser;
+using Border = System.Windows.Controls.Border;
 
 namespace ZenreVex.DataView
 {
@@ -35,6 +34,23 @@ namespace ZenreVex.DataView
 		public NicknameRoom? Player { get; set; }
 
 		public PlayerAliasKey PlayerAliasKey { get; set; }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public StatPageItemViewLogical(StatPageItem statPageItem, StatisticsViewData data, StatisticsViewContext context, HudDeltaParams hudDeltaParams)
+		{
+			StatPageItem = statPageItem;
+			Data = data;
+			Context = context;
+			HudDeltaParams = hudDeltaParams;
+			Player = context.Player ?? (data.PlayerInHand != null ? data.Player : (NicknameRoom?)null);
+			PlayerAliasKey = data.PlayerAliasKey;
+			BorderOptions = statPageItem.Border;
+			var content = ManualTreeHelper.CreateContentLogical(statPageItem, data, context);
+			if (content != null)
+				AddLogicalChild(content);
+			if (context.IsHud)
+				Workflow.EventAggregator.GetEvent<StatPageItemMovedInHud>().Subscribe(OnStatPageItemMoved);
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override FrameworkElement GetRootView()

@@ -1,3 +1,11 @@
+using System;
+using System.Collections.Generic;
+using ZenreVex.Common;
+using ZenreVex.DataModel;
+using ZenreVex.Model;
+using ZenreVex.Poker;
+using ZenreVex.RangeResearch;
+
 namespace ZenreVex.DataView
 {
     /// <summary>
@@ -31,6 +39,36 @@ namespace ZenreVex.DataView
 
         public bool IsHerosStatistics => IsHerosStatisticsMode;
 
+        /// <summary>The player the view is for (HUD), when one player is meant.</summary>
+        public NicknameRoom? Player;
+        public NicknameRoom HeroPlayer;
+        /// <summary>The key statistics are read under; PlayerAliasKeyBuf keeps an alias key while table statistics mode narrows it to one player.</summary>
+        public PlayerAliasKey? PlayerAliasKey;
+        public PlayerAliasKey? PlayerAliasKeyBuf;
+        public PopupProfile PopupProfile;
+        /// <summary>The statistics of the current table (table statistics mode).</summary>
+        public PlayerStatisticsData TablePsd;
+        public List<NoteGroup> NoteGroups;
+        public RangeReport RangeReseachReport;
+        public Filter RangeResearchReportCustomFilter;
+
+        public FiltersDataChangedEventAggregator FilterStatDataEventAggregator;
+        public DisplayDataChangedEventAggregator DisplayDataEventAggregator;
+        public PlayerBadgeActivatedEventAggregator BadgeActivatedEventAggregator;
+        public PlayerBadgeDeactivatedEventAggregator BadgeDeactivatedEventAggregator;
+        public ExpressionStatChangedEventAggregator ExpressionEventAggregator;
+        /// <summary>The HUD's stack changes (the stack cells follow them as the hand goes on).</summary>
+        public PlayerStacksizeDataChangedEventAggregator PlayerStacksizeDataChangedEventAggregator;
+
+        /// <summary>Content of a pack is shown only when the licence lists the pack as purchased.</summary>
+        public bool IsPackPurchased(string packId) => packId != null && PacksProvider.PurchasedPacksIds.Contains(packId);
+
+        public StatisticsViewContext WithPlayer(NicknameRoom player)
+        {
+            Player = player;
+            return this;
+        }
+
         public StatisticsViewContext TableStatsMode(bool isTableStatsMode)
         {
             IsTableStatsMode = isTableStatsMode;
@@ -38,5 +76,12 @@ namespace ZenreVex.DataView
         }
 
         public StatisticsViewContext Clone() => (StatisticsViewContext)MemberwiseClone();
+
+        public StatisticsViewContext Clone(Action<StatisticsViewContext> change)
+        {
+            var clone = Clone();
+            change(clone);
+            return clone;
+        }
     }
 }

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using ZenreVex.Common;
 using ZenreVex.Model;
-using ZenreVex.RecognitionLogic;
 using Common;
 
 namespace ZenreVex.DataView

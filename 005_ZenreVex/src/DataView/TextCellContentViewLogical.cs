@@ -14,6 +14,20 @@ namespace ZenreVex.DataView
 		protected readonly StatisticsViewContext Context;
 		protected double Opacity;
 
+		public TextCellContentViewLogical(TextCellContent logical, StatisticsViewData data, StatisticsViewContext context)
+		{
+			_logical = logical;
+			Data = data;
+			Context = context;
+			Opacity = 1;
+			Text = logical.Text;
+			FontOptions = (logical.FontOptions ?? FontOptions.Default).Clone();
+			HorizontalAlignment = logical.HorizontalAlignment;
+			VerticalAlignment = logical.VerticalAlignment;
+			if (logical.ColorRanges != null && logical.ColorRanges.Count > 0 && logical.ColorRangesDependancyId != 0)
+				OnColorDependancyFilterDataChanged();
+		}
+
 		public void OnColorDependancyFilterDataChanged()
 		{
 			// The cell's own stat data wins. Otherwise the value is looked up by

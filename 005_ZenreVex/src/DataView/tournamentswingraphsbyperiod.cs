@@ -15,7 +15,7 @@ namespace ZenreVex.DataView
 	/// <summary>
 	/// Tabs of win graphs over four periods; a period with no tournaments gets no tab.
 	/// </summary>
-	public class TournamentsWinGraphsByPeriod : MaterialTabControl
+	public partial class TournamentsWinGraphsByPeriod : MaterialTabControl
 	{
 		private readonly PlayerReportData _playerReportData;
 		readonly Lazy<Style> ManualPopupStyle = new Lazy<Style>(() => (Style)Application.Current.FindResource("ManualPopupStyle"));

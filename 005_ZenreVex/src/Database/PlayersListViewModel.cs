@@ -206,7 +206,7 @@ namespace ZenreVex.Database
                 RaisePropertyChanged(nameof(IsInCashMode));
 
                 // Switching mode also moves the sort column to the hand count of that mode.
-                SortingColumnId = value ? nameof(PlayerInListViewModel.HandsCash) : nameof(PlayerInListViewModel.HandsTournaments);
+                SortingColumnId = value ? "HandsData.WinningsSummary.CashWinData.HandsCount" : "HandsData.WinningsSummary.TournamentsWinData.HandsCount";
             }
         }
         #endregion
@@ -413,6 +413,40 @@ namespace ZenreVex.Database
         public bool _isProcessingStatiscsCleared = false;
 
         #endregion
+
+        /// <summary>
+        /// Filters from the settings (the widest when none is saved), the search box, and the
+        /// rebuilds on import and alias changes; the list is filled at once when the players are loaded.
+        /// </summary>
+        public PlayersListViewModel()
+        {
+            _playersRepository = Workflow.Get<PlayersRepository>();
+            _statsRepository = Workflow.Get<PlayersBaseStatsRepository>();
+            _notesProvider = Workflow.Get<PlayerNotesProvider>();
+            _playerAliasesRepository = Workflow.Get<Common.Repository<PlayerAlias>>();
+
+            ConfigPlayersList.I.PlayersCashFilter = ConfigPlayersList.I.PlayersCashFilter ?? PlayersCashFilterViewModel.CreateDefault();
+            ConfigPlayersList.I.PlayersTournamentsFilter = ConfigPlayersList.I.PlayersTournamentsFilter ?? PlayersTournamentsFilterViewModel.CreateDefault();
+            CashFilter = new PlayersCashFilterViewModel(ConfigPlayersList.I.PlayersCashFilter, OnCashSelectionChanged);
+            TournamentsFiter = new PlayersTournamentsFilterViewModel(ConfigPlayersList.I.PlayersTournamentsFilter, OnTournamentsSelectionChanged);
+            SearchBox = new SearchBoxViewModel(this);
+            RefreshCommand = new RelayCommand(RefreshExecute);
+            OpenPlayersPopupCommand = OpenMainPopupCommand;
+            _isExpanded = ConfigPlayersList.I.IsExpanded;
+
+            var events = Workflow.EventAggregator;
+            events.GetEvent<Import.ManualImportStopped>().Subscribe(OnFullHistoryLoadFinished);
+            events.GetEvent<Import.HandAutoImported>().Subscribe(OnHandProcessed);
+            events.GetEvent<MultiEntityCreated<PlayerAlias>>().Subscribe(OnAliasAdded);
+            events.GetEvent<MultiEntitySaved<PlayerAlias>>().Subscribe(OnAliasChanged);
+            events.GetEvent<MultiEntityDeleted<PlayerAlias>>().Subscribe(OnAliasRemoved);
+
+            // Not loaded yet: the Refresh button fills the list once they are.
+            if (_playersRepository.IsLoaded && _statsRepository.IsLoaded)
+                OnFullHistoryLoadFinished(null);
+            else
+                IsRefreshRequired = true;
+        }
 
         /// <summary>
         /// Builds one list entry that merges the hands and base stats of every nickname in the

@@ -15,7 +15,7 @@ namespace ZenreVex.Hud
 	/// Logical owner of one table's HUD menu. Dragging it publishes a relative delta so other menus
 	/// with equal delta parameters can move by the same amount.
 	/// </summary>
-	public class HudMenuLogical : FrameworkElementLogical
+	public partial class HudMenuLogical : FrameworkElementLogical
 	{
 		private readonly StatisticsViewContext _statisticsViewContext;
 

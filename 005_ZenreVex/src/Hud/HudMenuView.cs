@@ -5,7 +5,7 @@ namespace ZenreVex.Hud
 	/// <summary>
 	/// Appearance comes from elsewhere. Behaviour is attached in HudMenuLogical.GetRootView.
 	/// </summary>
-	public class HudMenuView : UserControl
+	public partial class HudMenuView : UserControl
 	{
 	}
 }

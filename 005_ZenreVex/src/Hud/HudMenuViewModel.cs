@@ -17,7 +17,7 @@ using ZenreVex.Model;
 
 namespace ZenreVex.Hud
 {
-	public class HudMenuViewModel : ObservableObject
+	public partial class HudMenuViewModel : ObservableObject
 	{
 		private bool _isPopupsDisabled;
 
@@ -138,7 +138,7 @@ namespace ZenreVex.Hud
 				{
 					return true;
 				}
-				if (allAction.Type == ActionType.FOLD)
+				if (allAction.Type == Poker.ActionTypes.Fold)
 				{
 					continue;
 				}

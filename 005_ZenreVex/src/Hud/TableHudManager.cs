@@ -58,6 +58,19 @@ namespace ZenreVex.Hud
         public IntPtr TableHwnd { get => _tableHwnd; set => _tableHwnd = value; }
         public Rooms Room { get => _room; set => _room = value; }
         public HudData CurrentHudData { get => _currentHudData; private set => _currentHudData = value; }
+
+        public TableHudManager(IntPtr tableHwnd, Rooms room)
+        {
+            _lock = new object();
+            _tableHwnd = tableHwnd;
+            _room = room;
+            _config = Workflow.Get<IRegHelper>();
+            _dynamicHandsFlow = new TableDynamicHandsFlow();
+            _tablesPsdCache = Workflow.Get<TablesPsdCache>();
+            _handMassageProviders = new Dictionary<SideSoftware, HandFromMessageManager>();
+            _playersInTableStatsMode = new List<string>();
+            Log = LogSessions.GetTableSession(tableHwnd);
+        }
         
         public void HandleDynamicMsg(DynamicMessagesSequence msg)
         {
@@ -407,6 +420,7 @@ _lastProcessedMessageIndex={_lastProcessedMessageIndex}
                             try
                             {
                                 _tableHudViewManager.Create(_hudViewLogical, hudData, Log);
+                                IsHudCreated = true;
                             }
                             catch (Exception ex)
                             {
@@ -414,10 +428,6 @@ _lastProcessedMessageIndex={_lastProcessedMessageIndex}
                                 IsHudCreated = false;
                             }
                         }).Wait();
-
-                    // This runs after the dispatcher call has finished, so it sets true even when
-                    // the catch above has just set it false.
-                    IsHudCreated = true;
                 }
             }
             finally

@@ -42,6 +42,9 @@ namespace ZenreVex.Import
         /// <summary>0 when the short id was given to no filter.</summary>
         public int GetFilterId(short shortId) => _filterIds.GetLongId(shortId);
 
+        /// <summary>0 when the short id was given to no filter group.</summary>
+        public int GetFilterGroupId(int shortId) => _groupIds.GetLongId(shortId);
+
         /// <summary>Every filter (the hand options decide per hand, game type included, whether it applies).</summary>
         public List<FilterCheckProxy> GetFiltersGraphToImport(GameType gameType)
         {

@@ -23,5 +23,10 @@ namespace ZenreVex.Model
 
         [ProtoMember(4)]
         public bool IsReg;
+
+        /// <summary>
+        /// The name, as lists show it (empty for the "no marker" entry).
+        /// </summary>
+        public override string ToString() => Name;
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using ProtoBuf;
+using ZenreVex.Common;
 using ZenreVex.Poker;
 
 namespace ZenreVex.Model
@@ -26,5 +27,22 @@ namespace ZenreVex.Model
 		/// <summary>Tells regulars from fish in this game type (RegHelper).</summary>
 		[ProtoMember(4)]
 		public FishRegOption FishRegOption = new FishRegOption();
+
+		/// <summary>The popup profile of this game type's main popups; 0 for none.</summary>
+		[ProtoMember(5)]
+		public int PopupProfileId;
+
+		public PopupProfile PopupProfile => PopupProfileId.GetEntity<PopupProfile>();
+
+		/// <summary>A short name for lists and logs, e.g. "NL Holdem cash #3".</summary>
+		public override string ToString()
+		{
+			if (GameType == null)
+				return "#" + Id;
+			string limit = GameType.IsNoLimit ? "NL " : GameType.IsPotLimit ? "PL " : GameType.IsLimit ? "FL " : "";
+			string game = GameType.IsHoldem ? "Holdem" : GameType.IsOmaha ? "Omaha" : "any game";
+			string kind = GameType.IsCash ? " cash" : GameType.IsTourney ? " tourney" : "";
+			return limit + game + kind + " #" + Id;
+		}
 	}
 }

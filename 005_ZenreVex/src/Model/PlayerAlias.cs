@@ -11,7 +11,7 @@ namespace ZenreVex.Model
     /// joined. An integrated alias is shown in place of its nicknames (HUD, stats building).
     /// </summary>
     [ProtoContract]
-    public class PlayerAlias : MultiEntity
+    public class PlayerAlias : MultiEntity, IPlayersProvider
     {
         [ProtoMember(1)]
         private List<AliasPlayer> players = new List<AliasPlayer>();

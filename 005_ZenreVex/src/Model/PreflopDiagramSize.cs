@@ -9,5 +9,7 @@ namespace ZenreVex.Model
         public double Edge;
         public bool ShowGridLines;
         public bool ShowCardMarkers;
+        /// <summary>Rounding of the diagram's corners; 0 for square ones.</summary>
+        public double CornerRadius;
     }
 }

@@ -97,6 +97,30 @@ namespace ZenreVex.ParseAndProcess
 
 		public bool IsCardsKnown => PocketCards != null;
 
+		/// <summary>The stack behind as the hand goes on, in big blinds.</summary>
+		public double StacksizeInBBDynamic => Hand.BBAmount > 0 ? (InitialStacksize - InvestmentInHand) / Hand.BBAmount : 0;
+
+		/// <summary>The stack behind against the deepest other player still in the hand, in big
+		/// blinds; null when nobody else is in.</summary>
+		public double? EffStacksizeInBBDynamic
+		{
+			get
+			{
+				var others = Hand.Players.Where(x => x != this && !x.IsFolded && !x.IsSittingOut).ToList();
+				return others.Count == 0 ? (double?)null : Math.Min(StacksizeInBBDynamic, others.Max(x => x.StacksizeInBBDynamic));
+			}
+		}
+
+		/// <summary>The stack behind against the hero's, in big blinds; null without a hero in the hand.</summary>
+		public double? EffStacksizeVsHeroInBBDynamic
+		{
+			get
+			{
+				var hero = Hand.Players.FirstOrDefault(x => x.IsHero);
+				return hero == null || hero.IsFolded ? (double?)null : Math.Min(StacksizeInBBDynamic, hero.StacksizeInBBDynamic);
+			}
+		}
+
 		public PocketCardsHoldem PocketCardsHoldem => PocketCards as PocketCardsHoldem;
 
 		public List<Card> ListCards => PocketCards?.Cards.ToList();

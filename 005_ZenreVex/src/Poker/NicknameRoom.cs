@@ -1,9 +1,10 @@
 using System;
+using System.Collections.Generic;
 
 namespace ZenreVex.Poker
 {
     /// <summary>A player identified by nickname within one room.</summary>
-    public struct NicknameRoom : IEquatable<NicknameRoom>
+    public struct NicknameRoom : IEquatable<NicknameRoom>, IPlayersProvider
     {
         public readonly string Nickname;
         public readonly Rooms Room;
@@ -21,6 +22,8 @@ namespace ZenreVex.Poker
         public override int GetHashCode() => unchecked(((Nickname?.GetHashCode() ?? 0) * 397) ^ (int) Room);
 
         public override string ToString() => Nickname + " (" + Room + ")";
+
+        public IEnumerable<NicknameRoom> GetPlayers() => new[] { this };
     }
 
     public static class NicknameRoomExtensions

@@ -29,6 +29,10 @@ namespace ZenreVex.PopupHudEditor
 
         #endregion
 
+        public DisplayOptionsViewModel(DisplayOptions model) : base(model)
+        {
+        }
+
         public static List<Rooms> _allRoomsList;
 
         /// <summary>

@@ -28,6 +28,11 @@ namespace ZenreVex.PopupHudEditor
         internal CollapsableHeaderedPanel FiltersTreeView;
         internal CollapsableHeaderedPanel PropertiesView;
         private bool _contentLoaded;
+        public EditorWindow()
+        {
+            this.InitializeComponent();
+            this.KeyDown += this.OnKeyDown;
+        }
         /// <summary>
         /// Loads the markup at most once. A second call does nothing because _contentLoaded is
         /// already set.

@@ -1,8 +1,7 @@
 using System;
 using Common;
-using Common.Workflow;
+using static Common.Workflow;
 using ZenreVex.Common;
-using ZenreVex.Common.Filter;
 using ZenreVex.Common.UndoRedo.Zenmenia;
 using ZenreVex.Model;
 

@@ -1,6 +1,5 @@
 using Common;
 using ZenreVex.Common;
-using ZenreVex.Common.Filter;
 using ZenreVex.Common.UndoRedo.Zenmenia;
 using ZenreVex.Model;
 

@@ -6,7 +6,6 @@ using System.Windows.Input;
 using Common;
 using ZenreVex.Common;
 using ZenreVex.Common.UndoRedo.Zenmenia;
-using ZenreVex.HudLabels;
 using ZenreVex.Model;
 
 namespace ZenreVex.PopupHudEditor

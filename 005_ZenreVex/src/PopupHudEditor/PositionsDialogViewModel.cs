@@ -11,6 +11,14 @@ namespace ZenreVex.PopupHudEditor
 	/// </summary>
 	public class PositionsDialogViewModel : ViewModelBase<Positions>
 	{
+		public PositionsDialogViewModel(Positions model) : base(model)
+		{
+			CheckAllCommand = new RelayCommand(DoCheckAll);
+			UncheckAllCommand = new RelayCommand(DoUncheckAll);
+			PropertyChanged += ModelChanged;
+			ModelChanged(this, new PropertyChangedEventArgs(null));
+		}
+
 		/// <summary>
 		/// Each flag is tested on its own, so any combination of seats, including none, round-trips
 		/// through GetModel.

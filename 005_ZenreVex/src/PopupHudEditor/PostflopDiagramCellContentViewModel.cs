@@ -27,6 +27,13 @@ namespace ZenreVex.PopupHudEditor
       private bool _divideValuesByWtsd;
       private string _filterName;
 
+      public PostflopDiagramCellContentViewModel(PostflopDiagramCellContent model, StatsTableCellViewModel cell, UndoRedoManager undoRedoManager, bool setModel) : base(model, setModel, cell)
+      {
+         _undoRedoManager = undoRedoManager;
+         _parentCell = cell;
+         _dragObserver = new CellContentDragObserver(this);
+      }
+
       #region Using by serializator
 
       public StatsTableCellViewModel ParentCell

@@ -1,6 +1,5 @@
 using Common;
 using ZenreVex.Common;
-using ZenreVex.Common.Commands;
 using ZenreVex.Common.UndoRedo.Zenmenia;
 using ZenreVex.DataView;
 
@@ -10,6 +9,12 @@ namespace ZenreVex.PopupHudEditor
     {
         private readonly PreflopDiagramViewModel diagram;
         private readonly UndoRedoManager undoRedoManager;
+
+        public PreflopDiagramPageItemViewModel(ZenreVex.Model.StatPageItem model, PreflopDiagramViewModel diagram, UndoRedoManager undoRedoManager, object parent) : base(model, diagram, undoRedoManager, parent)
+        {
+            this.diagram = diagram;
+            this.undoRedoManager = undoRedoManager;
+        }
 
         /// <summary>
         /// Snaps the diagram to the nearest allowed size after a resize so its width always matches

@@ -1,11 +1,9 @@
 using System.Windows.Input;
 using Common;
 using ZenreVex.Common;
-using ZenreVex.Common.Commands;
 using ZenreVex.Common.UndoRedo.Zenmenia;
 using ZenreVex.Config;
 using ZenreVex.DataView;
-using ZenreVex.HandViewer.HandDataConverter;
 using ZenreVex.Model;
 
 namespace ZenreVex.PopupHudEditor
@@ -21,6 +19,13 @@ namespace ZenreVex.PopupHudEditor
         private double edge;
         private ICommand increasePreflopDiagramSizeCommand;
         private ICommand decreasePreflopDiagramSizeCommand;
+
+        public PreflopDiagramViewModel(PreflopDiagramOptions model, UndoRedoManager undoRedoManager, object parent) : base(model, undoRedoManager, parent)
+        {
+            this.undoRedoManager = undoRedoManager;
+            IncrementSizeCommand = new RelayCommand(IncrementSizeExecute);
+            DecrementSizeCommand = new RelayCommand(DecrementSizeExecute);
+        }
 
         public override PreflopDiagramOptions GetModel(PreflopDiagramOptions model)
         {

@@ -201,7 +201,7 @@ namespace ZenreVex.PopupHudEditor
             IsDisplayOptionsMarkerShown = model.DisplayOptions != null && !model.DisplayOptions.IsDefault();
             DisplayOptions.Changed += DisplayOptions_Changed;
 
-            Border = new BorderOptionsViewModel(model.Border);
+            Border = new BorderOptionsViewModel(model.Border ?? new Border());
 
             IsDisplayOptionsHidden = model.IsDisplayOptionsHidden;
         }
@@ -240,9 +240,8 @@ namespace ZenreVex.PopupHudEditor
             : base(model)
         {
             Content = content;
-			// Border starts as an empty default and is replaced by the model's border when
-			// SetModel runs.
-			Border = new BorderOptionsViewModel(new Border());
+			// SetModel has already run (in the base constructor) and set the model's border.
+			Border = Border ?? new BorderOptionsViewModel(new Border());
             Parent = parent;
 
             UndoRedoManager = undoRedoManager;
@@ -565,7 +564,7 @@ namespace ZenreVex.PopupHudEditor
             }
             else
             {
-                elementInPageClone = EditorFactory.GetViewModel(Content.GetModelBase().CloneByProto(), null, UndoRedoManager);
+                elementInPageClone = EditorFactory.GetViewModel(Content.GetModelBase().CloneByProto(), UndoRedoManager, null);
             }
 
             // The clone's bounds, options and border come from the current view state, written

@@ -9,7 +9,7 @@ namespace ZenreVex.PopupHudEditor
 	using ZenreVex.Model;
 
 
-	public class StatsTableCellViewModel : ViewModelBase<StatsTableCell>, IFocusable<StatsTableCellViewModel>, ISelectable<StatsTableCellViewModel>,
+	public partial class StatsTableCellViewModel : ViewModelBase<StatsTableCell>, IFocusable<StatsTableCellViewModel>, ISelectable<StatsTableCellViewModel>,
 		IDropReceiver<Filter>, IDropReceiver<Badge>, IDropReceiver<ExpressionStat>,
 		IDropReceiver<StatsTableCellViewModel>, IMultipleDragSource, IHasDisplayOptionsViewModel, IHasIsDisplayOptionsHidden
 	{
@@ -487,7 +487,7 @@ namespace ZenreVex.PopupHudEditor
 		}
 
 		/// <inheritdoc/>
-		public List<object> GetDragDatas()
+		public IEnumerable<object> GetDragDatas()
 		{
 			List<object> dragDatas = new List<object>();
 

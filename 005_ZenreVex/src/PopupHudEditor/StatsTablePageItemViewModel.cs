@@ -6,7 +6,7 @@ using ZenreVex.Common.UndoRedo.Zenmenia;
 
 namespace ZenreVex.PopupHudEditor
 {
-    public class StatsTablePageItemViewModel : StatPageItemViewModel
+    public partial class StatsTablePageItemViewModel : StatPageItemViewModel
     {
         private readonly StatsTableViewModel statsTableViewModel;
         private readonly UndoRedoManager undoRedoManager;

@@ -338,8 +338,8 @@ namespace ZenreVex.PopupHudEditor
         public IEnumerable<StatsTableCellViewModel> GetCellsIntersectingWith(Rect area)
         {
             var colBeginning = 0;
-            // colBeginning counts the leading columns that intersect the area.
-            while (IsColumnIntersectsWith(colBeginning, area))
+            // colBeginning is the first column that intersects the area.
+            while (colBeginning < ColumnsCount && !IsColumnIntersectsWith(colBeginning, area))
             {
                 colBeginning++;
             }
@@ -350,13 +350,13 @@ namespace ZenreVex.PopupHudEditor
             }
 
             int i;
-            for (i = 0; IsColumnIntersectsWith(i, area) && i < ColumnsCount; i++)
+            for (i = colBeginning; i < ColumnsCount && IsColumnIntersectsWith(i, area); i++)
             {
             }
 
             var colEnd = i - 1;
             var rowBeginning = 0;
-            while (IsRowIntersectsWith(rowBeginning, area))
+            while (rowBeginning < RowsCount && !IsRowIntersectsWith(rowBeginning, area))
             {
                 rowBeginning++;
             }
@@ -367,7 +367,7 @@ namespace ZenreVex.PopupHudEditor
             }
 
             int j;
-            for (j = 0; IsRowIntersectsWith(j, area) && j < RowsCount; j++)
+            for (j = rowBeginning; j < RowsCount && IsRowIntersectsWith(j, area); j++)
             {
             }
 

@@ -1,7 +1,7 @@
 namespace ZenreVex.Properties
 {
     /// <summary>The "Common" string resources (English).</summary>
-    public static class Common
+    public class Common
     {
         public static string Active => "Active";
         public static string All => "all";
@@ -17,6 +17,7 @@ namespace ZenreVex.Properties
         public static string Not => "Not";
         public static string Reports => "Reports";
         public static string SixMonths => "Six months";
+        public static string Stat => "Stat";
         public static string ThreeMonths => "Three months";
     }
 }

@@ -58,6 +58,37 @@ namespace ZenreVex.RangeResearch
         private bool isCustomFilterDialogAvailable;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
+        public RangeReportViewModel(RangeReport model, IRangeResearchDbService reportService) : base(model, false)
+        {
+            this.reportService = reportService;
+            this.AvailableRooms = Enum.GetValues(typeof(Rooms)).Cast<Rooms>().ToList();
+            this.AvailableGameTypes = ConfigGameTypes.I.GameTypes;
+            this.UpdatePopupProfiles();
+            this.UpdateAliases();
+            this.SetModel(model);
+            this.UpdateColorMarkers();
+
+            this.PropertyChanged += this.OnEntityChanged;
+            this.BaseStatsRange.Changed += this.OnBaseStatsRangeChanged;
+            this.Expression.PropertyChanged += this.OnExpressionChanged;
+            this.EventAggregator.GetEvent<global::Common.CompositeEvents.SingletonChanged<ConfigColorMarkers>>().Subscribe(this.OnColorMarkersChanged);
+            this.EventAggregator.GetEvent<global::Common.CompositeEvents.SingletonChanged<ConfigGameTypes>>().Subscribe(this.OnGameTypesChanged);
+            this.EventAggregator.GetEvent<MultiEntitySaved<PopupProfile>>().Subscribe(this.OnPopupProfilesChanged);
+            this.EventAggregator.GetEvent<MultiEntityCreated<PopupProfile>>().Subscribe(this.OnPopupProfileAdded);
+            this.EventAggregator.GetEvent<MultiEntityDeleted<PopupProfile>>().Subscribe(this.OnPopupProfileRemoved);
+            this.EventAggregator.GetEvent<MultiEntitySaved<PlayerAlias>>().Subscribe(this.OnAliasChanged);
+            this.EventAggregator.GetEvent<MultiEntityCreated<PlayerAlias>>().Subscribe(this.OnAliasAdded);
+            this.EventAggregator.GetEvent<MultiEntityDeleted<PlayerAlias>>().Subscribe(this.OnAliasRemoved);
+
+            RangeReportResultHeader header = reportService.GetReportHeader(model.Id);
+            if (header != null)
+            {
+                this.HasReportResult = true;
+                this.Result = new RangeReportResultViewModel(new RangeReportResult { Header = header });
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public override void SetModel(RangeReport model)
         {
             base.SetModel(model);
@@ -671,8 +702,8 @@ namespace ZenreVex.RangeResearch
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SaveReport()
         {
-            // Saves the base model only; the fields filled in by this class's GetModel override
-            // are not written here.
+            // base.GetModel() calls the virtual GetModel(Model), so this class's override writes
+            // every field of the form into the report before it is saved.
             base.GetModel().SaveEntity();
         }
 

@@ -1,15 +1,18 @@
+using Common;
 using ZenreVex.Common;
 
 namespace ZenreVex.RangeResearch
 {
     /// <summary>
-    /// Starts range research. What its callers fetch from Workflow (IRangeResearchDbService) is not in
-    /// the build yet; the issue that brings the range-research part (src/RangeResearch) in completes it.
+    /// Starts range research: the stored reports (Config\RangeReport) and the reports table of the
+    /// database.
     /// </summary>
     public class RangeResearchModule
     {
         public void Init()
         {
+            Workflow.RegisterInstance(new Repository<RangeReport>());
+            Workflow.RegisterInstance<IRangeResearchDbService>(new RangeResearchDbService());
             LogSessions.RangeResearch.LogMessage("Range research module initialized");
         }
     }

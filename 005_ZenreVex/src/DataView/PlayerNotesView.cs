@@ -1,0 +1,49 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using Common;
+using ZenreVex.Common;
+using ZenreVex.Database;
+using ZenreVex.DataModel;
+using ZenreVex.Model;
+
+namespace ZenreVex.DataView
+{
+    /// <summary>
+    /// A player's notes: the general notes (with "Add note"), his quick notes by note group, and
+    /// his notes on statistics by statistic.
+    /// </summary>
+    public class PlayerNotesView : UserControl
+    {
+        public PlayerAliasKey Player { get; }
+        public StatNotesListView GeneralNotes { get; }
+
+        public PlayerNotesView(PlayerAliasKey player, GameTypeOption gameType, IEnumerable<NoteGroup> noteGroups, StatisticsViewContext context)
+        {
+            Player = player;
+            var root = new StackPanel { MinWidth = 300 };
+            root.Children.Add(new TextBlock { Text = player.TitleUncachedOrThrow, FontWeight = FontWeights.Bold });
+
+            GeneralNotes = new StatNotesListView(player, 0) { Visibility = Visibility.Visible };
+            var addButton = new Button { Content = "Add note", HorizontalAlignment = HorizontalAlignment.Left };
+            addButton.Click += (s, e) => GeneralNotes.InsertNote(GeneralNotes.CreateEmptyNote(), 0).NoteBox.SetCaretBeforeFirstBlock();
+            root.Children.Add(addButton.WithMargin(0, 4, 0, 4));
+            root.Children.Add(GeneralNotes);
+
+            PlayerNotes notes = PlayerAliasNotesProvider.GetNotes(player);
+            foreach (NoteGroup group in noteGroups ?? Enumerable.Empty<NoteGroup>())
+            {
+                int count = notes?.Notes.Count(x => x.NoteGroupId == group.Id) ?? 0;
+                if (count > 0)
+                    root.Children.Add(new TextBlock { Text = $"{group.Title}: {count} hand(s)" });
+            }
+            foreach (var stat in notes?.Notes.Where(x => x.FilterId != 0).GroupBy(x => x.FilterId) ?? Enumerable.Empty<IGrouping<int, PlayerNote>>())
+            {
+                root.Children.Add(new TextBlock { Text = stat.Key.GetEntity<Filter>()?.Name ?? ("#" + stat.Key), FontWeight = FontWeights.Bold }.WithMargin(0, 6, 0, 0));
+                root.Children.Add(new StatNotesListView(player, stat.Key));
+            }
+            Content = root;
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace ZenreVex.Hud
+{
+    public partial class HudMenuView
+    {
+        public HudMenuView()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,111 @@
+using System.Collections.Generic;
+using System.Windows.Input;
+using Common;
+using ZenreVex.Common;
+using ZenreVex.Model;
+
+namespace ZenreVex.PopupHudEditor
+{
+    /// <summary>
+    /// The popup/HUD editor: the edited (root) popup, the popup whose tab is being worked on, the
+    /// element shown in the properties panel, and undo/redo of the current tab.
+    /// </summary>
+    public class EditorViewModel : ObservableObject
+    {
+        private PopupViewModel rootPopup;
+        private PopupViewModel selectedPopup;
+        private object selectedItem;
+        private bool allowDisplayOptions = true;
+        private bool allowNotesContainer = true;
+
+        public EditorViewModel()
+        {
+            UndoCommand = new RelayCommand(() => CurrentUndoRedoManager.Undo(), () => CurrentUndoRedoManager?.HasUndoOperations == true);
+            RedoCommand = new RelayCommand(() => CurrentUndoRedoManager.Redo(), () => CurrentUndoRedoManager?.HasRedoOperations == true);
+        }
+
+        public ICommand UndoCommand { get; }
+
+        /// <summary>
+        /// The stored filters, offered in the filters panel.
+        /// </summary>
+        public List<Filter> Filters => Workflow.Get<Repository<Filter>>()?.ListObjects;
+
+        public ICommand RedoCommand { get; }
+
+        public PopupViewModel RootPopup
+        {
+            get { return rootPopup; }
+            set
+            {
+                rootPopup = value;
+                RaisePropertyChanged(nameof(RootPopup));
+                SelectedPopup = value;
+            }
+        }
+
+        /// <summary>
+        /// The popup whose tabs are worked on: the root popup or a popup placed in one of its tabs.
+        /// </summary>
+        public PopupViewModel SelectedPopup
+        {
+            get { return selectedPopup; }
+            set
+            {
+                selectedPopup = value;
+                RaisePropertyChanged(nameof(SelectedPopup));
+            }
+        }
+
+        /// <summary>
+        /// What the properties panel shows: the last selected item or cell.
+        /// </summary>
+        public object SelectedItem
+        {
+            get { return selectedItem; }
+            set
+            {
+                selectedItem = value;
+                RaisePropertyChanged(nameof(SelectedItem));
+            }
+        }
+
+        public bool AllowDisplayOptions
+        {
+            get { return allowDisplayOptions; }
+            set
+            {
+                allowDisplayOptions = value;
+                RaisePropertyChanged(nameof(AllowDisplayOptions));
+            }
+        }
+
+        public bool AllowNotesContainer
+        {
+            get { return allowNotesContainer; }
+            set
+            {
+                allowNotesContainer = value;
+                RaisePropertyChanged(nameof(AllowNotesContainer));
+            }
+        }
+
+        /// <summary>
+        /// The history of the tab being worked on.
+        /// </summary>
+        public UndoRedoManager CurrentUndoRedoManager => SelectedPopup?.SelectedStatPage?.UndoRedoManager;
+
+        /// <summary>
+        /// Called when an item or a cell of the working area gets selected; a popup placed in a tab
+        /// becomes the popup worked on.
+        /// </summary>
+        public void OnItemInWorkingAreaSelected(object item)
+        {
+            SelectedItem = item;
+            if (item is PopupViewModel popup)
+            {
+                SelectedPopup = popup;
+            }
+        }
+    }
+}

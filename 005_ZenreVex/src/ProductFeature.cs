@@ -1,0 +1,20 @@
+namespace ZenreVex
+{
+    /// <summary>
+    /// A feature of the product that only a licence opens (see ProductPermissions).
+    /// </summary>
+    public class ProductFeature
+    {
+        private ProductFeature(string name)
+        {
+            Name = name;
+        }
+
+        public string Name { get; }
+
+        public static class ByWin
+        {
+            public static readonly ProductFeature MassCloneField = new ProductFeature("MassClone");
+        }
+    }
+}

@@ -1,0 +1,149 @@
+using System.Collections.Generic;
+using System.Linq;
+using Common;
+using Xunit;
+using ZenreVex.Common;
+using ZenreVex.Model;
+using ZenreVex.Packages;
+using ZenreVex.Poker;
+using ZenreVex.PopupHudEditor;
+
+namespace CalsaLia.Tests
+{
+    // The popup/HUD editor's view models without a window, and the stat-pack table readers.
+    public class EditorTests
+    {
+        static EditorTests()
+        {
+            ModelModule.LoadProtoMetadata();
+            new EditorModule().Initialize();
+        }
+
+        private static PopupViewModel NewPopup(params string[] tabs) =>
+            new PopupViewModel(new Popup(tabs.Select(x => new StatPage { Name = x })), null);
+
+        [Fact]
+        public void TabsAreAddedRemovedAndPastedWithUndo()
+        {
+            PopupViewModel popup = NewPopup("A", "B");
+
+            popup.AddNewTabCommand.Execute(null);
+            Assert.Equal(new[] { "A", "B", "New tab" }, popup.StatPages.Select(x => x.Name));
+            Assert.Same(popup.StatPages[2], popup.SelectedStatPage);
+
+            popup.RemoveTabCommand.Execute(popup.StatPages[0]);
+            Assert.Equal(new[] { "B", "New tab" }, popup.StatPages.Select(x => x.Name));
+            Assert.Same(popup.StatPages[0], popup.SelectedStatPage);
+
+            popup.TabsUndoRedoManager.Undo();
+            Assert.Equal(new[] { "A", "B", "New tab" }, popup.StatPages.Select(x => x.Name));
+            popup.TabsUndoRedoManager.Undo();
+            Assert.Equal(new[] { "A", "B" }, popup.StatPages.Select(x => x.Name));
+            popup.TabsUndoRedoManager.Redo();
+            Assert.Equal(3, popup.StatPages.Count);
+
+            ZenreVex.Common.Buffer.SetData(popup.StatPages[1]);
+            popup.PasteCommand.Execute(popup.StatPages[0]);
+            Assert.Equal(new[] { "B", "A", "B", "New tab" }, popup.StatPages.Select(x => x.Name));
+            Assert.NotSame(popup.StatPages[0], popup.StatPages[2]);
+            Assert.Equal("B", popup.GetModel(new Popup()).StatPages[0].Name);
+        }
+
+        [Fact]
+        public void TableCellsAreSelectedMergedCopiedAndUndone()
+        {
+            StatPageViewModel page = new PopupViewModel(new Popup(new[] { new StatPage { Name = "T" } }), null).StatPages[0];
+            var table = (StatsTableViewModel)page.AddTable(3, 2).Content;
+            var history = page.UndoRedoManager;
+            StatsTableCellViewModel Cell(int c, int r) => table.Cells.Single(x => x.Column == c && x.Row == r);
+
+            Cell(0, 0).SetTextContent("vpip");
+            table.SelectCells(new[] { Cell(0, 0), Cell(1, 0) });
+            Assert.Equal(2, table.SelectedCells.Count);
+            Assert.Equal(new System.Windows.Thickness(1, 1, 0, 1), Cell(0, 0).SelectionBorderThickness);
+            Assert.True(table.MergeCellsCommand.CanExecute(null));
+
+            table.MergeCellsCommand.Execute(null);
+            Assert.Equal(5, table.Cells.Count);
+            Assert.Equal(2, Cell(0, 0).ColumnSpan);
+
+            table.CopyCommand.Execute(null);
+            table.SelectCells(new[] { Cell(1, 1) });
+            table.PasteCommand.Execute(null);
+            Assert.Equal("vpip", ((TextCellContentViewModel)Cell(1, 1).Content).Text);
+
+            history.Undo();
+            Assert.True(Cell(1, 1).IsEmpty());
+            history.Undo();
+            Assert.Equal(6, table.Cells.Count);
+            Assert.Equal(1, Cell(0, 0).ColumnSpan);
+            history.Redo();
+            Assert.Equal(5, table.GetModel(new StatsTable()).Cells.Count);
+        }
+
+        [Fact]
+        public void AFilterDroppedOnACellBecomesItsStat()
+        {
+            StatPageViewModel page = NewPopup("T").StatPages[0];
+            var table = (StatsTableViewModel)page.AddTable(1, 1).Content;
+            StatsTableCellViewModel cell = table.Cells[0];
+            var filter = new Filter { Id = 42, Name = "3bet" };
+            DragInfo drag = new DragInfo().AddData(filter);
+
+            Assert.True(DragDropCastHelper.CanDrop(cell, drag));
+            DragDropCastHelper.Drop((object)cell, drag);
+
+            Assert.Equal(42, cell.GetFilterId());
+            Assert.Equal(new[] { 42 }, page.GetFilterIds());
+            Assert.False(DragDropCastHelper.CanDrop(cell, drag));
+            page.UndoRedoManager.Undo();
+            Assert.Equal(0, cell.GetFilterId());
+        }
+
+        private static StatsTable PackTable()
+        {
+            var table = new StatsTable { ColumnCount = 3, RowCount = 3 };
+            string[,] texts = { { null, "BTN", "SB" }, { "Open", null, "99" }, { "3bet", null, null } };
+            for (int row = 0; row < 3; row++)
+            {
+                for (int column = 0; column < 3; column++)
+                {
+                    table.Cells.Add(new StatsTableCell
+                    {
+                        Column = column, Row = row,
+                        Content = texts[row, column] != null ? new TextCellContent(texts[row, column]) : (ProtoObject)new StatCellContent<Filter> { EntityId = 10 * row + column }
+                    });
+                }
+            }
+
+            return table;
+        }
+
+        [Fact]
+        public void StatsTableCursorFindsStatsByTitles()
+        {
+            var cursor = new StatsTableCursor { Table = PackTable() };
+
+            cursor.To("open").RightTo99();
+            Assert.Equal((2, 1), (cursor.X, cursor.Y));
+            cursor.To("3bet").ToColumnRight("SB");
+            Assert.Equal(22, cursor.Cell.ContentFilterId);
+            cursor.To(1, 0).ToRowDown("3bet");
+            Assert.Equal(21, cursor.Cell.ContentFilterId);
+            Assert.Throws<System.InvalidOperationException>(() => cursor.To("BTN").RetrieveStatOrThrow());
+            Assert.Throws<System.InvalidOperationException>(() => cursor.To(2, 2).ToRowDown("Open"));
+        }
+
+        [Theory]
+        [InlineData("ANY", Positions.Straddle | Positions.UTG | Positions.UTG1 | Positions.UTG2 | Positions.MP | Positions.MP1 | Positions.MP2 | Positions.CO | Positions.BTN | Positions.SB | Positions.BB)]
+        [InlineData("Blinds", Positions.BB | Positions.SB)]
+        [InlineData("UTG1, BTN", Positions.UTG1 | Positions.BTN)]
+        [InlineData("MP1,MP", Positions.MP1 | Positions.MP)]
+        [InlineData("blinds", (Positions)0)]
+        public void PackageCellDataReaderReadsPositions(string text, Positions expected)
+        {
+            Assert.Equal(expected != 0, PackageCellDataReader.TryReadPositions(text, out Positions read));
+            Assert.Equal(expected, read);
+        }
+    }
+}

@@ -1,0 +1,214 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using ClientServerCommon;
+using Common;
+using Xunit;
+using ZenreVex.Common;
+using ZenreVex.Config;
+using ZenreVex.Database;
+using ZenreVex.FilterEditor;
+using ZenreVex.Import;
+using ZenreVex.Import.Deals.Hands;
+using ZenreVex.Model;
+using ZenreVex.ParseAndProcess;
+using ZenreVex.Poker;
+using ZenreVex.RangeResearch;
+
+namespace CalsaLia.Tests
+{
+    /// <summary>
+    /// The range research database: the three Stars hands imported and their stats built with filters 1 (preflop call or
+    /// raise) and 2 (preflop raise). Without a licence only the Omaha hand (Hero raises, Bb calls, Sb folds) and the
+    /// tournament give stats.
+    /// </summary>
+    public class RangeResearchDatabase : TestDatabase
+    {
+        public const string Name = "calsalia_test_settings_range";
+
+        private static readonly byte[] Key = Enumerable.Range(1, 16).Select(x => (byte)x).ToArray();
+
+        private class Sender : IEncryptedMessageSender
+        {
+            public Decryptor Decryptor { get; } = new Decryptor(Key, new byte[16]);
+        }
+
+        public static Filter Filter(int id, params ActionTypes[][] rows) => new Filter
+        {
+            Id = id,
+            Name = "F" + id,
+            Streets = { new StreetFilterOptions { Street = Streets.Preflop, ActionRows = rows.Select(r => new ActionRow { Actions = r.Select(a => new ActionInFilter(a, true)).ToList() }).ToList() } }
+        };
+
+        public static string Data(string name, [CallerFilePath] string source = "") => Path.Combine(Path.GetDirectoryName(source), "Data", "Parse", name + ".txt");
+
+        public RangeResearchDatabase() : base(Name)
+        {
+            ModelModule.LoadProtoMetadata();
+            Use();
+            var filters = new Repository<Filter>();
+            filters.ListObjects.Clear();
+            filters.ListObjects.AddRange(new[] { Filter(1, new[] { ActionTypes.Call }, new[] { ActionTypes.Raise }), Filter(2, new[] { ActionTypes.Raise }) });
+            Workflow.RegisterInstance(filters);
+            Workflow.RegisterInstance(new PreparedFiltersRepository());
+            var psdCache = new PsdCache();
+            Workflow.RegisterInstance(psdCache);
+            Workflow.RegisterInstance(new AliasPsdCache(psdCache));
+            Workflow.RegisterInstance(new PlayersBaseStatsRepository());
+            Workflow.RegisterInstance(new TournamentInfoRepository());
+            Workflow.RegisterInstance(new ProcessedSummariesProvider());
+            Workflow.RegisterInstance<IUnbuiltHandsProvider>(new UnbuiltHandsProvider());
+            Workflow.RegisterInstance<IEncryptedMessageSender>(new Sender());
+            Workflow.RegisterInstance(new CheckDuplicates());
+            Workflow.RegisterInstance(new GamenumbersDatabaseProvider());
+            Workflow.RegisterInstance(new UnbuiltTournamentSummariesProvider());
+            LargeObjectsTableHelper.CreateTableIfNotExists();
+
+            var folder = Path.Combine(Path.GetTempPath(), "calsalia_range_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            foreach (var name in new[] { "StarsCash", "StarsOmaha", "StarsTourney" })
+                File.Copy(Data(name), Path.Combine(folder, name + ".txt"));
+            new ImportStateProvider().ImportFiles(new[] { folder }, new LightImportFromHandsObserver(), DateTime.MinValue, CancellationToken.None);
+            Directory.Delete(folder, true);
+            var controller = new BuildStatsWorkerObserversController();
+            var done = new ManualResetEventSlim();
+            controller.Completed += done.Set;
+            BuildStatsWorker.BuildUnbuiltHands(controller.CreateObserver(), 2);
+            done.Wait(TimeSpan.FromSeconds(60));
+            Workflow.Get<PlayersBaseStatsRepository>().FlushChanges();
+        }
+    }
+
+    [Collection("Database")]
+    public class SettingsTests : IClassFixture<RangeResearchDatabase>
+    {
+        private readonly RangeResearchDatabase database;
+
+        public SettingsTests(RangeResearchDatabase database)
+        {
+            this.database = database;
+            ModelModule.LoadProtoMetadata();
+        }
+
+        // The Omaha game type: Hero (raise) and Bb (call) hit filter 1, Sb folds; Alpha plays only the tournament.
+        [Theory]
+        [InlineData("[1] > 50", 0, 100, null, 0, "Bb 1, Hero 1 |")]
+        [InlineData("[1] > 50 &&", 0, 100, null, 0, " |")] // a malformed expression matches nobody
+        [InlineData("", 0, 10, null, 0, "Sb 1 |")] // VPIP range: only Sb never put money in
+        [InlineData("", 0, 100, "PartyPoker", 0, " |")]
+        [InlineData("", 0, 100, null, 2, "Bb 1, Hero 1, Sb 1 | F2 1/3")] // custom filter: raises over the found players
+        [InlineData("", 0, 100, null, 2, " |", true)] // stopped at once: an empty result, saved all the same
+        public void ARangeReportFindsThePlayersWhoseStatsMatch(string expression, double vpipLeft, double vpipRight, string room, int customFilterId, string expected, bool stopped = false)
+        {
+            database.Use();
+            var players = new PlayersRepository();
+            players.Load();
+            Workflow.RegisterInstance(players);
+            Workflow.Get<PlayersBaseStatsRepository>().Load();
+            Workflow.RegisterInstance(new PsdCache());
+            var omaha = Hand.FromHandHistoryOrThrow(File.ReadAllText(RangeResearchDatabase.Data("StarsOmaha")).Replace("\r\n", "\n"), null, new RegHelper_EveryoneFish());
+            var report = new RangeReport
+            {
+                Id = 5,
+                GameTypeOptionId = omaha.GameTypeOption.Id,
+                Expression = new StatisticalExpression { Value = expression },
+                BaseStatsRange = new BaseStatsRange { Vpip = new Range(vpipLeft, vpipRight) },
+                Room = room == null ? (Rooms?)null : (Rooms)Enum.Parse(typeof(Rooms), room),
+                CustomFilter = customFilterId == 0 ? null : customFilterId.GetEntity<Filter>()
+            };
+            var observer = new RangeReportBuildObserver(players.PlayersCount);
+
+            var data = new RangeReportBuilder(observer).BuildReportAsync(report, new CancellationToken(stopped)).Result;
+            var service = new RangeResearchDbService();
+            service.SaveReport(new RangeReportResult { Data = data, Header = new RangeReportResultHeader(report, data.PlayersFound, observer.PlayersProcessedWhileFinding, observer.LoadedPlayers, observer.HandsProcessed, DateTime.Now) });
+            var saved = service.GetReport(5);
+
+            Assert.Equal(expected, string.Join(", ", saved.Data.Players.Select(x => x.Nickname + " " + x.Hands).OrderBy(x => x)) + " |" +
+                string.Concat(saved.Data.StatDatas.Select(x => $" F{x.Key} {x.Value.Cases}/{x.Value.Opportunities}")));
+            Assert.Equal((stopped ? 0 : players.PlayersCount, data.Players.Count), (saved.Header.PlayersProcessed, saved.Header.PlayersLoaded));
+            service.DeleteReport(5);
+            Assert.Null(service.GetReportHeader(5));
+        }
+
+        [Fact]
+        public void TheReportFormSavesItsEditsAndACustomPopupDropsTheCustomFilter()
+        {
+            database.Use();
+            string root = Directories.Root, dir = Path.Combine(Path.GetTempPath(), "settings" + Guid.NewGuid().ToString("N"));
+            try
+            {
+                Directories.Root = dir;
+                Workflow.RegisterInstance(new Repository<RangeReport>());
+                Workflow.RegisterInstance(new Repository<PopupProfile>());
+                Workflow.RegisterInstance(new Repository<PlayerAlias>());
+                var report = new RangeReport { Name = "R", CustomFilter = RangeResearchDatabase.Filter(9, new[] { ActionTypes.Raise }) }.SaveEntity();
+                var viewModel = new RangeReportViewModel(report, new RangeResearchDbService());
+
+                viewModel.IsReg = true;
+                viewModel.CustomPopupDialog.Entity = new Popup();
+
+                var saved = new Repository<RangeReport>().ListObjects.Single();
+                Assert.Equal((true, false, true, false), (saved.IsReg, saved.IsCustomFilterReport, saved.IsCustomPopupReport, viewModel.IsCustomFilterDialogAvailable));
+            }
+            finally
+            {
+                Directories.Root = root;
+                if (Directory.Exists(dir))
+                    Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
+        public void ASettingsPageSavesItsSingletonAndItLoadsBack()
+        {
+            var page = SettingsPage.FromConfigAttributes(typeof(SettingsPage).Assembly).Single(x => x.Title == "Hud Data View");
+            var viewModel = (ConfigHudDataViewViewModel)page.ViewModel;
+            bool before = ConfigHudDataView.I.ShowOpportunities;
+            try
+            {
+                viewModel.ShowOpportunities = !before;
+                viewModel.MinOppsToShowAutoVsHero = 7;
+                page.Save();
+
+                var loaded = new ConfigHudDataView().Load();
+                Assert.Equal((!before, 7), (loaded.ShowOpportunities, loaded.MinOppsToShowAutoVsHero));
+            }
+            finally
+            {
+                ConfigHudDataView.I.ShowOpportunities = before;
+                ConfigHudDataView.I.MinOppsToShowAutoVsHero = 0;
+                ConfigHudDataView.I.Save();
+            }
+        }
+
+        [Fact]
+        public void TheFilterEditorsSaveStoresTheFilterAndPublishesItSaved()
+        {
+            string root = Directories.Root, dir = Path.Combine(Path.GetTempPath(), "settings" + Guid.NewGuid().ToString("N"));
+            var previous = Workflow.Get<Repository<Filter>>();
+            try
+            {
+                Directories.Root = dir;
+                Workflow.RegisterInstance(new Repository<Filter>());
+                var published = new List<Filter>();
+                Action<Filter> onSaved = published.Add;
+                Workflow.EventAggregator.GetEvent<MultiEntitySaved<Filter>>().Subscribe(onSaved);
+
+                var filter = new FilterEditorService().Save(RangeResearchDatabase.Filter(0, new[] { ActionTypes.Raise }));
+
+                Assert.Equal(new[] { filter }, published);
+                Assert.Equal(1, new Repository<Filter>().ListObjects.Single().Id);
+            }
+            finally
+            {
+                Workflow.RegisterInstance(previous);
+                Directories.Root = root;
+                if (Directory.Exists(dir))
+                    Directory.Delete(dir, true);
+            }
+        }
+    }
+}
