@@ -77,19 +77,22 @@ namespace CalsaLia.Tests
         [Fact]
         public void LoadItemGivesBadgesWhoseExpressionIsTrue()
         {
-            // BadgesLoader keeps the caches registered when it is first touched: take those of an earlier test, if any.
-            T Registered<T>(Func<T> create) where T : class
+            // BadgesLoader keeps the caches registered when it is first touched (maybe none, by an earlier test):
+            // take those, or register new ones and hand them to it.
+            T Cache<T>(string field, Func<T> create) where T : class
             {
-                T instance = Workflow.Get<T>();
-                if (instance == null)
-                    Workflow.RegisterInstance(instance = create());
+                var info = typeof(BadgesLoader).GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+                if (info.GetValue(null) is T instance)
+                    return instance;
+                Workflow.RegisterInstance(instance = create());
+                info.SetValue(null, instance);
                 return instance;
             }
             var filters = new PreparedFiltersRepository();
             Workflow.RegisterInstance(filters);
-            var psdCache = Registered(() => new PsdCache());
-            Registered(() => new AliasPsdCache(psdCache));
-            var badges = Registered(() => new Repository<Badge>());
+            var psdCache = Cache("_psdCache", () => new PsdCache());
+            Cache("_aliasPsdCache", () => new AliasPsdCache(psdCache));
+            var badges = Cache("_badgesRepository", () => new Repository<Badge>());
             badges.ListObjects.AddRange(new[]
             {
                 Badge(1, "[10] > 20"), Badge(2, "[10] > 50"), Badge(3, "[10]"), Badge(4, "[11] > 0 || [11] <= 0"),

@@ -479,7 +479,7 @@ namespace ZenreVex.Hud
                                                                      || ConfigHudGeneral.I.HideHudIfFolded && !displayData.IsFolded))
                                                          && DisplayOptionsHelper.HitsDynamicOptions(x.DisplayOptions, displayData)
                                                          && DisplayOptionsHelper.HitsInitialOptions(_HudData.Hand, playerInHand, _HudData.PlayerOnPrefferedSeat,
-                                                             x.DisplayOptions, handsCount, !playerInHand.Hand.DicNickname_IsReg.GetValue(playerInHand.Nickname), gameTypeStatData, x.ContentFilterId ?? 0);
+                                                             x.DisplayOptions, handsCount, !playerInHand.IsReg, gameTypeStatData, x.ContentFilterId ?? 0);
 
                                                      // In the replayer with fold hiding on, items without
                                                      // display options are still re-added for a player

@@ -154,6 +154,9 @@ namespace ZenreVex.ParseAndProcess
 				+ (PostedStraddle ? hand.Straddle : 0);
 		}
 
+		/// <summary>Whether the hand's processing marked the player as a regular.</summary>
+		public bool IsReg => Hand?.DicNickname_IsReg != null && Hand.DicNickname_IsReg.TryGetValue(Nickname, out var isReg) && isReg;
+
 		public NicknameRoom ToNicknameRoom(Rooms room)
 		{
 			return Nickname.ToNicknameRoom(room);
