@@ -32,19 +32,14 @@ namespace CalsaLia.Tests
             Workflow.RegisterInstance(new CheckDuplicates());
             Workflow.RegisterInstance(new PlayersBaseStatsRepository());
             Workflow.RegisterInstance(new UnbuiltTournamentSummariesProvider());
-            var folder = Path.Combine(Path.GetTempPath(), "calsalia_hands_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            foreach (var name in new[] { "StarsCash", "StarsOmaha", "StarsTourney" })
-                File.Copy(Data(name), Path.Combine(folder, name + ".txt"));
-            Assert.Equal(3, new ImportStateProvider().ImportFiles(new[] { folder }, new LightImportFromHandsObserver(), DateTime.MinValue, CancellationToken.None));
-            Directory.Delete(folder, true);
+            Assert.Equal(3, TestDb.ImportFolder(folder => TestDb.CopyHands(folder, "StarsCash", "StarsOmaha", "StarsTourney")));
             using (var connection = ConnectionProvider.Open())
                 foreach (long gameNumber in new[] { 230000000001, 230000000003, 230000000002 })
                     using (var command = connection.Command("SELECT hh_id FROM handhistory WHERE gamenumber = @p0", gameNumber))
                         HandIds.Add(Convert.ToInt32(command.ExecuteScalar()));
         }
 
-        private static string Data(string name, [CallerFilePath] string source = "") => Path.Combine(Path.GetDirectoryName(source), "Data", "Parse", name + ".txt");
+        private static string Data(string name) => TestDb.HandFile(name);
     }
 
     [Collection("Database")]

@@ -32,26 +32,20 @@ namespace CalsaLia.Tests
         public ReportsTestDatabase() : base(Name)
         {
             Use();
-            var folder = Path.Combine(Path.GetTempPath(), "calsalia_reports_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            var omaha = File.ReadAllText(Data("StarsOmaha"));
-            var start = new DateTime(2021, 12, 26, 17, 0, 0);
-            var minutes = new[] { 0, 10, 20, 120, 125 };
-            File.WriteAllText(Path.Combine(folder, "Omaha.txt"), string.Join("\r\n\r\n\r\n", minutes.Select((m, i) => omaha
-                .Replace("#230000000003", "#23000000050" + i)
-                .Replace("2021/12/26 17:00:00 CET [2021/12/26 11:00:00 ET]", start.AddMinutes(m).ToString("yyyy/MM/dd H:mm:ss") + " CET [" + start.AddMinutes(m - 360).ToString("yyyy/MM/dd H:mm:ss") + " ET]"))));
-            File.Copy(Data("StarsTourney"), Path.Combine(folder, "Tourney.txt"));
-            Assert.Equal(6, new ImportStateProvider().ImportFiles(new[] { folder }, new LightImportFromHandsObserver(), DateTime.MinValue, CancellationToken.None));
-            Directory.Delete(folder, true);
-
-            var controller = new BuildStatsWorkerObserversController();
-            var done = new ManualResetEventSlim();
-            controller.Completed += done.Set;
-            BuildStatsWorker.BuildUnbuiltHands(controller.CreateObserver(), 2);
-            Assert.True(done.Wait(TimeSpan.FromSeconds(60)));
+            Assert.Equal(6, TestDb.ImportFolder(folder =>
+            {
+                var omaha = File.ReadAllText(Data("StarsOmaha"));
+                var start = new DateTime(2021, 12, 26, 17, 0, 0);
+                var minutes = new[] { 0, 10, 20, 120, 125 };
+                File.WriteAllText(Path.Combine(folder, "Omaha.txt"), string.Join("\r\n\r\n\r\n", minutes.Select((m, i) => omaha
+                    .Replace("#230000000003", "#23000000050" + i)
+                    .Replace("2021/12/26 17:00:00 CET [2021/12/26 11:00:00 ET]", start.AddMinutes(m).ToString("yyyy/MM/dd H:mm:ss") + " CET [" + start.AddMinutes(m - 360).ToString("yyyy/MM/dd H:mm:ss") + " ET]"))));
+                TestDb.CopyHands(folder, "StarsTourney");
+            }));
+            TestDb.BuildStats();
         }
 
-        private static string Data(string name, [CallerFilePath] string source = "") => Path.Combine(Path.GetDirectoryName(source), "Data", "Parse", name + ".txt");
+        private static string Data(string name) => TestDb.HandFile(name);
 
         private readonly PsdCache psdCache = new PsdCache();
         private readonly TournamentInfoRepository tournaments = new TournamentInfoRepository();
@@ -67,16 +61,7 @@ namespace CalsaLia.Tests
             Workflow.RegisterInstance(filters);
             Workflow.RegisterInstance(new PreparedFiltersRepository());
             Workflow.Get<PreparedFiltersRepository>().GetFiltersGraphToImport(null);
-            Workflow.RegisterInstance(psdCache);
-            Workflow.RegisterInstance(new AliasPsdCache(psdCache));
-            Workflow.RegisterInstance(new PlayersBaseStatsRepository());
-            Workflow.RegisterInstance(tournaments);
-            Workflow.RegisterInstance(new ProcessedSummariesProvider());
-            Workflow.RegisterInstance<IUnbuiltHandsProvider>(new UnbuiltHandsProvider());
-            Workflow.RegisterInstance<IEncryptedMessageSender>(new Sender());
-            Workflow.RegisterInstance(new CheckDuplicates());
-            Workflow.RegisterInstance(new GamenumbersDatabaseProvider());
-            Workflow.RegisterInstance(new UnbuiltTournamentSummariesProvider());
+            TestDb.RegisterStatsServices(new Sender(), psdCache, tournaments);
             Workflow.RegisterInstance(new ImportStateProvider());
         }
     }

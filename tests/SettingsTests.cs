@@ -43,7 +43,7 @@ namespace CalsaLia.Tests
             Streets = { new StreetFilterOptions { Street = Streets.Preflop, ActionRows = rows.Select(r => new ActionRow { Actions = r.Select(a => new ActionInFilter(a, true)).ToList() }).ToList() } }
         };
 
-        public static string Data(string name, [CallerFilePath] string source = "") => Path.Combine(Path.GetDirectoryName(source), "Data", "Parse", name + ".txt");
+        public static string Data(string name) => TestDb.HandFile(name);
 
         public RangeResearchDatabase() : base(Name)
         {
@@ -54,30 +54,11 @@ namespace CalsaLia.Tests
             filters.ListObjects.AddRange(new[] { Filter(1, new[] { ActionTypes.Call }, new[] { ActionTypes.Raise }), Filter(2, new[] { ActionTypes.Raise }) });
             Workflow.RegisterInstance(filters);
             Workflow.RegisterInstance(new PreparedFiltersRepository());
-            var psdCache = new PsdCache();
-            Workflow.RegisterInstance(psdCache);
-            Workflow.RegisterInstance(new AliasPsdCache(psdCache));
-            Workflow.RegisterInstance(new PlayersBaseStatsRepository());
-            Workflow.RegisterInstance(new TournamentInfoRepository());
-            Workflow.RegisterInstance(new ProcessedSummariesProvider());
-            Workflow.RegisterInstance<IUnbuiltHandsProvider>(new UnbuiltHandsProvider());
-            Workflow.RegisterInstance<IEncryptedMessageSender>(new Sender());
-            Workflow.RegisterInstance(new CheckDuplicates());
-            Workflow.RegisterInstance(new GamenumbersDatabaseProvider());
-            Workflow.RegisterInstance(new UnbuiltTournamentSummariesProvider());
+            TestDb.RegisterStatsServices(new Sender(), new PsdCache(), new TournamentInfoRepository());
             LargeObjectsTableHelper.CreateTableIfNotExists();
 
-            var folder = Path.Combine(Path.GetTempPath(), "calsalia_range_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            foreach (var name in new[] { "StarsCash", "StarsOmaha", "StarsTourney" })
-                File.Copy(Data(name), Path.Combine(folder, name + ".txt"));
-            new ImportStateProvider().ImportFiles(new[] { folder }, new LightImportFromHandsObserver(), DateTime.MinValue, CancellationToken.None);
-            Directory.Delete(folder, true);
-            var controller = new BuildStatsWorkerObserversController();
-            var done = new ManualResetEventSlim();
-            controller.Completed += done.Set;
-            BuildStatsWorker.BuildUnbuiltHands(controller.CreateObserver(), 2);
-            done.Wait(TimeSpan.FromSeconds(60));
+            TestDb.ImportFolder(folder => TestDb.CopyHands(folder, "StarsCash", "StarsOmaha", "StarsTourney"));
+            TestDb.BuildStats();
             Workflow.Get<PlayersBaseStatsRepository>().FlushChanges();
         }
     }

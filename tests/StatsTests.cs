@@ -148,30 +148,11 @@ namespace CalsaLia.Tests
 			Workflow.RegisterInstance(filters);
 			Workflow.RegisterInstance(new PreparedFiltersRepository());
 			Workflow.Get<PreparedFiltersRepository>().GetFiltersGraphToImport(null);
-			var psdCache = new PsdCache();
-			Workflow.RegisterInstance(psdCache);
-			Workflow.RegisterInstance(new AliasPsdCache(psdCache));
-			Workflow.RegisterInstance(new PlayersBaseStatsRepository());
-			Workflow.RegisterInstance(new TournamentInfoRepository());
-			Workflow.RegisterInstance(new ProcessedSummariesProvider());
-			Workflow.RegisterInstance<IUnbuiltHandsProvider>(new UnbuiltHandsProvider());
-			Workflow.RegisterInstance<IEncryptedMessageSender>(new Sender());
-			Workflow.RegisterInstance(new CheckDuplicates());
-			Workflow.RegisterInstance(new GamenumbersDatabaseProvider());
-			Workflow.RegisterInstance(new UnbuiltTournamentSummariesProvider());
+			TestDb.RegisterStatsServices(new Sender(), new PsdCache(), new TournamentInfoRepository());
 
-			var folder = Path.Combine(Path.GetTempPath(), "calsalia_stats_" + Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(folder);
-			foreach (var name in new[] { "StarsCash", "StarsOmaha", "StarsTourney" })
-				File.Copy(Data(name), Path.Combine(folder, name + ".txt"));
-			Assert.Equal(3, new ImportStateProvider().ImportFiles(new[] { folder }, new LightImportFromHandsObserver(), DateTime.MinValue, CancellationToken.None));
-			Directory.Delete(folder, true);
+			Assert.Equal(3, TestDb.ImportFolder(folder => TestDb.CopyHands(folder, "StarsCash", "StarsOmaha", "StarsTourney")));
 
-			var controller = new BuildStatsWorkerObserversController();
-			var done = new ManualResetEventSlim();
-			controller.Completed += done.Set;
-			BuildStatsWorker.BuildUnbuiltHands(controller.CreateObserver(), 2);
-			Assert.True(done.Wait(TimeSpan.FromSeconds(60)));
+			var controller = TestDb.BuildStats();
 			Assert.Equal((0, 3, 3), (controller.ErrorsCount, controller.HandsProcessedCount, DatabaseService.GetBuiltHandsCount()));
 
 			// Read back from player_pdi and filters_ids. Without a licence the NL 0.50 hand gives nobody statistics; Hero's other
