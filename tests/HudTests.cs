@@ -138,5 +138,35 @@ namespace CalsaLia.Tests
 			cache.RemoveLeavedPlayers(table, new List<string> { "Cid" });
 			Assert.Null(cache.FindPsd(id, "Bob"));
 		}
+
+		// A stat cell's text: no opportunities, one decimal up to the setting, whole numbers above, 100 shown as 99 when set.
+		[Theory]
+		[InlineData(0, 0, false, "--")]
+		[InlineData(1, 40, false, "2.5")]
+		[InlineData(1, 8, false, "12")]
+		[InlineData(5, 5, false, "100")]
+		[InlineData(5, 5, true, "99")]
+		public void StatValueText(int cases, int opps, bool display99, string expected)
+		{
+			var config = ConfigDataViewGeneral.I;
+			bool previous = config.Display99InsteadOf100;
+			config.Display99InsteadOf100 = display99;
+			try
+			{
+				Assert.Equal(expected, ZenreVex.DataView.StatValueHelper.GetStatValue(cases, opps).ValueString);
+			}
+			finally
+			{
+				config.Display99InsteadOf100 = previous;
+			}
+		}
+
+		// HUD seats are turned by the preferred seat's offset, wrapping round the table.
+		[Theory]
+		[InlineData(2, 6, 3, 5)]
+		[InlineData(5, 6, 3, 2)]
+		[InlineData(1, 9, -8, 9)]
+		public void SeatOffsetWrapsRoundTheTable(int seat, int tableSize, int offset, int expected) =>
+			Assert.Equal(expected, ZenreVex.Hud.Helpers.SeatNmbHelper.Offset(seat, tableSize, offset));
 	}
 }
