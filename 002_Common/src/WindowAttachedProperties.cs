@@ -68,7 +68,7 @@ namespace Common
             };
         }
 
-        public static bool IsClick(Point pressed, Point released)
+        private static bool IsClick(Point pressed, Point released)
         {
             return Math.Abs(released.X - pressed.X) <= MaxClickMove && Math.Abs(released.Y - pressed.Y) <= MaxClickMove;
         }

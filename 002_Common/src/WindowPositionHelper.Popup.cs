@@ -11,8 +11,6 @@ namespace Common
         public static readonly DependencyProperty AdjustPositionToFitMonitorProperty = DependencyProperty.RegisterAttached(
             "AdjustPositionToFitMonitor", typeof(bool), typeof(WindowPositionHelper), new PropertyMetadata(false, OnAdjustPositionToFitMonitorChanged));
 
-        public static bool GetAdjustPositionToFitMonitor(Window window) => (bool)window.GetValue(AdjustPositionToFitMonitorProperty);
-
         public static void SetAdjustPositionToFitMonitor(Window window, bool value) => window.SetValue(AdjustPositionToFitMonitorProperty, value);
 
         private static void OnAdjustPositionToFitMonitorChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)

@@ -5,16 +5,9 @@ namespace ZenreVex
     /// </summary>
     public class ProductFeature
     {
-        private ProductFeature(string name)
-        {
-            Name = name;
-        }
-
-        public string Name { get; }
-
         public static class ByWin
         {
-            public static readonly ProductFeature MassCloneField = new ProductFeature("MassClone");
+            public static readonly ProductFeature MassCloneField = new ProductFeature();
         }
     }
 }

@@ -11,6 +11,8 @@ namespace Common
     /// </summary>
     public static class EditorExtensions
     {
+        public static ObservableCollection<T> ToObservableCollection<T>(this IEnumerable<T> source) => new ObservableCollection<T>(source);
+
         public static ObservableCollection<TResult> ToObservableCollection<T, TResult>(this IEnumerable<T> source, Func<T, TResult> selector) =>
             new ObservableCollection<TResult>(source.Select(selector));
 

@@ -111,11 +111,6 @@ namespace Common
             return date.ToString("dd.MM.yyyy", CultureInfo.InvariantCulture);
         }
 
-        public static System.Collections.ObjectModel.ObservableCollection<T> ToObservableCollection<T>(this System.Collections.Generic.IEnumerable<T> source)
-        {
-            return new System.Collections.ObjectModel.ObservableCollection<T>(source);
-        }
-
         /// <summary>No text and no embedded element.</summary>
         public static bool IsEmpty(this FlowDocument doc)
         {

@@ -24,8 +24,6 @@ namespace ZenreVex.Common
         private static readonly DependencyProperty TimerProperty = DependencyProperty.RegisterAttached(
             "Timer", typeof(DispatcherTimer), typeof(MouseHovering));
 
-        public static bool GetEnable(DependencyObject obj) => (bool)obj.GetValue(EnableProperty);
-
         public static void SetEnable(DependencyObject obj, bool value) => obj.SetValue(EnableProperty, value);
 
         public static int GetDelayMs(DependencyObject obj) => (int)obj.GetValue(DelayMsProperty);
@@ -33,8 +31,6 @@ namespace ZenreVex.Common
         public static void SetDelayMs(DependencyObject obj, int value) => obj.SetValue(DelayMsProperty, value);
 
         public static void AddMouseHoverHandler(DependencyObject obj, RoutedEventHandler handler) => AsInputElement(obj).AddHandler(MouseHoverEvent, handler);
-
-        public static void RemoveMouseHoverHandler(DependencyObject obj, RoutedEventHandler handler) => AsInputElement(obj).RemoveHandler(MouseHoverEvent, handler);
 
         private static IInputElement AsInputElement(DependencyObject obj)
         {

@@ -86,7 +86,11 @@ namespace ZenreVex.Common
 
         public void Edit()
         {
-            Workflow.Get<IMultiEntityEditorService<T>>()?.ShowEditorDialog(Selected.Model);
+            T saved = Workflow.Get<IMultiEntityEditorService<T>>()?.ShowEditorDialog(Selected.Model);
+            if (saved != null)
+            {
+                Selected.SetModel(saved);
+            }
         }
 
         public void Delete()

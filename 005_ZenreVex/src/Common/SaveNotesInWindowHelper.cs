@@ -26,11 +26,7 @@ namespace ZenreVex.Common
         public static void SetEnabled(DependencyObject obj, bool value) => obj.SetValue(EnabledProperty, value);
 
         /// <summary>The player whose notes the window shows.</summary>
-        public static PlayerAliasKey GetPlayer(DependencyObject obj) => (PlayerAliasKey)obj.GetValue(PlayerProperty);
-
         public static void SetPlayer(DependencyObject obj, PlayerAliasKey value) => obj.SetValue(PlayerProperty, value);
-
-        public static SaveNotesInWindowHelper GetInstance(DependencyObject obj) => (SaveNotesInWindowHelper)obj.GetValue(InstanceProperty);
 
         public static void SetInstance(DependencyObject obj, SaveNotesInWindowHelper value) => obj.SetValue(InstanceProperty, value);
 

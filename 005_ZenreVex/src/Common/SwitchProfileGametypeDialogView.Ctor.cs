@@ -1,10 +1,10 @@
 namespace ZenreVex.Common
 {
-    public partial class SwitchProfileGametypeDialogView
-    {
-        public SwitchProfileGametypeDialogView()
-        {
-            InitializeComponent();
-        }
-    }
+	public partial class SwitchProfileGametypeDialogView
+	{
+		public SwitchProfileGametypeDialogView()
+		{
+			InitializeComponent();
+		}
+	}
 }

@@ -1,9 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using System.Windows.Media;
 using Common;
-using Microsoft.Practices.Prism.Events;
 using ZenreVex.DataModel;
 using ZenreVex.DataView;
 using ZenreVex.Import;

@@ -10,26 +10,22 @@ namespace ZenreVex.Config
     /// <summary>
     /// One page of the settings window: a view model over a settings singleton; Save writes the
     /// view model into the singleton and saves it (its file, then SingletonChanged). A page without
-    /// settings of its own (maintenance) has nothing to save. IsAutoView: the page is laid out from
-    /// the view model's properties.
+    /// settings of its own (maintenance) has nothing to save.
     /// </summary>
     public class SettingsPage
     {
         private readonly Action save;
 
-        public SettingsPage(string title, object viewModel, Action save, bool isAutoView = true)
+        public SettingsPage(string title, object viewModel, Action save)
         {
             Title = title;
             ViewModel = viewModel;
             this.save = save;
-            IsAutoView = isAutoView;
         }
 
         public string Title { get; }
 
         public object ViewModel { get; }
-
-        public bool IsAutoView { get; }
 
         public bool CanSave => save != null;
 
@@ -75,8 +71,7 @@ namespace ZenreVex.Config
                 {
                     viewModelType.GetMethod("GetModel", new[] { type }).Invoke(viewModel, new[] { model });
                     type.GetMethod("Save", Type.EmptyTypes).Invoke(model, null);
-                },
-                type.IsDefined(typeof(AutoViewAttribute), false));
+                });
         }
     }
 }

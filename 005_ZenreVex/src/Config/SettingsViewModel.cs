@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Windows.Input;
 using Common;
 using ZenreVex.Model;
 
@@ -32,7 +31,6 @@ namespace ZenreVex.Config
             Pages.Add(new SettingsPage("Game Types", gameTypes, () => gameTypes.GetModel(ConfigGameTypes.I).Save()));
             Pages.Add(new SettingsPage("Maintenance", new ConfigMaintainanceViewModel { FiltersMaintainance = new FiltersMaintainaceViewModel() }, null));
             selectedPage = Pages.First();
-            SaveCommand = new RelayCommand(Save);
         }
 
         public List<SettingsPage> Pages { get; }
@@ -46,8 +44,6 @@ namespace ZenreVex.Config
                 RaisePropertyChanged(nameof(SelectedPage));
             }
         }
-
-        public ICommand SaveCommand { get; }
 
         public void Save()
         {

@@ -82,8 +82,9 @@ namespace ZenreVex.Config
                 {
                     value = property.GetValue(viewModel);
                 }
-                catch (TargetInvocationException)
+                catch (TargetInvocationException e)
                 {
+                    ZenreVex.Common.LogSessions.Config?.LogExceptionUnique("in SettingsWindow, property " + property.Name, e.InnerException ?? e);
                     continue;
                 }
 

@@ -13,23 +13,18 @@ namespace ZenreVex.DataView
     /// Picks the colour marker of a player: the markers of the settings plus "none"; picking one
     /// sets it for the player and tells the owner.
     /// </summary>
-    public class ColorMarkerDialogViewModel : ObservableObject
+    public class ColorMarkerDialogViewModel
     {
         private readonly IColorMarkersProvider provider = Workflow.Get<IColorMarkersProvider>();
 
         public PlayerAliasKey Player { get; }
-        public GameTypeOption GameType { get; }
-        public StatisticsViewContext Context { get; }
         public List<ColorMarkerViewModel> Markers { get; }
-        public ColorMarker Selected => provider?.GetMarkerSetByUser(Player);
 
         public event Action<ColorMarker> ColorMarkerChanged;
 
         public ColorMarkerDialogViewModel(PlayerAliasKey player, GameTypeOption gameType, StatisticsViewContext context)
         {
             Player = player;
-            GameType = gameType;
-            Context = context;
             Markers = new[] { new ColorMarker { Name = "none" } }.Concat(ConfigColorMarkers.I.ColorMarkers)
                 .Select(x => new ColorMarkerViewModel(x)).ToList();
         }
@@ -41,7 +36,6 @@ namespace ZenreVex.DataView
         {
             ColorMarker value = marker?.Color == null ? null : marker;
             provider.SetMarker(Player, value);
-            RaisePropertyChanged(nameof(Selected));
             ColorMarkerChanged?.Invoke(value);
         }
     }

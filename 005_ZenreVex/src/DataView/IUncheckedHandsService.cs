@@ -30,7 +30,7 @@ namespace ZenreVex.DataView
             Workflow.EventAggregator?.GetEvent<HandAutoImported>().Subscribe(OnHandImported);
         }
 
-        public void OnHandImported(Hand hand)
+        private void OnHandImported(Hand hand)
         {
             foreach (PlayerInHand player in hand.Players)
             {

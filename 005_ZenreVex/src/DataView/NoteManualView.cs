@@ -1,8 +1,7 @@
 using System;
-using System.IO;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using ProtoBuf;
+using Common;
 using ZenreVex.DataModel;
 using ZenreVex.Model;
 
@@ -26,7 +25,7 @@ namespace ZenreVex.DataView
             Note = note;
             converter = new NoteDocumentConverter(player);
             NoteBox = new NoteBox { PlayerInFocus = player, MinHeight = 40 };
-            NoteBox.DataContext = new NoteTabData { Note = note, HandFlowDocument = ToDocument(note.Text) };
+            NoteBox.DataContext = new NoteTabData { HandFlowDocument = ToDocument(note.Text) };
             NoteBox.GotKeyboardFocus += (s, e) => NoteFocused?.Invoke(this);
             Content = NoteBox;
         }
@@ -49,19 +48,14 @@ namespace ZenreVex.DataView
             NoteBox.IsDirty = false;
         }
 
-        public static string ToText(NoteBoxData data)
+        private static string ToText(NoteBoxData data)
         {
-            using (var stream = new MemoryStream())
-            {
-                Serializer.Serialize(stream, data);
-                return NoteBoxDataPrefix + Convert.ToBase64String(stream.ToArray());
-            }
+            return NoteBoxDataPrefix + Convert.ToBase64String(ProtoHelper.SerializeToBytes(data));
         }
 
-        public static NoteBoxData FromText(string text)
+        private static NoteBoxData FromText(string text)
         {
-            using (var stream = new MemoryStream(Convert.FromBase64String(text.Substring(NoteBoxDataPrefix.Length))))
-                return Serializer.Deserialize<NoteBoxData>(stream);
+            return ProtoHelper.Deserialize<NoteBoxData>(text.Substring(NoteBoxDataPrefix.Length));
         }
     }
 }

@@ -16,20 +16,16 @@ namespace ZenreVex.DataView
     /// </summary>
     public class PlayerNotesView : UserControl
     {
-        public PlayerAliasKey Player { get; }
-        public StatNotesListView GeneralNotes { get; }
-
         public PlayerNotesView(PlayerAliasKey player, GameTypeOption gameType, IEnumerable<NoteGroup> noteGroups, StatisticsViewContext context)
         {
-            Player = player;
             var root = new StackPanel { MinWidth = 300 };
             root.Children.Add(new TextBlock { Text = player.TitleUncachedOrThrow, FontWeight = FontWeights.Bold });
 
-            GeneralNotes = new StatNotesListView(player, 0) { Visibility = Visibility.Visible };
+            var generalNotes = new StatNotesListView(player, 0) { Visibility = Visibility.Visible };
             var addButton = new Button { Content = "Add note", HorizontalAlignment = HorizontalAlignment.Left };
-            addButton.Click += (s, e) => GeneralNotes.InsertNote(GeneralNotes.CreateEmptyNote(), 0).NoteBox.SetCaretBeforeFirstBlock();
+            addButton.Click += (s, e) => generalNotes.InsertNote(generalNotes.CreateEmptyNote(), 0).NoteBox.SetCaretBeforeFirstBlock();
             root.Children.Add(addButton.WithMargin(0, 4, 0, 4));
-            root.Children.Add(GeneralNotes);
+            root.Children.Add(generalNotes);
 
             PlayerNotes notes = PlayerAliasNotesProvider.GetNotes(player);
             foreach (NoteGroup group in noteGroups ?? Enumerable.Empty<NoteGroup>())

@@ -11,7 +11,7 @@ namespace ZenreVex.DataView
     {
         public PreflopRangeDialogViewModel(bool[] range)
         {
-            Cells = range.Select((x, i) => new PreflopRangeCellViewModel(i.ToPreflopCellAbbr(), x)).ToList();
+            Cells = range.Select(x => new PreflopRangeCellViewModel(x)).ToList();
         }
 
         public List<PreflopRangeCellViewModel> Cells { get; }
@@ -23,13 +23,10 @@ namespace ZenreVex.DataView
     {
         private bool isSelected;
 
-        public PreflopRangeCellViewModel(string title, bool isSelected)
+        public PreflopRangeCellViewModel(bool isSelected)
         {
-            Title = title;
             this.isSelected = isSelected;
         }
-
-        public string Title { get; }
 
         public bool IsSelected
         {

@@ -30,8 +30,6 @@ namespace ZenreVex.DataView
     {
         /// <summary>The applied filter; null means no filter.</summary>
         ReportFilter ActiveFilter { get; }
-
-        string ActiveFilterFilePath { get; }
     }
 
     public interface IReportHandDataFilterChangedObserver

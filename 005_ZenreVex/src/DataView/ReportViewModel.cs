@@ -19,7 +19,6 @@ namespace ZenreVex.DataView
         private readonly IActiveReportFilterProvider filterProvider;
         private CancellationTokenSource updating;
         private ObservableCollection<WinningsReportRow> rows = new ObservableCollection<WinningsReportRow>();
-        private bool isUpdating;
 
         public ReportViewModel(string title, bool isTourney, IReportGroupPolicy policy, ICustomSorter sorter, IActiveReportFilterProvider filterProvider)
         {
@@ -43,16 +42,6 @@ namespace ZenreVex.DataView
         /// <summary>The rows match the current Psd and filter.</summary>
         public bool IsUpdated { get; set; }
 
-        public bool IsUpdating
-        {
-            get => isUpdating;
-            private set
-            {
-                isUpdating = value;
-                RaisePropertyChanged();
-            }
-        }
-
         public ObservableCollection<WinningsReportRow> Rows
         {
             get => rows;
@@ -75,7 +64,6 @@ namespace ZenreVex.DataView
             var cancellation = updating = new CancellationTokenSource();
             var psd = Psd;
             var filter = filterProvider?.ActiveFilter;
-            IsUpdating = true;
             var built = await Task.Run(() => BuildRows(psd, filter, cancellation.Token));
             if (cancellation.IsCancellationRequested)
                 return;
@@ -84,13 +72,11 @@ namespace ZenreVex.DataView
             Rows = new ObservableCollection<WinningsReportRow>(built.Item1);
             RaisePropertyChanged(nameof(Total));
             IsUpdated = true;
-            IsUpdating = false;
         }
 
         public void CancelUpdating()
         {
             updating?.Cancel();
-            IsUpdating = false;
         }
 
         private Tuple<List<WinningsReportRow>, WinningsReportRow> BuildRows(PlayerStatisticsData psd, ReportFilter filter, CancellationToken token)

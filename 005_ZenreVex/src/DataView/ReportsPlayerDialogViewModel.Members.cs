@@ -1,7 +1,5 @@
 using System;
 using System.Collections.ObjectModel;
-using System.Linq;
-using System.Windows.Input;
 using Common;
 using ZenreVex.Poker;
 
@@ -27,20 +25,6 @@ namespace ZenreVex.DataView
         public DoubleRangeFilter BbbAsPfrFilter { get; } = new DoubleRangeFilter();
         public bool RemoveAnonymous { get; set; }
         public int MinHands { get; set; }
-
-        /// <summary>Hands the dialog's choices to the listeners of OnSelectedPlayersChanged.</summary>
-        public ICommand ApplyCommand => new RelayCommand(() => OnSelectedPlayersChanged?.Invoke(GetResult()));
-
-        /// <summary>The choices; only the checked groups are kept.</summary>
-        public ReportsPlayersDialogResult GetResult() => new ReportsPlayersDialogResult
-        {
-            Name = Name, NoteExists = NoteExists, GameType = GameType, StackRange = StackRange, DepositsTotal = DepositsTotal,
-            DateStart = DateStart, DateEnd = DateEnd, Note = Note, PokerRoom = PokerRoom, DisplayNameAttribs = DisplayNameAttribs,
-            GroupIds = Groups.Where(x => x.IsChecked).Select(x => x.GroupId).ToList(), Hud = Hud, DominationCount = DominationCount,
-            BbbRatio = BbbRatio, BbbAsVpipFilterLeft = BbbAsVpipFilter.LeftValue, BbbAsVpipFilterRight = BbbAsVpipFilter.RightValue,
-            BbbAsPfrFilterLeft = BbbAsPfrFilter.LeftValue, BbbAsPfrFilterRight = BbbAsPfrFilter.RightValue,
-            RemoveAnonymous = RemoveAnonymous, MinHands = MinHands
-        };
     }
 
     public class PlayerGroup : ObservableObject

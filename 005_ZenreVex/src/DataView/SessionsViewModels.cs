@@ -14,14 +14,8 @@ namespace ZenreVex.DataView
     /// <summary>
     /// The sessions of the selected players within a date range, loaded on demand.
     /// </summary>
-    public interface ISessionsViewModel : IDisposable
+    public interface ISessionsViewModel
     {
-        PlayerStatisticsData Psd { get; set; }
-
-        IPlayersProvider Players { get; set; }
-
-        ReportDateRange ReportDateRange { get; set; }
-
         /// <summary>The sessions match Psd and ReportDateRange.</summary>
         bool IsLoaded { get; set; }
 
@@ -32,7 +26,7 @@ namespace ZenreVex.DataView
     /// Splits the hands in the date range into sessions off the UI thread; a newer load or
     /// Dispose cancels the one running.
     /// </summary>
-    public abstract class SessionsViewModelBase : ObservableObject, ISessionsViewModel
+    public abstract class SessionsViewModelBase : ObservableObject, ISessionsViewModel, IDisposable
     {
         private CancellationTokenSource loading;
         private List<PlayerSession> sessions = new List<PlayerSession>();

@@ -106,7 +106,7 @@ namespace ZenreVex.DataView
 		{
 			var sb = new StringBuilder();
 			foreach (var cell in Children.OfType<StatsTableCellViewLogical>())
-				sb.AppendLine($"{cell.Cell}: {cell.FirstChild}");
+				sb.AppendLine(cell.ToString());
 			return sb.ToString();
 		}
 	}

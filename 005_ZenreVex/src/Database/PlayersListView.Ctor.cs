@@ -13,7 +13,7 @@ namespace ZenreVex.Database
 		}
 
 		/// <summary>The players list in its own window, its view model on the loaded players.</summary>
-		public static Window ShowWindow()
+		public static void ShowWindow()
 		{
 			var window = new Window
 			{
@@ -23,7 +23,6 @@ namespace ZenreVex.Database
 				Content = new PlayersListView { DataContext = new PlayersListViewModel() }
 			};
 			window.Show();
-			return window;
 		}
 	}
 

@@ -17,7 +17,7 @@ namespace ZenreVex.Entities
         public static HudTableArea GetHudTableArea(Rect clientArea, double scale)
         {
             var area = new Rect(clientArea.X / scale, clientArea.Y / scale, clientArea.Width / scale, clientArea.Height / scale);
-            var result = new HudTableArea { ClientArea = clientArea, Scale = scale, PrescaledClientArea = area };
+            var result = new HudTableArea { PrescaledClientArea = area };
             if (area.Height > 0 && area.Width / area.Height > TableAspectRatio)
                 result.PrescaledGapX = (area.Width - area.Height * TableAspectRatio) / 2;
             else if (area.Width > 0)

@@ -9,9 +9,6 @@ namespace ZenreVex.Entities
     /// </summary>
     public class HudTableArea
     {
-        /// <summary>The client area in screen pixels, as Win32 gives it.</summary>
-        public Rect ClientArea;
-        public double Scale;
         public Rect PrescaledClientArea;
         public double PrescaledGapX;
         public double PrescaledGapY;

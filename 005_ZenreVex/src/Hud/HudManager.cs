@@ -125,7 +125,7 @@ namespace ZenreVex.Hud
             HudDeltaHelper.AddDelta(e.HudMenuLogical.HudDeltaParams, e.Delta);
         }
 
-                private IntPtr FindPokerMasterTable(SourceDestination connection)
+        private IntPtr FindPokerMasterTable(SourceDestination connection)
         {
             if (connection == null)
                 return IntPtr.Zero;

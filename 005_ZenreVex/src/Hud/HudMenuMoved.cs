@@ -4,7 +4,9 @@ using Microsoft.Practices.Prism.Events;
 namespace ZenreVex.Hud
 {
     /// <summary>A HUD menu was dragged; menus with equal delta parameters on other tables follow it.</summary>
-    public class HudMenuMoved : CompositePresentationEvent<HudMenuMovedEventArgs> { }
+    public class HudMenuMoved : CompositePresentationEvent<HudMenuMovedEventArgs>
+    {
+    }
 
     public class HudMenuMovedEventArgs
     {

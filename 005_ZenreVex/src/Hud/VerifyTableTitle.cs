@@ -9,13 +9,6 @@ namespace ZenreVex.Hud
     /// </summary>
     public class VerifyTableTitle
     {
-        public readonly Rooms Room;
-
-        public VerifyTableTitle(Rooms room)
-        {
-            Room = room;
-        }
-
         public bool IsTableTitle(string title) =>
             !string.IsNullOrWhiteSpace(title)
             && title.IndexOf("Lobby", StringComparison.OrdinalIgnoreCase) < 0
@@ -24,6 +17,6 @@ namespace ZenreVex.Hud
 
     public static class VerifyTableTitleFactory
     {
-        public static VerifyTableTitle GetVerifyTableTitle(Rooms room) => new VerifyTableTitle(room);
+        public static VerifyTableTitle GetVerifyTableTitle(Rooms room) => new VerifyTableTitle();
     }
 }

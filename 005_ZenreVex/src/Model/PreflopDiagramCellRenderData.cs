@@ -27,7 +27,6 @@ namespace ZenreVex.Model
         public readonly List<int> CallHands;
         /// <summary>Whether the filter's last action is a raise; null when unknown.</summary>
         public readonly bool? IsRaiseFilter;
-        public readonly NicknameRoom Player;
         public readonly double CellEdge;
 
         public PreflopDiagramCellRenderData(byte cellNmb, List<int> raiseHands, List<int> callHands, double averageCalled, double averageRaised,
@@ -37,7 +36,6 @@ namespace ZenreVex.Model
             RaiseHands = raiseHands ?? new List<int>();
             CallHands = callHands ?? new List<int>();
             IsRaiseFilter = isRaiseFilter;
-            Player = player;
             CellEdge = size.Edge / 13;
 
             // A double diagram splits a cell holding both kinds; otherwise only the filter's own

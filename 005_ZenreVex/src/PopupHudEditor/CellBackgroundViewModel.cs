@@ -1,11 +1,10 @@
 using Common;
-using ZenreVex.Common;
 using ZenreVex.Model;
 
 namespace ZenreVex.PopupHudEditor
 {
     /// <summary>
-    /// A cell's own background colour, with the colour picker that sets it.
+    /// A cell's own background colour.
     /// </summary>
     public class CellBackgroundViewModel : ViewModelBase<CellBackground>
     {
@@ -13,12 +12,8 @@ namespace ZenreVex.PopupHudEditor
 
         public CellBackgroundViewModel(CellBackground model) : base(model, false)
         {
-            BackgroundPicker = new ColorPickerViewModel(model.Background);
-            BackgroundPicker.SelectedColorChanged += x => Background = x;
             SetModel(model);
         }
-
-        public ColorPickerViewModel BackgroundPicker { get; }
 
         public string Background
         {
@@ -33,7 +28,6 @@ namespace ZenreVex.PopupHudEditor
         public override void SetModel(CellBackground model)
         {
             Background = model.Background;
-            BackgroundPicker.SelectedColor = model.Background;
         }
 
         public override CellBackground GetModel(CellBackground model)

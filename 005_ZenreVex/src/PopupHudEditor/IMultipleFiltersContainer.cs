@@ -14,10 +14,9 @@ namespace ZenreVex.PopupHudEditor
     }
 
     /// <summary>
-    /// Told the size the view gave to the element.
+    /// An element whose rendered size its view model keeps (ActualWidth, ActualHeight).
     /// </summary>
     public interface IActualSizeObserver
     {
-        void OnActualSizeChanged(double actualWidth, double actualHeight);
     }
 }

@@ -13,7 +13,6 @@ namespace ZenreVex.PopupHudEditor
     public class StatCellContentViewModel<T> : ViewModelBase<StatCellContent<T>>, IMultiEntityContainer<T>, IHasAlignment, IHasTemplatableFontOptionsViewModel
         where T : MultiEntity
     {
-        protected readonly UndoRedoManager UndoRedoManager;
         private int entityId;
         private HorizontalAlignment horizontalAlignment;
         private VerticalAlignment verticalAlignment;
@@ -21,7 +20,6 @@ namespace ZenreVex.PopupHudEditor
 
         public StatCellContentViewModel(StatCellContent<T> model, UndoRedoManager undoRedoManager, object parent) : base(model, false, parent)
         {
-            UndoRedoManager = undoRedoManager;
             SetModel(model);
         }
 

@@ -155,12 +155,6 @@ namespace ZenreVex.PopupHudEditor
             return model;
         }
 
-        public void OnActualSizeChanged(double actualWidth, double actualHeight)
-        {
-            ActualWidth = actualWidth;
-            ActualHeight = actualHeight;
-        }
-
         /// <summary>
         /// Selects exactly the given cells (the rest are unselected).
         /// </summary>
@@ -287,11 +281,7 @@ namespace ZenreVex.PopupHudEditor
         /// </summary>
         public bool OnKeyPressed(KeyEventArgs e)
         {
-            return OnKeyPressed(e.Key);
-        }
-
-        public bool OnKeyPressed(Key key)
-        {
+            Key key = e.Key;
             StatsTableCellViewModel cell = FocusedCell;
             switch (key)
             {

@@ -47,11 +47,8 @@ namespace ZenreVex.PopupHudEditor
             {
                 templateId = value;
                 RaisePropertyChanged(nameof(TemplateId));
-                RaisePropertyChanged(nameof(IsTemplate));
             }
         }
-
-        public bool IsTemplate => TemplateId != 0;
 
         public override void SetModel(Templatable<TM> model)
         {

@@ -9,9 +9,6 @@ namespace ZenreVex.Replayer
     {
         public ReplayerHandListItem Model { get; }
 
-        private bool isSelected;
-        public bool IsSelected { get => isSelected; set { isSelected = value; RaisePropertyChanged(); } }
-
         public ReplayerHandListItemViewModel(ReplayerHandListItem model)
         {
             Model = model;

@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using ZenreVex.Common;
 
 namespace ZenreVex.Replayer
@@ -17,7 +18,7 @@ namespace ZenreVex.Replayer
         {
             var viewModel = new ReplayerWindowViewModel(ReplayerWindowViewModel.GetLastHandIds(HandsInList));
             new ReplayerWindow(viewModel).Show();
-            var _ = viewModel.LoadAsync();
+            viewModel.LoadAsync().ContinueWith(t => LogSessions.Replayer.LogException("in ReplayerService.ShowReplayer", t.Exception), TaskContinuationOptions.OnlyOnFaulted);
             LogSessions.Replayer.LogMessage("Replayer window opened");
         }
     }

@@ -21,7 +21,6 @@ namespace ZenreVex.DataView.Controls
         private Hand hand;
 
         public HandPlotOptions Options { get; }
-        public HandNotes Notes { get; }
         public ReplayerHandViewModel Replayer { get; private set; }
         public List<StreetHandPlotInfo> Streets { get; private set; }
         public List<HandPlotPlayerRow> Players { get; private set; }
@@ -34,8 +33,7 @@ namespace ZenreVex.DataView.Controls
             {
                 hand = value;
                 Streets = value.StreetDatas.Select(StreetHandPlotInfo.FromStreetData).ToList();
-                Players = value.Players.Select(x => new HandPlotPlayerRow(x, value, Options.ShowPlayersStats ? statsRepository?.Get(x.Nickname, value.Room) : null,
-                    x.Nickname == Options.HighlightedPlayer)).ToList();
+                Players = value.Players.Select(x => new HandPlotPlayerRow(x, Options.ShowPlayersStats ? statsRepository?.Get(x.Nickname, value.Room) : null)).ToList();
                 Replayer = ReplayerHandViewModelFactory.Create(value, Options.HighlightedPlayer);
                 RaisePropertyChanged(nameof(Hand));
                 RaisePropertyChanged(nameof(Streets));
@@ -56,7 +54,6 @@ namespace ZenreVex.DataView.Controls
         {
             this.navigationProvider = navigationProvider;
             this.statsRepository = statsRepository;
-            Notes = notes;
             Options = options ?? new HandPlotOptions();
             Hand = hand;
         }
@@ -75,16 +72,14 @@ namespace ZenreVex.DataView.Controls
         public double Stack { get; }
         public double Won { get; }
         public BaseStats Stats { get; }
-        public bool IsHighlighted { get; }
 
-        public HandPlotPlayerRow(PlayerInHand player, Hand hand, BaseStats stats, bool isHighlighted)
+        public HandPlotPlayerRow(PlayerInHand player, BaseStats stats)
         {
             Nickname = player.Nickname;
             Position = player.Position;
             Stack = player.InitialStacksize;
             Won = player.AmountWonInHand;
             Stats = stats;
-            IsHighlighted = isHighlighted;
         }
 
         public override string ToString()

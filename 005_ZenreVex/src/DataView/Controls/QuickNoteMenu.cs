@@ -41,7 +41,7 @@ namespace ZenreVex.DataView.Controls
         }
 
         /// <summary>True when the note is now there.</summary>
-        public static bool ToggleNote(PlayerAliasKey player, NoteGroup group, Hand hand)
+        private static bool ToggleNote(PlayerAliasKey player, NoteGroup group, Hand hand)
         {
             PlayerNotes notes = PlayerAliasNotesProvider.GetNotes(player);
             bool add = !HasNote(notes, group, hand);

@@ -8,14 +8,10 @@ namespace ZenreVex.Hud.Controls
     public class ShowdownHudBoardViewLogical : FrameworkElementLogical
     {
         public readonly Board Board;
-        public readonly StatisticsViewContext Context;
-        public readonly HudDeltaParams HudDeltaParams;
 
         public ShowdownHudBoardViewLogical(Board board, StatisticsViewContext context, HudDeltaParams hudDeltaParams)
         {
             Board = board;
-            Context = context;
-            HudDeltaParams = hudDeltaParams;
         }
 
         public override FrameworkElement GetRootView() => SetProperties(ShowdownCardsHelper.Plate(ShowdownCardsHelper.CardsPanel(Board.Cards)));

@@ -13,16 +13,10 @@ namespace ZenreVex.Hud.Controls
     /// </summary>
     public class ShowdownHudSeatViewLogical : FrameworkElementLogical
     {
-        public readonly int SeatNmb;
-        public readonly StatisticsViewContext Context;
-        public readonly HudDeltaParams HudDeltaParams;
         public readonly ShowdownSeatHudInfo SeatInfo;
 
         public ShowdownHudSeatViewLogical(int seatNmb, StatisticsViewContext context, HudDeltaParams hudDeltaParams, ShowdownSeatHudInfo seatInfo)
         {
-            SeatNmb = seatNmb;
-            Context = context;
-            HudDeltaParams = hudDeltaParams;
             SeatInfo = seatInfo;
         }
 

@@ -20,7 +20,7 @@ namespace ZenreVex.Common.Controls.AttachedEvents
 
     /// <summary>
     /// Hover events for the parts that an IDrawnElementsHitTester element draws itself: when the
-    /// mouse has rested on a part for DelayMs, MouseHoverDrawnElement is raised with that part.
+    /// mouse has rested on a part for MouseHovering.DefaultDelayMs, MouseHoverDrawnElement is raised with that part.
     /// </summary>
     public static class DrawnElementMouseEvents
     {
@@ -30,23 +30,12 @@ namespace ZenreVex.Common.Controls.AttachedEvents
         public static readonly DependencyProperty EnabledProperty = DependencyProperty.RegisterAttached(
             "Enabled", typeof(bool), typeof(DrawnElementMouseEvents), new PropertyMetadata(false, OnEnabledChanged));
 
-        public static readonly DependencyProperty DelayMsProperty = DependencyProperty.RegisterAttached(
-            "DelayMs", typeof(int), typeof(DrawnElementMouseEvents), new PropertyMetadata(MouseHovering.DefaultDelayMs));
-
         private static readonly DependencyProperty TimerProperty = DependencyProperty.RegisterAttached(
             "Timer", typeof(DispatcherTimer), typeof(DrawnElementMouseEvents));
 
-        public static bool GetEnabled(DependencyObject obj) => (bool)obj.GetValue(EnabledProperty);
-
         public static void SetEnabled(DependencyObject obj, bool value) => obj.SetValue(EnabledProperty, value);
 
-        public static int GetDelayMs(DependencyObject obj) => (int)obj.GetValue(DelayMsProperty);
-
-        public static void SetDelayMs(DependencyObject obj, int value) => obj.SetValue(DelayMsProperty, value);
-
         public static void AddMouseHoverDrawnElementHandler(UIElement el, DrawnElementEventHandler handler) => el.AddHandler(MouseHoverDrawnElementEvent, handler);
-
-        public static void RemoveMouseHoverDrawnElementHandler(UIElement el, DrawnElementEventHandler handler) => el.RemoveHandler(MouseHoverDrawnElementEvent, handler);
 
         private static void OnEnabledChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
@@ -67,7 +56,7 @@ namespace ZenreVex.Common.Controls.AttachedEvents
         {
             var el = (UIElement)sender;
             StopTimer(el);
-            var timer = new DispatcherTimer { Interval = TimeSpan.FromMilliseconds(Math.Max(1, GetDelayMs(el))) };
+            var timer = new DispatcherTimer { Interval = TimeSpan.FromMilliseconds(MouseHovering.DefaultDelayMs) };
             timer.Tick += (s, args) =>
             {
                 StopTimer(el);

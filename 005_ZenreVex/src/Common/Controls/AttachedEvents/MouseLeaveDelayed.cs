@@ -10,20 +10,13 @@ namespace ZenreVex.Common.Controls.AttachedEvents
     /// </summary>
     public static class MouseLeaveDelayed
     {
-        public const int DefaultDelayMs = 300;
+        private const int DelayMs = 300;
 
         public static readonly RoutedEvent MouseLeaveDelayedEvent = EventManager.RegisterRoutedEvent(
             "MouseLeaveDelayed", RoutingStrategy.Direct, typeof(RoutedEventHandler), typeof(MouseLeaveDelayed));
 
-        public static readonly DependencyProperty DelayMsProperty = DependencyProperty.RegisterAttached(
-            "DelayMs", typeof(int), typeof(MouseLeaveDelayed), new PropertyMetadata(DefaultDelayMs));
-
         private static readonly DependencyProperty TimerProperty = DependencyProperty.RegisterAttached(
             "Timer", typeof(DispatcherTimer), typeof(MouseLeaveDelayed));
-
-        public static int GetDelayMs(DependencyObject obj) => (int)obj.GetValue(DelayMsProperty);
-
-        public static void SetDelayMs(DependencyObject obj, int value) => obj.SetValue(DelayMsProperty, value);
 
         public static void AddMouseLeaveDelayedHandler(UIElement el, RoutedEventHandler handler)
         {
@@ -35,13 +28,11 @@ namespace ZenreVex.Common.Controls.AttachedEvents
             el.AddHandler(MouseLeaveDelayedEvent, handler);
         }
 
-        public static void RemoveMouseLeaveDelayedHandler(UIElement el, RoutedEventHandler handler) => el.RemoveHandler(MouseLeaveDelayedEvent, handler);
-
         private static void OnMouseLeave(object sender, System.Windows.Input.MouseEventArgs e)
         {
             var el = (UIElement)sender;
             StopTimer(el);
-            var timer = new DispatcherTimer { Interval = TimeSpan.FromMilliseconds(Math.Max(1, GetDelayMs(el))) };
+            var timer = new DispatcherTimer { Interval = TimeSpan.FromMilliseconds(DelayMs) };
             timer.Tick += (s, args) =>
             {
                 StopTimer(el);

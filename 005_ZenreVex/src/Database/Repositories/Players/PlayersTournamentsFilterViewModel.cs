@@ -63,15 +63,12 @@ namespace ZenreVex.Database.Repositories.Players
             };
         }
 
-        public bool IsDefault => GetModel().IsDefault();
-
         public ICommand ApplyCommand => new RelayCommand(ApplyExecute);
         public ICommand ResetCommand => new RelayCommand(ResetExecute);
 
         public void ApplyExecute()
         {
             onFilterChanged?.Invoke(GetModel());
-            RaisePropertyChanged(nameof(IsDefault));
         }
 
         /// <summary>Every range back to its widest, and the filter handed on.</summary>
