@@ -11,6 +11,7 @@ using ZenreVex;
 using ZenreVex.Live;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.PokerMaster;
+using ZenreVex.Poker;
 
 namespace CalsaLia.Tests
 {
@@ -119,10 +120,12 @@ namespace CalsaLia.Tests
                 AssertScriptedHand(hand.Hand);
                 Assert.Equal(Connection, hand.Connection);
                 Assert.Equal(ScriptedHand.HeroUuid, Assert.IsType<SCLogin>(Assert.Single(logins)).Uuid);
-                // The login named the hero, whom the hand history marks.
-                var parsed = Hand.FromHandHistoryOrThrow(File.ReadAllText(Directory.GetFiles(dir, "*.txt", SearchOption.AllDirectories).Single()));
+                // The login named the hero, whom the hand history marks; the auto-import reads it as a hand of
+                // the tournament at table 77.
+                var parsed = Hand.FromHandHistoryOrThrow(File.ReadAllText(Directory.GetFiles(dir, "*.txt", SearchOption.AllDirectories).Single()), room: Rooms.PokerMaster);
                 Assert.Equal("hero", parsed.Heroname);
                 Assert.Equal("AsKs", parsed.HeroPlayer.PocketCards.AbbreviationAhJs);
+                Assert.Equal((true, ScriptedHand.TableId, "77", Currencies.Chips), (parsed.IsTourney, parsed.TournamentInfo.TournamentId, parsed.TableName, parsed.Currency));
             }
             finally
             {

@@ -17,6 +17,9 @@ namespace ZenreVex.Live
     /// </summary>
     public class WPNLiveHhConverter : ILiveActionHhConverter
     {
+        /// <summary>Written before the table name of a tournament hand; the table name is the tournament's id.</summary>
+        public const string TourneyTableNamePrefix = "Tournament ";
+
         private readonly string tableNamePrefix;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -25,7 +28,7 @@ namespace ZenreVex.Live
             StringBuilder stringBuilder = new StringBuilder();
             StartHandLive startHandLive = liveHandActions.StartHandLive;
             stringBuilder.AppendLine($"Game started at: {startHandLive.Date.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture)}");
-            stringBuilder.AppendLine($"Game ID: {startHandLive.GameNumber} {startHandLive.SBAmount.ToStringInv()}/{startHandLive.BBAmount.ToStringInv()} {tableNamePrefix}{startHandLive.TableName} ({(startHandLive.IsOmaha ? "Omaha" : "Hold'em")}) {startHandLive.TableSize}-max");
+            stringBuilder.AppendLine($"Game ID: {startHandLive.GameNumber} {startHandLive.SBAmount.ToStringInv()}/{startHandLive.BBAmount.ToStringInv()} {tableNamePrefix}{(startHandLive.IsTourney ? TourneyTableNamePrefix : null)}{startHandLive.TableName} ({(startHandLive.IsOmaha ? "Omaha" : "Hold'em")}) {startHandLive.TableSize}-max");
             stringBuilder.AppendLine($"Seat {startHandLive.GetDealerSeatNmb()} is the button");
             foreach (PlayerSeatInfoLive stackSeat in startHandLive.Seats)
             {

@@ -300,7 +300,7 @@ namespace ZenreVex.ParseAndProcess
 			r.DatePlayed = DateTime.ParseExact(lines[0].Substring("Game started at: ".Length), "yyyy/MM/dd HH:mm:ss",
 				CultureInfo.InvariantCulture);
 
-			// Game ID: 123 0.25/0.5 Table name (Hold'em) 6-max
+			// Game ID: 123 0.25/0.5 Table name (Hold'em) 6-max, or "Tournament 77 (Hold'em) 6-max" at tournament table 77
 			string header = lines[1];
 			var reader = new StringReader(header).Skip("Game ID: ".Length);
 			r.GameNumber = reader.ReadLong().Value;
@@ -308,6 +308,13 @@ namespace ZenreVex.ParseAndProcess
 			SetBlinds(r, WpnAmount(blinds[0]), WpnAmount(blinds[1]));
 			int gameStart = header.LastIndexOf(" (", StringComparison.Ordinal);
 			r.TableName = header.Substring(reader.Position + 1, gameStart - reader.Position - 1);
+			if (r.TableName.StartsWith(Live.WPNLiveHhConverter.TourneyTableNamePrefix, StringComparison.Ordinal))
+			{
+				r.IsTourney = true;
+				r.Currency = Currencies.Chips;
+				r.TableName = r.TableName.Substring(Live.WPNLiveHhConverter.TourneyTableNamePrefix.Length);
+				r.TournamentId = new StringReader(r.TableName).ReadLong() ?? 0;
+			}
 			r.IsOmaha = header.IndexOf("(Omaha)", gameStart, StringComparison.Ordinal) >= 0;
 			r.TableSize = reader.SkipTo(header.LastIndexOf(' ')).ReadInt();
 			r.ButtonSeatNmb = new StringReader(lines[2]).ReadInt().Value;
