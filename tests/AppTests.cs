@@ -3,6 +3,7 @@ using ClientServerCommon;
 using Common;
 using VendorServer;
 using Xunit;
+using ZenreVex;
 
 namespace CalsaLia.Tests
 {
@@ -27,6 +28,33 @@ namespace CalsaLia.Tests
                 finally
                 {
                     Workflow.RegisterInstance(registered);
+                }
+            }
+        }
+
+        [Fact]
+        public async Task MainWindow_ShowsTheStandInsNoTrialOrSubscriptionAndOnlyANewerVersion()
+        {
+            using (var server = new Server(0))
+            {
+                server.Start();
+                var sender = new EncryptedMessageSender("127.0.0.1:" + server.Port);
+                await sender.RequestKeyUntilConnectedAsync(null);
+                LicenseProvider.TrialInfoAnswer = await sender.RequestUntilConnectedAsync(new TrialInfoRequest(), null);
+                LicenseProvider.Decryptor = sender.Decryptor;
+                VersionProvider.VersionInfo = await sender.RequestUntilConnectedAsync(new VersionInfoRequest { CurrentClientVersion = VersionProvider.VersionString.ToString() }, null);
+                try
+                {
+                    var viewModel = new MainWindowViewModel();
+                    Assert.Equal(("No active trial or subscription", null), (viewModel.SubscriptionState, viewModel.NewVersion));
+                    VersionProvider.VersionInfo.CurrentVersion = "99.0";
+                    Assert.Equal("Version 99.0 is available.", viewModel.NewVersion);
+                }
+                finally
+                {
+                    LicenseProvider.TrialInfoAnswer = null;
+                    LicenseProvider.Decryptor = null;
+                    VersionProvider.VersionInfo = null;
                 }
             }
         }

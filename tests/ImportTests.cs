@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading;
+using System.Threading.Tasks;
 using Common;
 using Common.CompositeEvents;
 using Xunit;
@@ -103,6 +104,28 @@ You finished in 2nd place and received $5.35.";
 			var again = new LightImportFromHandsObserver();
 			Assert.Equal(0, new ImportStateProvider().ImportFiles(new[] { folder }, again, DateTime.MinValue, CancellationToken.None));
 			Assert.Equal((6, 0, 5L), (again.DuplicateFilesCount, again.HandsProcessedCount, Count("SELECT count(*) FROM handhistory")));
+			Directory.Delete(folder, true);
+		}
+
+		/// <summary>The files the user picks in the main window's ImportView, imported and built off the calling thread.</summary>
+		[Fact]
+		public async Task TheImportViewImportsThePickedFilesAndShowsTheResult()
+		{
+			var folder = NewFolder();
+			var files = new[] { Path.Combine(folder, "1.txt"), Path.Combine(folder, "2.txt") };
+			string Hand(int n) => File.ReadAllText(Data("Parse/StarsCash.txt")).Replace("#230000000001", "#23000000080" + n);
+			File.WriteAllText(files[0], Hand(1));
+			File.WriteAllText(files[1], Hand(2) + "\r\n\r\n\r\n" + Hand(1));
+			File.WriteAllText(Path.Combine(folder, "3.txt"), Hand(3));
+			Workflow.RegisterInstance(new ImportStateProvider());
+			var view = new ImportViewModel();
+			int unbuilt = new UnbuiltHandsProvider().GetUnbuiltHands().Count();
+
+			await view.ImportAsync(files);
+
+			Assert.Equal((false, true, false), (view.IsRunning, view.IsCompleted, view.IsFirstImport));
+			Assert.Equal((2, 1, 0, unbuilt + 2), (view.HandsImportedCount, view.DuplicatesCount, view.ErrorsCount, view.BuiltHandsCount));
+			Assert.Equal(0L, Count("SELECT count(*) FROM handhistory WHERE gamenumber = 230000000803"));
 			Directory.Delete(folder, true);
 		}
 

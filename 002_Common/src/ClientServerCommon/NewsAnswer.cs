@@ -12,16 +12,17 @@ namespace ClientServerCommon
         public List<NewsItem> Items = new List<NewsItem>();
     }
 
+    /// <summary>One news item; properties, which the main window binds.</summary>
     [ProtoContract]
     public class NewsItem
     {
         [ProtoMember(1)]
-        public DateTime Date;
+        public DateTime Date { get; set; }
         [ProtoMember(2)]
-        public string Title;
+        public string Title { get; set; }
         [ProtoMember(3)]
-        public string Text;
+        public string Text { get; set; }
         [ProtoMember(4)]
-        public string Url;
+        public string Url { get; set; }
     }
 }
