@@ -19,7 +19,7 @@ namespace CalsaLia.Tests
     public class DataTests
     {
         // Runs the body without the settings files of the given types, restoring the user's files afterwards.
-        private static void WithoutSettingsFiles(Action body, params string[] paths)
+        internal static void WithoutSettingsFiles(Action body, params string[] paths)
         {
             var backups = paths.ToDictionary(x => x, x => File.Exists(x) ? File.ReadAllBytes(x) : null);
             paths.ForEach(File.Delete);

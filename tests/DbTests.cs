@@ -6,6 +6,7 @@ using NpgsqlTypes;
 using Xunit;
 using ZenreVex.Database;
 using ZenreVex.Database.Queries;
+using ZenreVex.Helpers.Database;
 
 namespace CalsaLia.Tests
 {
@@ -52,6 +53,16 @@ namespace CalsaLia.Tests
             }
         }
 
+        // The database dialog as the user fills it in: the server of test.sh and a database it has not yet.
+        private class ChosenDatabaseDialog : IDatabaseDialogService
+        {
+            public DatabaseDialogResult ShowDialog(ServerConnection initialServerConnection, DatabaseTypes allowedDatabaseTypes, string initialDatabase,
+                bool isStartupDialog, bool allowCreateDatabse, IDatabaseFilter iDatabaseFilter = null) =>
+                new DatabaseDialogResult { ServerConnection = TestDb.Server, DatabaseName = ChosenDatabase };
+        }
+
+        private const string ChosenDatabase = "calsalia_test_db_chosen";
+
         public DbTests(BuiltTestDatabase database)
         {
             database.Use();
@@ -93,6 +104,32 @@ namespace CalsaLia.Tests
                 PgDatabaseHelper.DropDatabase(server, name);
             }
             Assert.False(PgDatabaseHelper.DatabaseExists(name, server));
+        }
+
+        // Loader's database step: the configured server can't be reached, so the database dialog comes up; the
+        // chosen server and database are saved as the custom server, and the new database is made as the bundled one is.
+        [Fact]
+        public void ADatabaseThatCantBeOpenedIsChosenInTheDialogSavedAndMade()
+        {
+            PgDatabaseHelper.DropDatabase(TestDb.Server, ChosenDatabase);
+            ConfigDbServer.I.SetCustomServer(new ServerConnection { Host = "127.0.0.1", Port = 1, User = "calsalia" }, ChosenDatabase);
+            DataTests.WithoutSettingsFiles(() =>
+            {
+                try
+                {
+                    Assert.False(DatabaseLoader.TryLoadAsync(null).Result);
+                    Assert.True(DatabaseLoader.ChooseCustomServer(new ChosenDatabaseDialog(), true));
+                    Assert.True(DatabaseLoader.TryLoadAsync(null).Result);
+
+                    Assert.True(DatabaseService.IsBuilt(TestDb.Server, ChosenDatabase));
+                    ConfigDbServer saved = new ConfigDbServer().Load();
+                    Assert.Equal((true, TestDb.Server.Port, ChosenDatabase), (saved.IsUsingCustomServer, saved.CustomServerConnection.Port, saved.CustomServerDatabaseName));
+                }
+                finally
+                {
+                    PgDatabaseHelper.DropDatabase(TestDb.Server, ChosenDatabase);
+                }
+            }, new ConfigDbServer().Path);
         }
 
         [Fact]

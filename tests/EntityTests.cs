@@ -32,8 +32,7 @@ namespace CalsaLia.Tests
                 PacksProvider.IV = aes.IV;
             }
             ModelModule.LoadProtoMetadata();
-            foreach (var type in new[] { typeof(Filter), typeof(ExpressionStat), typeof(HudProfile), typeof(PopupProfile) })
-                Directory.CreateDirectory(PathsProvider.GetAbsoluteDir(type));
+            // The repositories make their folders, as at the program's start.
             restoreRepositories = Swap<Filter>() + Swap<ExpressionStat>() + Swap<HudProfile>() + Swap<PopupProfile>();
         }
 
@@ -118,6 +117,20 @@ namespace CalsaLia.Tests
             // Hiding the whole profile leaves the display options of its cells alone.
             Assert.False(packed.Popup.GetAllCells().Single().IsDisplayOptionsHidden);
             Assert.Null(new SaveLoadObjectProto().LoadObject<PopupProfile>(original).PackId);
+        }
+
+        // A data folder without expression stats: the program's start (ModelModule) made their folder.
+        [Fact]
+        public void LockConfigPacksAFolderWithoutExpressionStats()
+        {
+            Directory.Delete(PathsProvider.GetAbsoluteDir<ExpressionStat>());
+            new Filter { Id = 1 }.SaveEntity();
+            Hud(new HudProfile { Id = 1 }).SaveEntity();
+            Workflow.RegisterInstance(new Repository<ExpressionStat>());
+
+            var result = LockConfigHelper.LockConfig(new LockConfigOptions { PackId = "42", PackName = "Pro" });
+
+            Assert.Equal((1, 0, 1, 0), (result.FiltersLocked, result.ExpressionStatsLocked, result.HudProfilesLocked, result.PopupProfilesLocked));
         }
 
         [Fact]

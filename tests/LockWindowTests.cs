@@ -1,6 +1,9 @@
 using System;
+using System.Collections;
 using System.Collections.Specialized;
 using System.Globalization;
+using System.Linq;
+using System.Resources;
 using System.Threading;
 using LockConfig;
 using Xunit;
@@ -32,6 +35,14 @@ namespace CalsaLia.Tests
             {
                 Thread.CurrentThread.CurrentCulture = culture;
             }
+        }
+
+        // App.xaml's StartupUri="MainWindow.xaml" is resolved at the assembly root.
+        [Fact]
+        public void TheStartupWindowIsCompiledWhereTheStartupUriPoints()
+        {
+            using (var reader = new ResourceReader(typeof(LockConfigForm).Assembly.GetManifestResourceStream("LockConfig.g.resources")))
+                Assert.Contains("mainwindow.baml", reader.Cast<DictionaryEntry>().Select(x => x.Key));
         }
 
         [Theory]

@@ -12,6 +12,7 @@ using System.Windows.Documents;
 using System.Windows.Markup;
 using System.Windows.Threading;
 using Common;
+using ConvertFrom2_0Lib;
 using Gurock.SmartInspect;
 using ZenreVex.Common;
 using ZenreVex.Config;
@@ -102,9 +103,13 @@ namespace CalsaLia
 
             var loadProtoStopwatch = Stopwatch.StartNew();
             ModelModule.LoadProtoMetadata();
+            // Filters of 2.0 (Config\Filters) are converted once, before the first start of this
+            // version makes the filters' folder and loads them.
+            if (Directory.Exists(Environment.CurrentDirectory + "\\Config\\Filters") && !Directory.Exists(PathsProvider.GetAbsoluteDir<Filter>()))
+                FilterConverter.ConvertFilters();
             loadProtoStopwatch.Stop();
-            // Records the time ModelModule.LoadProtoMetadata takes, in milliseconds, under the
-            // ConvertionFromOldTime metric.
+            // Records the time ModelModule.LoadProtoMetadata and the 2.0 filters' conversion take,
+            // in milliseconds, under the ConvertionFromOldTime metric.
             Telemetric.Main.TrackMetric(ZenreVex.Telemetry.TeleMetrics.ConvertionFromOldTime, loadProtoStopwatch.ElapsedMilliseconds);
 
             // A false result means loading failed, and the app shuts down without opening the main

@@ -41,7 +41,13 @@ namespace ZenreVex
 			session.LogString("ConfigDbServer", JsonHelper.Serialize(ConfigDbServer.I));
 			session.LogString("ConfigGameTypes", JsonHelper.Serialize(ConfigGameTypes.I));
 
-			await DatabaseLoader.LoadAsync(observer);
+			// While the configured database can't be opened or made, the database dialog offers
+			// another; the chosen one is saved as the custom server. Cancel ends the start.
+			while (!await DatabaseLoader.TryLoadAsync(observer))
+			{
+				if (!DatabaseLoader.ChooseCustomServer(new DatabaseDialogServiceService(), true))
+					return false;
+			}
 
 			if (!ConfigDbServer.I.IsUsingCustomServer)
 			{
@@ -78,6 +84,8 @@ namespace ZenreVex
 			{
 				ZenreVexModule zenreVexModule = new ZenreVexModule();
 				zenreVexModule.Initialize(null);
+				UpdateFirstRunner.Run(new Update3_1_17());
+				UpdateFirstRunner.Run(new Update3_2_1_177());
 				UpdateFirstRunner.Run(new Update3_2_1_208());
 			});
 

@@ -86,10 +86,14 @@ namespace ZenreVex
             FontFamily fontFamily = new FontFamily(
                 new Uri("pack://application:,,,/materialgglDesign;component/", UriKind.Absolute),
                 "./Resources/Roboto/#Roboto");
-            // This override sets Roboto as the default font for every Control subclass. WPF throws
-            // if metadata is overridden twice for the same type, so this method must run only once
+            // Roboto becomes the default font of the text that the controls show (TextBlock, and the
+            // runs inside it). Control itself already owns this property's metadata (AddOwner), so
+            // it can't be overridden there; TextElement and TextBlock own none. WPF throws if
+            // metadata is overridden twice for the same type, so this method must run only once
             // per process.
-            TextElement.FontFamilyProperty.OverrideMetadata(typeof(Control),
+            TextElement.FontFamilyProperty.OverrideMetadata(typeof(TextElement),
+                new FrameworkPropertyMetadata(fontFamily));
+            TextBlock.FontFamilyProperty.OverrideMetadata(typeof(TextBlock),
                 new FrameworkPropertyMetadata(fontFamily));
 
             TextBlock.FontFamilyProperty.OverrideMetadata(typeof(DataGrid),

@@ -9,8 +9,8 @@ using ProtoBuf;
 namespace ZenreVex.Common
 {
     /// <summary>
-    /// All stored entities of one type, loaded from PathsProvider.GetAbsoluteDir&lt;T&gt;() and its
-    /// subfolders. Pack files are read with PacksProvider.Key/IV; without the key (or with another
+    /// All stored entities of one type, loaded from PathsProvider.GetAbsoluteDir&lt;T&gt;() (made when
+    /// missing) and its subfolders. Pack files are read with PacksProvider.Key/IV; without the key (or with another
     /// one) they are skipped. Of several files with one id the first is kept.
     /// </summary>
     public class Repository<T> where T : MultiEntity
@@ -28,16 +28,16 @@ namespace ZenreVex.Common
         {
             var list = new List<T>();
             string dir = PathsProvider.GetAbsoluteDir<T>();
-            if (Directory.Exists(dir))
+            // The folder is made here, so that every data folder the program has run on holds one
+            // for each entity type (LockConfig reads them all).
+            Directory.CreateDirectory(dir);
+            foreach (var file in Directory.GetFiles(dir, "*", SearchOption.AllDirectories))
             {
-                foreach (var file in Directory.GetFiles(dir, "*", SearchOption.AllDirectories))
+                T entity = LoadFile(file);
+                if (entity != null && list.All(x => x.Id != entity.Id))
                 {
-                    T entity = LoadFile(file);
-                    if (entity != null && list.All(x => x.Id != entity.Id))
-                    {
-                        entity.FilePath = file;
-                        list.Add(entity);
-                    }
+                    entity.FilePath = file;
+                    list.Add(entity);
                 }
             }
             lock (locker)

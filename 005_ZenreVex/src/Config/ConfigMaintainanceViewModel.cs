@@ -1,3 +1,8 @@
+using System.Windows.Input;
+using Common;
+using ZenreVex.Database;
+using ZenreVex.Helpers.Database;
+
 namespace ZenreVex.Config
 {
 	/// <summary>
@@ -11,6 +16,16 @@ namespace ZenreVex.Config
 			get { return filtersMaintainance; }
 			set { filtersMaintainance = value; RaisePropertyChanged(nameof(FiltersMaintainance)); }
 		}
+
+		/// <summary>
+		/// The database dialog; the chosen server and database are saved as the custom server, whose
+		/// data the program loads at its next start.
+		/// </summary>
+		public ICommand ChooseDatabaseCommand { get; } = new RelayCommand(() =>
+		{
+			if (DatabaseLoader.ChooseCustomServer(Workflow.Get<IDatabaseDialogService>(), false))
+				Workflow.Get<IMessageDialogService>().ShowOkDialog("Restart CalsaLia to load the chosen database.");
+		});
 
 	}
 }

@@ -1,8 +1,10 @@
+using System;
 using System.Threading.Tasks;
 using Common;
 using Npgsql;
 using ZenreVex.Common;
 using ZenreVex.Database.Queries;
+using ZenreVex.Helpers.Database;
 
 namespace ZenreVex.Database
 {
@@ -32,6 +34,40 @@ namespace ZenreVex.Database
 				observer.OnStatusChanged("Starting database server...");
 				await Task.Run(() => PgBundledServerHelper.StartServer(config.DataDirectory, BundledServerPort, LogSessions.Database));
 			}
+		}
+
+		/// <summary>
+		/// LoadAsync, then the configured database is created when its server has none, for a custom
+		/// server as for the bundled one. False (logged) when the server or the database can't be
+		/// reached or made.
+		/// </summary>
+		public static async Task<bool> TryLoadAsync(ILoadStatusObserver observer)
+		{
+			try
+			{
+				await LoadAsync(observer);
+				await CreateDatabaseIfNotExists(ConfigDbServer.I.DatabaseName, ConfigDbServer.I.ServerConnection, observer);
+				return true;
+			}
+			catch (Exception e)
+			{
+				LogSessions.Database?.LogException("The database can't be opened or made", e);
+				return false;
+			}
+		}
+
+		/// <summary>
+		/// The database dialog on the configured server and database (at start or from the settings);
+		/// the chosen ones become the custom server, saved. False when the dialog is cancelled.
+		/// </summary>
+		public static bool ChooseCustomServer(IDatabaseDialogService databaseDialogService, bool isStartupDialog)
+		{
+			ConfigDbServer config = ConfigDbServer.I;
+			DatabaseDialogResult result = databaseDialogService.ShowDialog(config.ServerConnection, DatabaseTypes.H2N3, config.DatabaseName, isStartupDialog, true);
+			if (result == null)
+				return false;
+			config.SetCustomServer(result.ServerConnection, result.DatabaseName).Save();
+			return true;
 		}
 
 		/// <summary>
