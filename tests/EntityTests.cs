@@ -8,9 +8,11 @@ using Common;
 using LockConfig;
 using ProtoBuf;
 using Xunit;
+using ZenreVex;
 using ZenreVex.Common;
 using ZenreVex.Config;
 using ZenreVex.Model;
+using ZenreVex.Poker;
 
 namespace CalsaLia.Tests
 {
@@ -131,6 +133,26 @@ namespace CalsaLia.Tests
             var result = LockConfigHelper.LockConfig(new LockConfigOptions { PackId = "42", PackName = "Pro" });
 
             Assert.Equal((1, 0, 1, 0), (result.FiltersLocked, result.ExpressionStatsLocked, result.HudProfilesLocked, result.PopupProfilesLocked));
+        }
+
+        // The first-run update 3.2.1.177 (Loader): an action of a filter saved before 2018-01-10 that takes every seat
+        // but the straddle gets the straddle; a later filter is left as it is.
+        [Fact]
+        public void Update3_2_1_177AddsTheStraddleToFiltersSavedBeforeIt()
+        {
+            const Positions allButStraddle = Positions.UTG | Positions.UTG1 | Positions.UTG2 | Positions.MP | Positions.MP1 | Positions.MP2 |
+                                             Positions.CO | Positions.BTN | Positions.SB | Positions.BB;
+            var filters = new[] { 1, 2 }.Select(id => new Filter
+            {
+                Id = id, Streets = { new StreetFilterOptions { ActionRows = { new ActionRow { Actions = { new ActionInFilter { Positions = allButStraddle } } } } } }
+            }.SaveEntity()).ToList();
+            File.SetLastWriteTime(filters[0].GetFilePath(), new DateTime(2018, 1, 9));
+            ConfigUpdates.I.RunnedVersions.Remove("3.2.1.177");
+
+            DataTests.WithoutSettingsFiles(() => UpdateFirstRunner.Run(new Update3_2_1_177()), new ConfigUpdates().Path);
+
+            Assert.Equal(new[] { allButStraddle | Positions.Straddle, allButStraddle },
+                new Repository<Filter>().ListObjects.OrderBy(x => x.Id).Select(x => x.GetAllActions().Single().Positions).ToArray());
         }
 
         [Fact]
