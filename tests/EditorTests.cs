@@ -3,6 +3,7 @@ using System.Linq;
 using Common;
 using Xunit;
 using ZenreVex.Common;
+using ZenreVex.DataView;
 using ZenreVex.Model;
 using ZenreVex.Packages;
 using ZenreVex.Poker;
@@ -98,6 +99,64 @@ namespace CalsaLia.Tests
             Assert.False(DragDropCastHelper.CanDrop(cell, drag));
             page.UndoRedoManager.Undo();
             Assert.Equal(0, cell.GetFilterId());
+        }
+
+        // Resolves a binding path as WPF does: through public properties only.
+        private static object Bound(object source, string path) =>
+            path.Split('.').Aggregate(source, (x, name) => x?.GetType().GetProperty(name)?.GetValue(x));
+
+        [Fact]
+        public void NamesStreetsAndPanelWidthsAreBoundAfterAProtobufRoundTrip()
+        {
+            var filter = new Filter { Name = "3bet", Streets = { new StreetFilterOptions { Street = Streets.Turn } } }.CloneByProto();
+            Assert.Equal("3bet", Bound(filter, "Name"));
+            Assert.Equal(Streets.Turn, Bound(filter.Streets[0], "Street"));
+            Assert.Equal(400.0, Bound(new ConfigPopupHudEditor { FiltersTreeWidth = 400 }.CloneByProto(), "FiltersTreeWidth"));
+            Assert.Equal(325.0, Bound(new ConfigPopupHudEditor(), "PropertiesPanelWidth"));
+        }
+
+        [Fact]
+        public void SystemStatAndTextCellsOpenWithTheirFonts()
+        {
+            var table = new StatsTable { ColumnCount = 2, RowCount = 1 };
+            table.Cells.Add(new StatsTableCell { Content = new SystemStatCellContent { EntityId = ManualTreeHelper.SystemStatStacksize, FontOptions = new FontOptions { FontSize = 20, Foreground = "Red", IsBold = true } } });
+            table.Cells.Add(new StatsTableCell { Column = 1, Content = new TextCellContent("vpip") { FontOptions = new FontOptions { FontSize = 18, Foreground = "White" } } });
+            StatPageItemViewModel item = NewPopup("T").StatPages[0].CreateItem(new StatPageItem { Content = table });
+            var cells = ((StatsTableViewModel)item.Content).Cells;
+
+            Assert.Equal("Stack size", cells[0].Content.ToString());
+            Assert.Equal(18.0, Bound(cells[1].Content, "FontOptions.Value.FontSize"));
+            cells[1].ApplyStyle(cells[0].GetStyle());
+            Assert.Equal("Red", Bound(cells[1].Content, "FontOptions.Value.Foreground"));
+            Assert.True((bool)Bound(cells[1].Content, "FontOptions.Value.IsBold"));
+
+            var saved = item.GetModel().Content as StatsTable;
+            var system = (SystemStatCellContent)saved.Cells[0].Content;
+            Assert.Equal((ManualTreeHelper.SystemStatStacksize, 20.0), (system.EntityId, system.FontOptions.FontSize));
+            Assert.Equal(20.0, ((TextCellContent)saved.Cells[1].Content).FontOptions.FontSize);
+        }
+
+        [Fact]
+        public void HandsContainersAndDiagramsAreAddedToAPage()
+        {
+            StatPageViewModel page = NewPopup("T").StatPages[0];
+            page.AddHandsContainerCommand.Execute(null);
+            page.AddPreflopDiagramCommand.Execute(null);
+            Assert.False(page.AddPostflopDiagramCommand.CanExecute(null));
+            var table = (StatsTableViewModel)page.AddTable(2, 2).Content;
+            table.SelectCells(table.Cells.Where(x => x.Row == 1));
+
+            page.AddPostflopDiagramCommand.Execute(null);
+            StatsTableCellViewModel diagramCell = table.Cells.Single(x => x.Content is PostflopDiagramCellContentViewModel);
+            Assert.Equal((0, 1, 2), (diagramCell.Column, diagramCell.Row, diagramCell.ColumnSpan));
+            Assert.Equal(3, table.Cells.Count);
+            Assert.Equal(new[] { typeof(HandsContainer), typeof(PreflopDiagramOptions), typeof(StatsTable) },
+                page.GetModel(new StatPage()).StatPageItems.Select(x => x.Content.GetType()));
+            Assert.IsType<PostflopDiagramCellContent>(((StatsTable)page.GetModel(new StatPage()).StatPageItems[2].Content).Cells.Single(x => x.Row == 1).Content);
+
+            page.UndoRedoManager.Undo();
+            Assert.Equal(4, table.Cells.Count);
+            Assert.DoesNotContain(table.Cells, x => x.Content is PostflopDiagramCellContentViewModel);
         }
 
         private static StatsTable PackTable()

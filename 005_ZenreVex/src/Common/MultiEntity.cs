@@ -27,7 +27,7 @@ namespace ZenreVex.Common
         [ProtoMember(1)]
         public int Id;
         [ProtoMember(2)]
-        public string Name;
+        public string Name { get; set; }
         /// <summary>
         /// Shipped with the program.
         /// </summary>

@@ -9,7 +9,7 @@ namespace ZenreVex.Model
     public class StreetFilterOptions
     {
         [ProtoMember(1, IsRequired = true)]
-        public Streets Street;
+        public Streets Street { get; set; }
         [ProtoMember(2)]
         public StreetDetails StreetDetails;
         [ProtoMember(3)]

@@ -16,9 +16,9 @@ namespace ZenreVex.PopupHudEditor
         private static ConfigPopupHudEditor instance;
 
         [ProtoMember(1)]
-        public double PropertiesPanelWidth = 325;
+        public double PropertiesPanelWidth { get; set; } = 325;
         [ProtoMember(2)]
-        public double FiltersTreeWidth = 325;
+        public double FiltersTreeWidth { get; set; } = 325;
 
         public static ConfigPopupHudEditor I { [MethodImpl(MethodImplOptions.NoInlining)] get => instance ?? (instance = new ConfigPopupHudEditor().Load()); }
     }

@@ -24,6 +24,7 @@ namespace ZenreVex.PopupHudEditor
             EditorFactory.RegisterViewModel<TextCellContent>((x, mgr, parent) => new TextCellContentViewModel(x, mgr, parent, true));
             EditorFactory.RegisterViewModel<StatCellContent<Filter>>((x, mgr, parent) => new FilterCellContentViewModel(x, mgr, parent));
             EditorFactory.RegisterViewModel<StatCellContent<ExpressionStat>>((x, mgr, parent) => new ExpressionStatCellContentViewModel(x, mgr, parent));
+            EditorFactory.RegisterViewModel<SystemStatCellContent>((x, mgr, parent) => new SystemStatCellContentViewModel(x, parent));
             EditorFactory.RegisterViewModel<BadgeCellContent>((x, mgr, parent) => new BadgeCellContentViewModel(x, true, parent));
             EditorFactory.RegisterViewModel<HandsContainer>((x, mgr, parent) => new HandsContainerViewModel(x, mgr, parent));
             EditorFactory.RegisterViewModel<PostflopDiagramCellContent>((x, mgr, parent) => new PostflopDiagramCellContentViewModel(x, parent as StatsTableCellViewModel, mgr, true));

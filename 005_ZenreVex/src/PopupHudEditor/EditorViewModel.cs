@@ -31,6 +31,13 @@ namespace ZenreVex.PopupHudEditor
         /// </summary>
         public List<Filter> Filters => Workflow.Get<Repository<Filter>>()?.ListObjects;
 
+        /// <summary>
+        /// The stored expression stats and badges, offered beside the filters.
+        /// </summary>
+        public List<ExpressionStat> ExpressionStats => Workflow.Get<Repository<ExpressionStat>>()?.ListObjects;
+
+        public List<Badge> Badges => Workflow.Get<Repository<Badge>>()?.ListObjects;
+
         public ICommand RedoCommand { get; }
 
         public PopupViewModel RootPopup

@@ -7,18 +7,38 @@ using ZenreVex.MVVM.ViewModels;
 namespace ZenreVex.PopupHudEditor
 {
     /// <summary>
-    /// A cell showing the value of a stored statistic (a filter or a statistic expression): which
-    /// one, its alignment and font.
+    /// A cell showing the value of a stored statistic (a filter or a statistic expression).
     /// </summary>
-    public class StatCellContentViewModel<T> : ViewModelBase<StatCellContent<T>>, IMultiEntityContainer<T>, IHasAlignment, IHasTemplatableFontOptionsViewModel
+    public class StatCellContentViewModel<T> : StatCellContentViewModelBase<StatCellContent<T>>, IMultiEntityContainer<T>
         where T : MultiEntity
+    {
+        public StatCellContentViewModel(StatCellContent<T> model, UndoRedoManager undoRedoManager, object parent) : base(model, parent)
+        {
+        }
+
+        /// <summary>
+        /// The shown statistic; null when it no longer exists.
+        /// </summary>
+        public T Entity => EntityId.GetEntity<T>();
+
+        public override string ToString()
+        {
+            return Entity?.Name ?? EntityId.ToString();
+        }
+    }
+
+    /// <summary>
+    /// A cell showing the value of a stat (EntityId): which one, its alignment and font.
+    /// </summary>
+    public abstract class StatCellContentViewModelBase<TModel> : ViewModelBase<TModel>, IHasAlignment, IHasTemplatableFontOptionsViewModel
+        where TModel : StatCellContent
     {
         private int entityId;
         private HorizontalAlignment horizontalAlignment;
         private VerticalAlignment verticalAlignment;
         private FontOptionsViewModel fontOptions;
 
-        public StatCellContentViewModel(StatCellContent<T> model, UndoRedoManager undoRedoManager, object parent) : base(model, false, parent)
+        protected StatCellContentViewModelBase(TModel model, object parent) : base(model, false, parent)
         {
             SetModel(model);
         }
@@ -30,14 +50,9 @@ namespace ZenreVex.PopupHudEditor
             {
                 entityId = value;
                 RaisePropertyChanged(nameof(EntityId));
-                RaisePropertyChanged(nameof(Entity));
+                RaisePropertyChanged("Entity");
             }
         }
-
-        /// <summary>
-        /// The shown statistic; null when it no longer exists.
-        /// </summary>
-        public T Entity => EntityId.GetEntity<T>();
 
         public HorizontalAlignment HorizontalAlignment
         {
@@ -69,7 +84,7 @@ namespace ZenreVex.PopupHudEditor
             }
         }
 
-        public override void SetModel(StatCellContent<T> model)
+        public override void SetModel(TModel model)
         {
             Model = model;
             EntityId = model.EntityId;
@@ -78,18 +93,13 @@ namespace ZenreVex.PopupHudEditor
             FontOptions = new FontOptionsViewModel(model.FontOptions ?? Common.FontOptions.Default, this);
         }
 
-        public override StatCellContent<T> GetModel(StatCellContent<T> model)
+        public override TModel GetModel(TModel model)
         {
             model.EntityId = EntityId;
             model.HorizontalAlignment = HorizontalAlignment;
             model.VerticalAlignment = VerticalAlignment;
             model.FontOptions = FontOptions.GetModel();
             return model;
-        }
-
-        public override string ToString()
-        {
-            return Entity?.Name ?? EntityId.ToString();
         }
     }
 }

@@ -8,6 +8,7 @@ using Common;
 using PopupHudEditor.Popup.Commands.CreateTable;
 using ZenreVex.Common;
 using ZenreVex.Common.UndoRedo.Zenmenia;
+using ZenreVex.Config;
 using ZenreVex.Model;
 
 namespace ZenreVex.PopupHudEditor
@@ -31,6 +32,9 @@ namespace ZenreVex.PopupHudEditor
             StatPageItems = new ObservableCollection<StatPageItemViewModel>();
             DeleleSelectedItemsCommand = new RelayCommand(DeleteSelectedItems, () => StatPageItems.Any(x => x.IsSelected));
             AddTableCommand = new RelayCommand<CreateTableCommandParameter>(x => AddTable(x.Columns, x.Rows), x => x != null && x.Columns > 0 && x.Rows > 0);
+            AddHandsContainerCommand = new RelayCommand(() => AddContent(new HandsContainer()));
+            AddPreflopDiagramCommand = new RelayCommand(() => AddContent(new PreflopDiagramOptions { SizeId = ConfigPreflopDiagram.I.LastCreatedDiagramSizeId }));
+            AddPostflopDiagramCommand = new RelayCommand(AddPostflopDiagram, () => FocusedStatsTable?.SelectedCells.Count > 0);
             SetModel(model);
         }
 
@@ -43,6 +47,16 @@ namespace ZenreVex.PopupHudEditor
         public ICommand DeleleSelectedItemsCommand { get; }
 
         public RelayCommand<CreateTableCommandParameter> AddTableCommand { get; }
+
+        public ICommand AddHandsContainerCommand { get; }
+
+        public ICommand AddPreflopDiagramCommand { get; }
+
+        /// <summary>
+        /// Puts a postflop diagram into the selected cells of the focused table (StatsTableViewModel
+        /// merges them and grows the table as for a dropped diagram).
+        /// </summary>
+        public ICommand AddPostflopDiagramCommand { get; }
 
         public string Name
         {
@@ -193,10 +207,34 @@ namespace ZenreVex.PopupHudEditor
                 }
             }
 
-            StatPageItemViewModel item = CreateItem(new StatPageItem { Bounds = new Rect(10, 10, double.NaN, double.NaN), Content = table });
+            return AddContent(table);
+        }
+
+        /// <summary>
+        /// Adds an item with the given content (a table, a hands container, a preflop diagram) at
+        /// the top left, one undo step.
+        /// </summary>
+        public StatPageItemViewModel AddContent(ProtoObject content)
+        {
+            StatPageItemViewModel item = CreateItem(new StatPageItem { Bounds = new Rect(10, 10, double.NaN, double.NaN), Content = content });
             AddItem(item, true);
             item.Select();
             return item;
+        }
+
+        private void AddPostflopDiagram()
+        {
+            List<StatsTableCellViewModel> cells = FocusedStatsTable.SelectedCells.ToList();
+            int column = cells.Min(x => x.Column);
+            int row = cells.Min(x => x.Row);
+            FocusedStatsTable.Receive(new PostflopDiagramDragInfo
+            {
+                Diagram = new PostflopDiagramCellContent(),
+                DropColumn = column,
+                DropRow = row,
+                Columns = cells.Max(x => x.Column + x.ColumnSpan) - column,
+                Rows = cells.Max(x => x.Row + x.RowSpan) - row
+            });
         }
 
         public void UpdateWorkingAreaSize()

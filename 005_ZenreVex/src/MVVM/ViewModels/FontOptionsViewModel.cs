@@ -18,6 +18,11 @@ namespace ZenreVex.MVVM.ViewModels
         {
         }
 
+        /// <summary>
+        /// The options as the text controls take them (the attached FontOptions.Value).
+        /// </summary>
+        public FontOptionsViewModel Value => this;
+
         public double FontSize
         {
             get => fontSize;
