@@ -214,7 +214,7 @@ namespace ZenreVex.PopupHudEditor
         /// Adds an item with the given content (a table, a hands container, a preflop diagram) at
         /// the top left, one undo step.
         /// </summary>
-        public StatPageItemViewModel AddContent(ProtoObject content)
+        private StatPageItemViewModel AddContent(ProtoObject content)
         {
             StatPageItemViewModel item = CreateItem(new StatPageItem { Bounds = new Rect(10, 10, double.NaN, double.NaN), Content = content });
             AddItem(item, true);
