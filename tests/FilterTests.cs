@@ -116,7 +116,7 @@ namespace CalsaLia.Tests
 						{
 							new HandStrengthCardCell { FlopHandValueMask = HandValues.Set },
 							new HandStrengthCardOperator { Operator = HandStrengthOperators.AndNot },
-							new HandStrengthCard { Items = { new HandStrengthCardCell { RiverBoardMask = RiverBoard.Low_Smaller_T }, new HandStrengthCardOperator { Operator = HandStrengthOperators.Or }, new HandStrengthCardCell() } }
+							new HandStrengthCard { Items = { new HandStrengthCardCell { RiverBoardMask = RiverBoard.Low_Smaller_T }, new HandStrengthCardOperator { Operator = HandStrengthOperators.Or }, EveryBoardFlag() } }
 						}
 					}
 				}
@@ -139,6 +139,17 @@ namespace CalsaLia.Tests
 			var proxy = new HandStrengthProxy(loaded.HandStregth.Card);
 			Assert.Equal("[0]&!([1]|[2])", proxy.Exression);
 			Assert.Equal(RiverBoard.RiverCard72, proxy.Cells["[1]"].RiverBoardMask);
+			var every = EveryBoardFlag();
+			Assert.Equal(every.FlopBoardMask, proxy.Cells["[2]"].FlopBoardMask);
+			Assert.Equal(every.TurnBoardMask, proxy.Cells["[2]"].TurnBoardMask);
+			Assert.Equal(every.RiverBoardMask, proxy.Cells["[2]"].RiverBoardMask);
 		}
+
+		private static HandStrengthCardCell EveryBoardFlag() => new HandStrengthCardCell
+		{
+			FlopBoardMask = Enum.GetValues(typeof(FlopBoard)).Cast<FlopBoard>().Aggregate((a, b) => a | b),
+			TurnBoardMask = Enum.GetValues(typeof(TurnBoard)).Cast<TurnBoard>().Aggregate((a, b) => a | b),
+			RiverBoardMask = Enum.GetValues(typeof(RiverBoard)).Cast<RiverBoard>().Aggregate((a, b) => a | b)
+		};
 	}
 }

@@ -15,12 +15,18 @@ namespace ZenreVex.Model
         public HandValues TurnHandValueMask;
         [ProtoMember(3)]
         public HandValues RiverHandValueMask;
-        [ProtoMember(4)]
         public FlopBoard FlopBoardMask;
-        [ProtoMember(5)]
         public TurnBoard TurnBoardMask;
-        [ProtoMember(6)]
         public RiverBoard RiverBoardMask;
+
+        // The board flags reach bit 31 and above, which protobuf-net can't write as an enum (32-bit):
+        // they are saved as their 64-bit values under the same tags.
+        [ProtoMember(4)]
+        private long FlopBoardMaskValue { get => (long)FlopBoardMask; set => FlopBoardMask = (FlopBoard)value; }
+        [ProtoMember(5)]
+        private long TurnBoardMaskValue { get => (long)TurnBoardMask; set => TurnBoardMask = (TurnBoard)value; }
+        [ProtoMember(6)]
+        private long RiverBoardMaskValue { get => (long)RiverBoardMask; set => RiverBoardMask = (RiverBoard)value; }
 
         /// <summary>The cell restricts the board texture on some street.</summary>
         public bool RequiresBoardHit => FlopBoardMask != 0 || TurnBoardMask != 0 || RiverBoardMask != 0;
