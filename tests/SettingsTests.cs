@@ -166,6 +166,36 @@ namespace CalsaLia.Tests
         }
 
         [Fact]
+        public void TheRoomsAndFoldersPagesSaveTheHeroNamePreferredSeatAndFolders()
+        {
+            var pages = SettingsPage.FromConfigAttributes(typeof(SettingsPage).Assembly);
+            SettingsPage rooms = pages.Single(x => x.Title == "Rooms"), folders = pages.Single(x => x.Title == "Heronames");
+            var (roomOptions, handHistoryFolders) = (ConfigRooms.I.RoomOptions, ConfigHeronames.I.HandHistoryFolders);
+            try
+            {
+                var stars = ((ConfigRoomsViewModel)rooms.ViewModel).Rooms[Rooms.PokerStars];
+                stars.Heroname = "Hero";
+                stars.PreferedSeats.Single(x => x.TableSize == 6).PreferedSeat = 3;
+                ((ConfigHeronamesViewModel)folders.ViewModel).HandHistoryFolders.Last().Path = @"C:\Hands";
+                rooms.Save();
+                folders.Save();
+
+                var loaded = new ConfigRooms().Load();
+                Assert.Equal(("Hero", 3, -1), (loaded.GetHeroname(Rooms.PokerStars), loaded.GetPreferedSeat(6, Rooms.PokerStars), loaded.GetPreferedSeat(9, Rooms.PokerStars)));
+                Assert.Equal(new[] { 6 }, loaded.GetRoomOption(Rooms.PokerStars).PreferedSeats.Select(x => x.TableSize));
+                Assert.Null(loaded.GetRoomOption(Rooms.PartyPoker));
+                Assert.Equal(@"C:\Hands", new ConfigHeronames().Load().HandHistoryFolders.Last().Path);
+            }
+            finally
+            {
+                ConfigRooms.I.RoomOptions = roomOptions;
+                ConfigRooms.I.Save();
+                ConfigHeronames.I.HandHistoryFolders = handHistoryFolders;
+                ConfigHeronames.I.Save();
+            }
+        }
+
+        [Fact]
         public void TheFilterEditorsSaveStoresTheFilterAndPublishesItSaved()
         {
             string root = Directories.Root, dir = Path.Combine(Path.GetTempPath(), "settings" + Guid.NewGuid().ToString("N"));

@@ -15,6 +15,8 @@ namespace ZenreVex.Config
 	/// </summary>
 	[Serializable]
 	[ProtoContract]
+	[ViewModel(typeof(ConfigHeronamesViewModel))]
+	[Config, AutoView]
 	public class ConfigHeronames : SingleFileObject<ConfigHeronames>
 	{
 		private static ConfigHeronames instance;

@@ -10,6 +10,8 @@ namespace ZenreVex.Config
     /// </summary>
     [Serializable]
     [ProtoContract]
+    [ViewModel(typeof(ConfigHudGeneralViewModel))]
+    [Config, AutoView]
     public class ConfigHudGeneral : SingleFileObject<ConfigHudGeneral>
     {
         private static ConfigHudGeneral instance;

@@ -11,6 +11,8 @@ namespace ZenreVex.Config
     /// Per-room settings: the hero's nickname and the seat the hero prefers at each table size.
     /// </summary>
     [ProtoContract]
+    [ViewModel(typeof(ConfigRoomsViewModel))]
+    [Config, AutoView]
     public class ConfigRooms : SingleFileObject<ConfigRooms>
     {
         private static ConfigRooms instance;

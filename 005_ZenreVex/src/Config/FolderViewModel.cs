@@ -31,5 +31,7 @@ namespace ZenreVex.Config
             model.Path = Path;
             return model;
         }
+
+        public override string ToString() => "Folder";
     }
 }

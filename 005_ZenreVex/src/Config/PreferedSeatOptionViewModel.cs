@@ -40,5 +40,7 @@ namespace ZenreVex.Config
             model.PreferedSeat = PreferedSeat;
             return model;
         }
+
+        public override string ToString() => TableSize + " seats";
     }
 }

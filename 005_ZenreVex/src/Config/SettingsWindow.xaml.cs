@@ -53,6 +53,11 @@ namespace ZenreVex.Config
             ViewModel.Save();
         }
 
+        private void OnClose(object sender, RoutedEventArgs e)
+        {
+            Close();
+        }
+
         private void OnPageSelected(object sender, SelectionChangedEventArgs e)
         {
             ShowPage();
