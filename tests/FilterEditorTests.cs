@@ -68,5 +68,23 @@ namespace CalsaLia.Tests
             manager.Undo();
             Assert.Equal(3, panel.GetModel(null).Items.Count);
         }
+
+        [Fact]
+        public void HandStrengthPanel_AFlagCheckedOnTheBlankCardAddsAConditionAndUndoes()
+        {
+            var manager = new UndoRedoManager();
+            var panel = new HandStrengthExpressionPanelViewModel(new HandStrengthCard(), manager);
+            var cell = panel.Cards.Single().GetAllCells().Single();
+
+            cell.FlopBoards.Single(x => x.Entity.Equals(FlopBoard.TwoCardsAreGapped)).IsSelected = true;
+            cell.RiverHandValues.Single(x => x.Entity.Equals(HandValues.Set)).IsSelected = true;
+
+            Assert.Equal(2, panel.Cards.Count); // a new blank card for the next condition
+            var saved = Assert.IsType<HandStrengthCardCell>(panel.GetModel(null).Items.Single());
+            Assert.Equal((FlopBoard.TwoCardsAreGapped, HandValues.Set), (saved.FlopBoardMask, saved.RiverHandValueMask));
+            manager.Undo();
+            manager.Undo();
+            Assert.True(panel.Cards.Single().IsEmpty);
+        }
     }
 }

@@ -92,7 +92,7 @@ namespace ZenreVex.FilterEditor
                 return new HandStrengthCardViewModel(card, _undoRedoManager, this);
             if (item is HandStrengthCardOperator op)
                 return new HandStrengthCardOperatorViewModel(op, _undoRedoManager, this);
-            return new HandStrengthCardCellViewModel((HandStrengthCardCell)item, this);
+            return new HandStrengthCardCellViewModel((HandStrengthCardCell)item, _undoRedoManager, this);
         }
 
         public void AddItem(ViewModelBase item) => InsertItem(Items.Count, item);
@@ -121,7 +121,7 @@ namespace ZenreVex.FilterEditor
             InsertItem(0, new HandStrengthCardOperatorViewModel(new HandStrengthCardOperator { Operator = HandStrengthOperators.Not }, _undoRedoManager, this));
         }
 
-        private void OnChanged(bool treeChanged)
+        internal void OnChanged(bool treeChanged)
         {
             for (var card = this; card != null; card = card.Parent as HandStrengthCardViewModel)
             {
