@@ -23,7 +23,7 @@ namespace CalsaLia.Tests
             new PopupViewModel(new Popup(tabs.Select(x => new StatPage { Name = x })), null);
 
         [Fact]
-        public void TabsAreAddedRemovedAndPastedWithUndo()
+        public void TabsAreAddedRemovedPastedAndPlacedWithUndo()
         {
             PopupViewModel popup = NewPopup("A", "B");
 
@@ -35,12 +35,18 @@ namespace CalsaLia.Tests
             Assert.Equal(new[] { "B", "New tab" }, popup.StatPages.Select(x => x.Name));
             Assert.Same(popup.StatPages[0], popup.SelectedStatPage);
 
-            popup.TabsUndoRedoManager.Undo();
+            popup.TabsUndoCommand.Execute(null);
             Assert.Equal(new[] { "A", "B", "New tab" }, popup.StatPages.Select(x => x.Name));
-            popup.TabsUndoRedoManager.Undo();
+            popup.TabsUndoCommand.Execute(null);
             Assert.Equal(new[] { "A", "B" }, popup.StatPages.Select(x => x.Name));
-            popup.TabsUndoRedoManager.Redo();
+            Assert.True(popup.TabsRedoCommand.CanExecute(null));
+            popup.TabsRedoCommand.Execute(null);
             Assert.Equal(3, popup.StatPages.Count);
+
+            // the editor's placement buttons pass the placement by name
+            Assert.False(popup.SwitchTabsPlacementCommand.CanExecute("TopLeft"));
+            popup.SwitchTabsPlacementCommand.Execute("LeftTop");
+            Assert.Equal((true, false, PopupTabsPlacement.LeftTop), (popup.IsTabsVertical, popup.IsTabsBottom, popup.GetModel(new Popup()).TabsPlacement));
 
             ZenreVex.Common.Buffer.SetData(popup.StatPages[1]);
             popup.PasteCommand.Execute(popup.StatPages[0]);

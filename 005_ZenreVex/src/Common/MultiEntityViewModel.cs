@@ -6,7 +6,7 @@ namespace ZenreVex.Common
     /// A bindable stored entity: keeps the entity as Model and edits its Name; GetModel writes the
     /// name back into the entity.
     /// </summary>
-    public class MultiEntityViewModel<T> : ViewModelBase<T> where T : MultiEntity
+    public class MultiEntityViewModel<T> : ViewModelBase<T>, SearchDialog.ISearchableItem where T : MultiEntity
     {
         private string _name;
 
@@ -29,6 +29,8 @@ namespace ZenreVex.Common
                 RaisePropertyChanged(nameof(Name));
             }
         }
+
+        public string SearchableText => Name;
 
         public override void SetModel(T model)
         {

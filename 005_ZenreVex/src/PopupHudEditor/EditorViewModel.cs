@@ -1,7 +1,9 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Input;
 using Common;
 using ZenreVex.Common;
+using ZenreVex.Common.SearchDialog;
 using ZenreVex.Model;
 
 namespace ZenreVex.PopupHudEditor
@@ -22,6 +24,7 @@ namespace ZenreVex.PopupHudEditor
         {
             UndoCommand = new RelayCommand(() => CurrentUndoRedoManager.Undo(), () => CurrentUndoRedoManager?.HasUndoOperations == true);
             RedoCommand = new RelayCommand(() => CurrentUndoRedoManager.Redo(), () => CurrentUndoRedoManager?.HasRedoOperations == true);
+            SearchFilterCommand = new RelayCommand(SearchFilter, () => FocusedStatsTable?.SelectedCells.Count > 0);
         }
 
         public ICommand UndoCommand { get; }
@@ -32,6 +35,14 @@ namespace ZenreVex.PopupHudEditor
         public List<Filter> Filters => Workflow.Get<Repository<Filter>>()?.ListObjects;
 
         public ICommand RedoCommand { get; }
+
+        /// <summary>
+        /// Finds a stored filter by name (the search-in-list dialog) and puts it into the selected
+        /// cells of the focused table.
+        /// </summary>
+        public ICommand SearchFilterCommand { get; }
+
+        private StatsTableViewModel FocusedStatsTable => SelectedPopup?.SelectedStatPage?.FocusedStatsTable;
 
         public PopupViewModel RootPopup
         {
@@ -94,6 +105,15 @@ namespace ZenreVex.PopupHudEditor
         /// The history of the tab being worked on.
         /// </summary>
         public UndoRedoManager CurrentUndoRedoManager => SelectedPopup?.SelectedStatPage?.UndoRedoManager;
+
+        private void SearchFilter()
+        {
+            var found = SearchDialogService<MultiEntityViewModel<Filter>>.ShowSearchDialog("Filter", Filters.Select(x => new MultiEntityViewModel<Filter>(x)));
+            if (found == null)
+                return;
+            using (new UndoTransaction(CurrentUndoRedoManager, "SearchFilter"))
+                FocusedStatsTable.SelectedCells.ToList().ForEach(x => x.Receive(found.Model));
+        }
 
         /// <summary>
         /// Called when an item or a cell of the working area gets selected; a popup placed in a tab
