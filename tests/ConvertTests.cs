@@ -60,7 +60,7 @@ namespace CalsaLia.Tests
                 old.BetSizing.BetSizingOptions.Add(new Old.BetSizingOption { ActionType = ActionTypes.Raise, AmountRange = new Old.Range(2, 3), InBB = true });
                 old.BuildStatRules.DoNotBuildSecondDiagram = true;
                 old.HandStregth.SystemStr = "(1) & (2)";
-                old.HandStregth.DicId_HandStrengthCell.Add(1, new Old.HandStrengthFilterCell { FlopBoardMask = Old.FlopBoard.HighCardT8, HandValueStreet = Streets.Flop, HandValueMask = Old.HandValues.TwoPairOrTrips });
+                old.HandStregth.DicId_HandStrengthCell.Add(1, new Old.HandStrengthFilterCell { FlopBoardMask = Old.FlopBoard.HighCardT8 | Old.FlopBoard.TwoCardsAreGapped, HandValueStreet = Streets.Flop, HandValueMask = Old.HandValues.TwoPairOrTrips });
                 old.HandStregth.DicId_HandStrengthCell.Add(2, new Old.HandStrengthFilterCell { TurnBoardMask = Old.TurnBoard.KJ });
                 new SaveLoadObjectProto(Old.ProtobufOldModel.Model).SaveObject(dir + "\\Config\\Filters\\Steal.filter", old);
                 string marker = dir + "\\Config\\Editor\\FilterList\\Steals\\%Steal.f";
@@ -89,7 +89,7 @@ namespace CalsaLia.Tests
                 Assert.False(filter.BuildSecondDiagram);
                 var cells = filter.HandStregth.Card.Items;
                 Assert.Equal(HandStrengthOperators.And, ((HandStrengthCardOperator)cells[1]).Operator);
-                Assert.Equal(FlopBoard.HighCardT | FlopBoard.HighCard9 | FlopBoard.HighCard8, ((HandStrengthCardCell)cells[0]).FlopBoardMask);
+                Assert.Equal(FlopBoard.HighCardT | FlopBoard.HighCard9 | FlopBoard.HighCard8 | FlopBoard.TwoCardsAreGapped, ((HandStrengthCardCell)cells[0]).FlopBoardMask);
                 Assert.Equal(HandValues.TwoPair | HandValues.Trips | HandValues.Set, ((HandStrengthCardCell)cells[0]).FlopHandValueMask);
                 Assert.Equal(TurnBoard.TurnCardK | TurnBoard.TurnCardQ | TurnBoard.TurnCardJ, ((HandStrengthCardCell)cells[2]).TurnBoardMask);
             }
