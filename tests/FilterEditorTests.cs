@@ -80,6 +80,7 @@ namespace CalsaLia.Tests
             cell.RiverHandValues.Single(x => x.Entity.Equals(HandValues.Set)).IsSelected = true;
 
             Assert.Equal(2, panel.Cards.Count); // a new blank card for the next condition
+            Assert.Equal((FlopBoard)0, cell.Model.FlopBoardMask); // the filter is written only by OK (GetModel)
             var saved = Assert.IsType<HandStrengthCardCell>(panel.GetModel(null).Items.Single());
             Assert.Equal((FlopBoard.TwoCardsAreGapped, HandValues.Set), (saved.FlopBoardMask, saved.RiverHandValueMask));
             manager.Undo();

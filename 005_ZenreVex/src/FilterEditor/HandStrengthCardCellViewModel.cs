@@ -9,7 +9,7 @@ namespace ZenreVex.FilterEditor
 {
     /// <summary>
     /// One condition (hand value and board masks) in a hand-strength card: a checkable list of the
-    /// flags of each mask. A checked or cleared flag is written into the model at once (undoable)
+    /// flags of each mask, written into the model by GetModel. A checked or cleared flag is undoable
     /// and reported up the cards, so the panel adds a blank card when its blank one gets a flag.
     /// </summary>
     public class HandStrengthCardCellViewModel : ViewModelBase<HandStrengthCardCell>, ISelectable, ISelectableEntityViewModelObserver<Enum>
@@ -42,7 +42,14 @@ namespace ZenreVex.FilterEditor
         /// <summary>
         /// True while the cell sets no mask.
         /// </summary>
-        public bool IsEmpty => !Model.RequiresBoardHit && !Model.DependsOnHandValue;
+        public bool IsEmpty
+        {
+            get
+            {
+                var cell = GetModel(new HandStrengthCardCell());
+                return !cell.RequiresBoardHit && !cell.DependsOnHandValue;
+            }
+        }
 
         public List<SelectableEntityViewModel<Enum>> FlopHandValues { get; }
         public List<SelectableEntityViewModel<Enum>> TurnHandValues { get; }
@@ -60,17 +67,22 @@ namespace ZenreVex.FilterEditor
         private static long Mask(List<SelectableEntityViewModel<Enum>> flags) =>
             flags.Where(x => x.IsSelected).Aggregate(0L, (mask, x) => mask | Convert.ToInt64(x.Entity));
 
+        public override HandStrengthCardCell GetModel(HandStrengthCardCell model)
+        {
+            model.FlopHandValueMask = (HandValues)Mask(FlopHandValues);
+            model.TurnHandValueMask = (HandValues)Mask(TurnHandValues);
+            model.RiverHandValueMask = (HandValues)Mask(RiverHandValues);
+            model.FlopBoardMask = (FlopBoard)Mask(FlopBoards);
+            model.TurnBoardMask = (TurnBoard)Mask(TurnBoards);
+            model.RiverBoardMask = (RiverBoard)Mask(RiverBoards);
+            return model;
+        }
+
         public void OnSelectedChanged(SelectableEntityViewModel<Enum> item)
         {
             using (new UndoTransaction(_undoRedoManager, "Condition"))
             {
                 _undoRedoManager?.Push(x => x.IsSelected = !x.IsSelected, item, "");
-                Model.FlopHandValueMask = (HandValues)Mask(FlopHandValues);
-                Model.TurnHandValueMask = (HandValues)Mask(TurnHandValues);
-                Model.RiverHandValueMask = (HandValues)Mask(RiverHandValues);
-                Model.FlopBoardMask = (FlopBoard)Mask(FlopBoards);
-                Model.TurnBoardMask = (TurnBoard)Mask(TurnBoards);
-                Model.RiverBoardMask = (RiverBoard)Mask(RiverBoards);
                 (Parent as HandStrengthCardViewModel)?.OnChanged(false);
             }
         }
