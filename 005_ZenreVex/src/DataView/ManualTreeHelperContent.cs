@@ -40,9 +40,15 @@ namespace ZenreVex.DataView
 					return new PreflopDiagramViewLogical(preflopDiagramOptions, data, context);
 				case HandsContainer handsContainer:
 					var bounds = item.Bounds;
-					var handsCell = new HandsContainerViewLogical(data, context, handsContainer.FilterId.GetFilter(),
+					// The container lists the hands of its own filter's stat, read again on each change.
+					var handsData = data.Clone().WithStatData(data.GameTypeStatData?.GetStatData(handsContainer.FilterId));
+					var handsCell = new HandsContainerViewLogical(handsData, context, handsContainer.FilterId.GetFilter(),
 						new Size(bounds.Width > 0 ? bounds.Width : double.PositiveInfinity, bounds.Height > 0 ? bounds.Height : double.PositiveInfinity));
-					Subscribe<PsdChangedEventArgs>(handsCell, context.FilterStatDataEventAggregator, handsContainer.FilterId, data, _ => handsCell.OnFilterStatDataChanged());
+					Subscribe<PsdChangedEventArgs>(handsCell, context.FilterStatDataEventAggregator, handsContainer.FilterId, data, _ =>
+					{
+						handsData.StatData = data.GameTypeStatData?.GetStatData(handsContainer.FilterId);
+						handsCell.OnFilterStatDataChanged();
+					});
 					return handsCell;
 				default:
 					return null;
