@@ -7,6 +7,7 @@ using ZenreVex.Common;
 using ZenreVex.Config;
 using ZenreVex.Database;
 using ZenreVex.DataModel;
+using ZenreVex.DataView;
 using ZenreVex.Import;
 using ZenreVex.Model;
 using ZenreVex.Poker;
@@ -153,6 +154,42 @@ namespace CalsaLia.Tests
             Workflow.EventAggregator.GetEvent<ManualImportStopped>().Publish(null);
             Assert.NotSame(aliasPsd, aliasCache.GetAliasPsd(201));
             Assert.Throws<System.Collections.Generic.KeyNotFoundException>(() => aliasCache.GetAliasPsd(299));
+        }
+
+        // The notes icon as NotesIconViewLogical builds it: the player's marker, and his hands auto-imported since his notes were last looked at.
+        [Fact]
+        public void NotesIconShowsThePlayersMarkerAndHisUncheckedHands()
+        {
+            var provider = new ColorMarkersProvider(new ColorMarkersRepository(), new AliasColorMarkersRepository(), null);
+            var uncheckedHands = new UncheckedHandsService();
+            Workflow.RegisterInstance<IColorMarkersProvider>(provider);
+            Workflow.RegisterInstance<IUncheckedHandsService>(uncheckedHands);
+            var player = Ps("iconed").ToPlayerAliasKey();
+            var icon = new NotesIconManualViewModel(player, GameType, new StatisticsViewContext());
+            Assert.Equal((0, null), (icon.UncheckedHandsCount, icon.MarkerColor));
+
+            var hand = new ZenreVex.ParseAndProcess.Hand { Room = Rooms.PokerStars };
+            hand.Players.Add(new ZenreVex.ParseAndProcess.PlayerInHand(hand) { Nickname = "iconed" });
+            Workflow.EventAggregator.GetEvent<HandAutoImported>().Publish(hand);
+            Workflow.EventAggregator.GetEvent<HandAutoImported>().Publish(hand);
+            var fish = ConfigColorMarkers.I.ColorMarkers.First(x => !x.IsReg);
+            provider.SetMarker(player, fish);
+            Assert.Equal((2, fish.Color), (icon.UncheckedHandsCount, icon.MarkerColor));
+
+            uncheckedHands.SetAllHandsChecked(player);   // the marker window, on closing
+            Assert.Equal(0, icon.UncheckedHandsCount);
+        }
+
+        // Quick notes' groups as a player's notes window makes them and the HUD hands them to the hands' quick-note menus.
+        [Fact]
+        public void NoteGroupsAreStoredAndReachTheListTheViewsHold()
+        {
+            var service = new QuickNotesService();
+            var held = service.NoteGroups;
+            var group = service.AddNoteGroup("river bluff");
+            Assert.Contains(group, held);
+            var loaded = new QuickNotesService().NoteGroups.Single(x => x.Id == group.Id);
+            Assert.Equal("river bluff", loaded.Title);
         }
 
         // PlayerAliasNotesProvider as the popups use it: nick notes in the database, alias notes in their own files.

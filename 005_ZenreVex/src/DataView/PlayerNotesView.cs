@@ -34,6 +34,16 @@ namespace ZenreVex.DataView
                 if (count > 0)
                     root.Children.Add(new TextBlock { Text = $"{group.Title}: {count} hand(s)" });
             }
+            // A new note group of quick notes, which the hands' quick-note menus then offer.
+            var groupTitle = new TextBox { MinWidth = 150 };
+            var addGroupButton = new Button { Content = "Add quick note group", Margin = new Thickness(4, 0, 0, 0) };
+            addGroupButton.Click += (s, e) =>
+            {
+                if (groupTitle.Text.Trim().Length > 0)
+                    Workflow.Get<QuickNotesService>().AddNoteGroup(groupTitle.Text.Trim());
+                groupTitle.Text = "";
+            };
+            root.Children.Add(new StackPanel { Orientation = Orientation.Horizontal }.WithChildren(groupTitle, addGroupButton).WithMargin(0, 4, 0, 4));
             foreach (var stat in notes?.Notes.Where(x => x.FilterId != 0).GroupBy(x => x.FilterId) ?? Enumerable.Empty<IGrouping<int, PlayerNote>>())
             {
                 root.Children.Add(new TextBlock { Text = stat.Key.GetEntity<Filter>()?.Name ?? ("#" + stat.Key), FontWeight = FontWeights.Bold }.WithMargin(0, 6, 0, 0));

@@ -48,6 +48,25 @@ namespace ZenreVex.DataView
         }
 
         /// <summary>
+        /// The player's notes on one stat; the template (HandsResources.xaml) shows them below the
+        /// add button and the hands menu. Notes being edited are saved when the window closes.
+        /// </summary>
+        public StatNotesDialogView(StatisticsViewData statData, StatisticsViewContext context, int filterId)
+        {
+            this.statData = statData;
+            Context = context;
+            FilterId = filterId;
+            StatNotesList = new StatNotesListView(statData.PlayerAliasKey, filterId);
+            Loaded += (s, e) =>
+            {
+                Window window = this.FindParentWindow();
+                SaveNotesInWindowHelper.SetEnabled(window, true);
+                SaveNotesInWindowHelper.SetPlayer(window, statData.PlayerAliasKey);
+                SaveNotesInWindowHelper.SetInstance(window, new SaveNotesInWindowHelper(window));
+            };
+        }
+
+        /// <summary>
         /// Wiring happens here because the template parts exist only after the template is applied.
         /// </summary>
         public override void OnApplyTemplate()

@@ -6,8 +6,8 @@ using ZenreVex.Model;
 namespace ZenreVex.DataView
 {
 	/// <summary>
-	/// The popup of one stat: its name and value (cases/opportunities), and, below, what the stat
-	/// is made of (the range diagram for a preflop stat, the hands for a postflop one).
+	/// The popup of one stat: its name and value (cases/opportunities), the player's notes on it,
+	/// and, below, what the stat is made of (the range diagram for a preflop stat, the hands for a postflop one).
 	/// </summary>
 	public abstract class StatPopupView : StackPanel
 	{
@@ -24,6 +24,7 @@ namespace ZenreVex.DataView
 				FontWeight = FontWeights.Bold,
 				Margin = new Thickness(0, 0, 0, 4)
 			});
+			Children.Add(new StatNotesDialogView(data, context, filterId));
 			Children.Add(ManualTreeHelper.BuildVisualTree(null, CreateBody(filterId, filter, data, context)));
 		}
 

@@ -25,6 +25,7 @@ namespace ZenreVex.Hud
             _TablesPsdCache = Workflow.Get<TablesPsdCache>();
             _PlayerNotesProvider = Workflow.Get<PlayerNotesProvider>();
             _PreflopChartsDetectionManager = Workflow.Get<PreflopChartsDetectionManager>();
+            _NoteGroups = Workflow.Get<QuickNotesService>().NoteGroups;
             _HeroIdProvider = new HeroIdProvider();
             DisplayDataChangedEventAggregator = new DisplayDataChangedEventAggregator();
             PlayerStacksizeDataChangedEventAggregator = new PlayerStacksizeDataChangedEventAggregator();
@@ -43,6 +44,7 @@ namespace ZenreVex.Hud
                 HeroId = hand.HeroPlayerByConfig == null ? (byte)0 : _HeroIdProvider.GetHeroId(hand.HeroPlayerByConfig.ToNicknameRoom(hand.Room)),
                 HeroPlayer = hand.HeroPlayerByConfig?.ToNicknameRoom(hand.Room) ?? default(NicknameRoom),
                 TableHudManager = hudData.TableHudManager,
+                NoteGroups = _NoteGroups,
                 DisplayDataEventAggregator = DisplayDataChangedEventAggregator,
                 PlayerStacksizeDataChangedEventAggregator = PlayerStacksizeDataChangedEventAggregator
             };

@@ -1,10 +1,14 @@
 using System;
+using ProtoBuf;
 
 namespace ZenreVex.Model
 {
+    [ProtoContract]
     public class NoteGroup
     {
+        [ProtoMember(1)]
         public string Title;
+        [ProtoMember(2)]
         public Guid Id;
 
         public NoteGroup()
