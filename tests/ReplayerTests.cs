@@ -55,5 +55,21 @@ namespace CalsaLia.Tests
 			Assert.Equal(ActionTypes.Raise, states[2].GetSeatState("Hero").Action.Type);
 			Assert.Null(states[3].GetSeatState("Hero").Action);
 		}
+
+		// What ReplayingHandView and its seat views bind, as the replayer window and the hand plot set it up.
+		[Fact]
+		public void ReplayerSeatsShowStackBetAndActionAndTheTableThePot()
+		{
+			var replayer = ReplayerHandViewModelFactory.Create(StarsCash(), null);
+			replayer.ReplayerSize = new System.Windows.Size(800, 600);
+			replayer.OnNextAction();
+			replayer.OnNextAction();   // the hero raises to 4.5
+
+			var hero = replayer.Seats.Single(x => x.Nickname == "Hero");
+			Assert.Equal((56.0, 4.5, true), (hero.Stack, hero.BetAmount, hero.IsActive));
+			Assert.Equal("AhKd", hero.VisibleCards.AggregateToStr(x => x.Abbreviation, ""));
+			Assert.Equal(6.75, replayer.Pot);
+			Assert.Equal(4, replayer.Seats.Select(x => x.SeatBounds.Rect.Location).Distinct().Count());
+		}
 	}
 }

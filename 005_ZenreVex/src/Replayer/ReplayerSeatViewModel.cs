@@ -33,6 +33,10 @@ namespace ZenreVex.Replayer
         private string nickname;
         public string Nickname { get => nickname; set { nickname = value; RaisePropertyChanged(); } }
 
+        private double stack;
+        /// <summary>The stack behind, in big blinds or money as ConfigReplayer says.</summary>
+        public double Stack { get => stack; set { stack = value; RaisePropertyChanged(); } }
+
         private double betAmount;
         /// <summary>The bet label, in big blinds or money as ConfigReplayer says.</summary>
         public double BetAmount { get => betAmount; set { betAmount = value; RaisePropertyChanged(); } }
@@ -80,6 +84,7 @@ namespace ZenreVex.Replayer
         public void SetState(ReplayerSeatState state)
         {
             Nickname = state.Nickname;
+            Stack = Shown(state.Stack, state.StackInBB);
             BetAmount = Shown(state.BetAmount, state.BetAmountInBB);
             ChipsAmount = state.BetAmount.Rounded(2);
             IsActive = state.Action != null;
