@@ -7,7 +7,8 @@ namespace ZenreVex.DataView
 {
 	/// <summary>
 	/// The popup of one stat: its name and value (cases/opportunities), the player's notes on it,
-	/// and, below, what the stat is made of (the range diagram for a preflop stat, the hands for a postflop one).
+	/// and, below, what the stat is made of (the range diagram for a preflop stat, the hands for a
+	/// postflop one).
 	/// </summary>
 	public abstract class StatPopupView : StackPanel
 	{
