@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Common;
@@ -47,6 +48,23 @@ namespace CalsaLia.Tests
             Assert.Equal(new[] { "B", "A", "B", "New tab" }, popup.StatPages.Select(x => x.Name));
             Assert.NotSame(popup.StatPages[0], popup.StatPages[2]);
             Assert.Equal("B", popup.GetModel(new Popup()).StatPages[0].Name);
+        }
+
+        // An item keeps one identity from the editor to the saved profile (the HUD places it by it); a pasted tab's items are new.
+        [Fact]
+        public void PageItemsKeepTheirOwnIdentity()
+        {
+            PopupViewModel popup = NewPopup("A");
+            Guid[] ids = { popup.StatPages[0].AddTable(1, 1).IdInPage, popup.StatPages[0].AddTable(2, 1).IdInPage };
+            Popup saved = popup.GetModel(new Popup()).CloneByProto();
+
+            Assert.NotEqual(ids[0], ids[1]);
+            Assert.Equal(ids, saved.GetAllStatPageItems().Select(x => x.IdInPage));
+            var reopened = new PopupViewModel(saved, null);
+            Assert.Equal(ids, reopened.StatPages[0].StatPageItems.Select(x => x.IdInPage));
+            ZenreVex.Common.Buffer.SetData(reopened.StatPages[0]);
+            reopened.PasteCommand.Execute(null);
+            Assert.Empty(reopened.StatPages[1].StatPageItems.Select(x => x.IdInPage).Intersect(ids));
         }
 
         [Fact]

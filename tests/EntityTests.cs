@@ -144,5 +144,20 @@ namespace CalsaLia.Tests
             PacksProvider.Key = null;
             Assert.Equal(new[] { 9 }, new Repository<HudProfile>().ListObjects.Select(x => x.Id));
         }
+    
+
+        // A new user has no profile: the base HUD and popup profiles are saved once, and the HUD takes the HUD one.
+        [Fact]
+        public void WithoutProfilesTheBaseOnesAreSavedAndTheHudTakesThem()
+        {
+            ModelModule.SaveBaseProfiles();
+            ModelModule.SaveBaseProfiles();
+
+            var hudData = ZenreVex.Hud.HudDataHelper.GetHudDataOnHandStart(new ZenreVex.ParseAndProcess.Hand(), ZenreVex.Hud.HandSources.Dynamic, null, null, null, null, null);
+            Assert.True(hudData.HudProfile.IsBase);
+            Assert.IsType<SystemStatCellContent>(hudData.HudProfile.Popup.GetAllCells().Single().Content);
+            Assert.True(new Repository<HudProfile>().ListObjects.Single().IsBase);
+            Assert.True(new Repository<PopupProfile>().ListObjects.Single().IsBase);
+        }
     }
 }

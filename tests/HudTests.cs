@@ -7,6 +7,7 @@ using Xunit;
 using ZenreVex.Config;
 using ZenreVex.Database;
 using ZenreVex.Hud;
+using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;
 
@@ -86,10 +87,14 @@ namespace CalsaLia.Tests
 		public void HudPositionsAreSavedPerRoomTableSizeSeatAndItem()
 		{
 			var size = new Size(800, 550);
+			var items = new[] { new StatPageItem { Bounds = new Rect(0, 0, 60, 20) }, new StatPageItem { Bounds = new Rect(0, 24, 60, 20) } };
 			HudDeltaParams Params(Rooms room, int tableSize, int seat, int item, bool replayer = false) =>
-				new HudDeltaParams(room, tableSize, null, seat, item, replayer);
-			var moved = Params(Rooms.Winamax, 9, 3, 2);
-			var others = new[] { Params(Rooms.Betfair, 9, 3, 2), Params(Rooms.Winamax, 6, 3, 2), Params(Rooms.Winamax, 9, 4, 2), Params(Rooms.Winamax, 9, 3, 1) };
+				new HudDeltaParams(room, tableSize, null, seat, items[item].IdInPage, replayer);
+			Point Place(int item) => HudDeltaHelper.GetPosition(Params(Rooms.Winamax, 9, 3, item), size, 0, 0, items[item].Bounds.TopLeft);
+			// A seat's items are where the profile puts them, each with its own identity.
+			Assert.Equal(24, Math.Round(Place(1).Y - Place(0).Y, 6));
+			var moved = Params(Rooms.Winamax, 9, 3, 0);
+			var others = new[] { Params(Rooms.Betfair, 9, 3, 0), Params(Rooms.Winamax, 6, 3, 0), Params(Rooms.Winamax, 9, 4, 0), Params(Rooms.Winamax, 9, 3, 1) };
 			var before = others.Select(x => HudDeltaHelper.GetPosition(x, size, 0, 0)).ToList();
 			var start = HudDeltaHelper.GetPosition(moved, size, 10, 5);
 
@@ -99,14 +104,14 @@ namespace CalsaLia.Tests
 			Assert.Equal((80.0, -11.0), (Math.Round(position.X - start.X, 6), Math.Round(position.Y - start.Y, 6)));
 			Assert.Equal(before, others.Select(x => HudDeltaHelper.GetPosition(x, size, 0, 0)));
 			// Saved: read back from the settings file.
-			var saved = new ConfigHudDeltas().Load().Deltas.Single(x => x.Room == Rooms.Winamax && x.TableSize == 9 && x.SeatNmb == 3 && x.IdInPage == 2 && !x.IsReplayer);
+			var saved = new ConfigHudDeltas().Load().Deltas.Single(x => x.Room == Rooms.Winamax && x.TableSize == 9 && x.SeatNmb == 3 && x.IdInPage == items[0].IdInPage && !x.IsReplayer);
 			Assert.Equal(HudDeltaHelper.GetDelta(moved), new Point(saved.X, saved.Y));
 			// The replayer's HUD keeps its own places unless it is synchronised with the real game.
 			var sync = ConfigReplayer.I.SynscronizeHUDWithRealGame;
 			ConfigReplayer.I.SynscronizeHUDWithRealGame = false;
-			Assert.NotEqual(HudDeltaHelper.GetDelta(moved), HudDeltaHelper.GetDelta(Params(Rooms.Winamax, 9, 3, 2, true)));
+			Assert.NotEqual(HudDeltaHelper.GetDelta(moved), HudDeltaHelper.GetDelta(Params(Rooms.Winamax, 9, 3, 0, true)));
 			ConfigReplayer.I.SynscronizeHUDWithRealGame = true;
-			Assert.Equal(HudDeltaHelper.GetDelta(moved), HudDeltaHelper.GetDelta(Params(Rooms.Winamax, 9, 3, 2, true)));
+			Assert.Equal(HudDeltaHelper.GetDelta(moved), HudDeltaHelper.GetDelta(Params(Rooms.Winamax, 9, 3, 0, true)));
 			ConfigReplayer.I.SynscronizeHUDWithRealGame = sync;
 		}
 
@@ -168,5 +173,31 @@ namespace CalsaLia.Tests
 		[InlineData(1, 9, -8, 9)]
 		public void SeatOffsetWrapsRoundTheTable(int seat, int tableSize, int offset, int expected) =>
 			Assert.Equal(expected, ZenreVex.Hud.Helpers.SeatNmbHelper.Offset(seat, tableSize, offset));
+
+		// The offset puts the hero on the preferred seat; with none set (-1) the HUD is not turned.
+		[Fact]
+		public void HudTurnsOnlyToASetPreferredSeat()
+		{
+			var rooms = new ConfigRooms { RoomOptions = { new RoomOption { Room = Rooms.Winamax, PreferedSeats = { new PreferedSeatOption { TableSize = 6, PreferedSeat = 2 } } } } };
+			var hero = new PlayerInHand(null) { SeatNmb = 5 };
+			Assert.Equal((3, 0, 0), (rooms.GetSeatsOffset(hero, 6, Rooms.Winamax), rooms.GetSeatsOffset(hero, 9, Rooms.Winamax), rooms.GetSeatsOffset(null, 6, Rooms.Winamax)));
+		}
+
+		// The HUD menu's switches run on the UI thread and wait on DispatcherHelper.Invoke: there it runs at once.
+		[Fact]
+		public void InvokeOnTheDispatchersThreadRunsAtOnce()
+		{
+			var mainDispatcher = typeof(Common.DispatcherHelper).GetField("mainDispatcher", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+			bool ran = false, completed = false;
+			var uiThread = new System.Threading.Thread(() =>
+			{
+				mainDispatcher.SetValue(null, System.Windows.Threading.Dispatcher.CurrentDispatcher);
+				completed = Common.DispatcherHelper.Invoke(() => ran = true).Wait(2000);
+			});
+			uiThread.Start();
+			uiThread.Join();
+			mainDispatcher.SetValue(null, null);
+			Assert.True(ran && completed);
+		}
 	}
 }

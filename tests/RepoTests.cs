@@ -142,7 +142,10 @@ namespace CalsaLia.Tests
 
             var psdCache = new PsdCache();
             var aliasCache = new AliasPsdCache(psdCache) { ClearOnManualImportStopped = true };
-            Assert.Null(psdCache.GetPsd(Ps("nobody")));
+            // A newcomer's statistics are empty ones, not kept, so those built later are found.
+            var newcomer = psdCache.GetPsd(Ps("nobody"));
+            Assert.Equal((0, "nobody"), (newcomer.GetHandsCount(GameType.Id), newcomer.Player.Nickname));
+            Assert.NotSame(newcomer, psdCache.GetPsd(Ps("nobody")));
             AddAlias(201, "a1", "a2", "nobody");
             var aliasPsd = aliasCache.GetAliasPsd(201);
             Assert.Equal((201, 3, 9, 8, 3.0), (aliasPsd.AliasId, aliasPsd.AliasPlayers.Count, aliasPsd.TotalHandsCount,

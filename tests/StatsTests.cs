@@ -102,6 +102,37 @@ namespace CalsaLia.Tests
 			Assert.DoesNotContain(data.PlayerDatas, x => x.Player.Nickname == "Sleeper");
 		}
 
+		// The HUD data of a hand holds each player's hits (cases) of the filters that the profile's display options
+		// (items' and cells') name, so that those options show and hide.
+		[Fact]
+		public void HudDataHoldsThePlayersHitsOfTheProfilesDisplayFilters()
+		{
+			var item = new StatPageItem { DisplayOptions = new DisplayOptions { FiltersToHit = { 7 } } };
+			item.Content = new StatsTable { Cells = { new StatsTableCell { DisplayOptions = new DisplayOptions { ExcludingFilters = { 8 } } } } };
+			var filters = new Repository<Filter>();
+			filters.ListObjects.Clear();
+			filters.ListObjects.AddRange(new[] { Filter(7, "Preflop: PC | PR"), Filter(8, "Flop: VB"), Filter(9, "Flop: PB") });
+			var profiles = new Repository<HudProfile>();
+			profiles.ListObjects.Clear();
+			profiles.ListObjects.Add(new HudProfile { Id = 1, Popup = new Popup(new[] { new StatPage { StatPageItems = { item } } }) });
+			var previous = (Workflow.Get<Repository<Filter>>(), Workflow.Get<Repository<HudProfile>>());
+			Workflow.RegisterInstance(filters);
+			Workflow.RegisterInstance(profiles);
+			try
+			{
+				var hand = Load("StarsCash");
+				var datas = ZenreVex.Hud.HudDataHelper.GetHudDataOnHandStart(hand, ZenreVex.Hud.HandSources.AutoImport, hand.HeroPlayer, null, null, null, null).PlayerDynamicDisplayDatas;
+
+				Assert.Equal("Villain One 7 8, Hero 7, BlindGuy , BigB , Sleeper ", string.Join(", ", datas.Select(x => x.Player.Nickname + " " + string.Join(" ", x.HitedDisplayFiltersIds.OrderBy(f => f)))));
+				Assert.Equal(new[] { true, true, false, false, false }, datas.Select(x => ZenreVex.DataView.DisplayOptionsHelper.HitsDynamicOptions(item.DisplayOptions, x)));
+			}
+			finally
+			{
+				Workflow.RegisterInstance(previous.Item1);
+				Workflow.RegisterInstance(previous.Item2);
+			}
+		}
+
 		// The stake rule of TableHudManager.CreateHud, on answers opened with the session's key. Trial: -1 none, 0 over, 1 active;
 		// subscription: 0 none, else the days it still runs (negative: ended).
 		[Theory]
@@ -163,9 +194,9 @@ namespace CalsaLia.Tests
 			string Stats(string nickname)
 			{
 				var psd = loaded.GetPsd(new NicknameRoom(nickname, Rooms.PokerStars));
-				return psd == null ? nickname + " none" : $"{nickname} {psd.TotalHandsCount}: " + string.Join(" ", Enumerable.Range(1, 4).Select(id => CaseOpp(psd, id)));
+				return $"{nickname} {psd.TotalHandsCount}: " + string.Join(" ", Enumerable.Range(1, 4).Select(id => CaseOpp(psd, id)));
 			}
-			Assert.Equal("Hero 2: 2/2 2/2 1/1 -, Bb 1: 1/1 0/1 - 1/1, Sb 1: 0/1 0/1 - -, Alpha 1: 1/1 1/1 - -, Villain One none",
+			Assert.Equal("Hero 2: 2/2 2/2 1/1 -, Bb 1: 1/1 0/1 - 1/1, Sb 1: 0/1 0/1 - -, Alpha 1: 1/1 1/1 - -, Villain One 0: - - - -",
 				string.Join(", ", new[] { "Hero", "Bb", "Sb", "Alpha", "Villain One" }.Select(Stats)));
 		}
 	}

@@ -60,12 +60,13 @@ namespace Common
 
         /// <summary>
         /// Queues the action on the application's thread; the task completes when it has run.
-        /// Without an application the action runs now.
+        /// On that thread, or without an application, the action runs now, so a caller there may
+        /// wait on the task.
         /// </summary>
         public static Task Invoke(Action action, DispatcherPriority priority = DispatcherPriority.Normal)
         {
             Dispatcher dispatcher = MainDispatcher;
-            if (dispatcher == null)
+            if (dispatcher == null || dispatcher.CheckAccess())
             {
                 action();
                 return Task.CompletedTask;

@@ -33,8 +33,7 @@ namespace ZenreVex.Common
         }
 
         /// <summary>
-        /// The players' statistics added together (AliasPlayers lists them all); null when none of
-        /// them has statistics.
+        /// The players' statistics added together (AliasPlayers lists them all); null without players.
         /// </summary>
         public static Task<PlayerStatisticsData> GetPlayersPsdAsync(List<NicknameRoom> players)
         {

@@ -29,7 +29,7 @@ namespace ZenreVex.Config
         [ProtoMember(1)] public Rooms Room;
         [ProtoMember(2)] public int TableSize;
         [ProtoMember(3)] public int SeatNmb;
-        [ProtoMember(4)] public int IdInPage;
+        [ProtoMember(9)] public Guid IdInPage;
         [ProtoMember(5)] public bool IsShowdown;
         [ProtoMember(6)] public bool IsReplayer;
         [ProtoMember(7)] public double X;

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using Common;
 using ProtoBuf;
+using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;
 
 namespace ZenreVex.Config
@@ -33,6 +34,16 @@ namespace ZenreVex.Config
         public int GetPreferedSeat(int tableSize, Rooms room)
         {
             return GetRoomOption(room)?.PreferedSeats.FirstOrDefault(x => x.TableSize == tableSize)?.PreferedSeat ?? -1;
+        }
+
+        /// <summary>
+        /// How far the HUD's seats are turned to put the hero on the preferred seat: 0 without a hero
+        /// or without a preferred seat for the table size.
+        /// </summary>
+        public int GetSeatsOffset(PlayerInHand hero, int tableSize, Rooms room)
+        {
+            int preferedSeat = GetPreferedSeat(tableSize, room);
+            return hero == null || preferedSeat < 0 ? 0 : hero.SeatNmb - preferedSeat;
         }
     }
 

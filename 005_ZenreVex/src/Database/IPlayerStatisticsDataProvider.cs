@@ -4,7 +4,7 @@ using ZenreVex.Poker;
 namespace ZenreVex.Database
 {
     /// <summary>
-    /// A player's built statistics, or null when the player has none.
+    /// A player's built statistics, empty ones when the player has none.
     /// </summary>
     public interface IPlayerStatisticsDataProvider
     {

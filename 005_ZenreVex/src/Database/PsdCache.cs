@@ -54,7 +54,7 @@ namespace ZenreVex.Database
         private static byte[] GetBytes(System.Data.Common.DbDataReader reader, int column) => reader.IsDBNull(column) ? null : (byte[])reader.GetValue(column);
 
         /// <summary>
-        /// The player's statistics, or null when the player has none; a player without them is
+        /// The player's statistics, empty ones for a player who has none yet (a newcomer); those are
         /// not cached, so statistics built later are found.
         /// </summary>
         public PlayerStatisticsData GetPsd(NicknameRoom player)
@@ -64,8 +64,9 @@ namespace ZenreVex.Database
                 if (CachedItems.TryGetValue(player, out var psd))
                     return psd;
                 psd = LoadItem(player);
-                if (psd != null)
-                    CachedItems.Add(player, psd);
+                if (psd == null)
+                    return new PlayerStatisticsData { Player = player };
+                CachedItems.Add(player, psd);
                 return psd;
             }
         }
@@ -79,8 +80,8 @@ namespace ZenreVex.Database
             lock (CachedItems)
             {
                 var psd = GetPsd(player);
-                if (psd == null)
-                    CachedItems.Add(player, psd = new PlayerStatisticsData { Player = player });
+                if (!CachedItems.ContainsKey(player))
+                    CachedItems.Add(player, psd);
                 changed.Add(player);
                 return psd;
             }

@@ -2,6 +2,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Common;
 using ZenreVex.Common;
+using ZenreVex.Database;
+using ZenreVex.Import;
 using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
 
@@ -24,7 +26,8 @@ namespace ZenreVex.Hud
 
         /// <summary>
         /// The game type's HUD profile, else the first HUD profile there is. hitedDisplayFilters holds,
-        /// by nickname, the display-option filters the player's actions in the hand hit.
+        /// by nickname, the display-option filters the player's actions in the hand hit; null: they
+        /// are worked out here.
         /// </summary>
         private static HudData GetHudData(Hand hand, HandSources handSource, PlayerInHand playerOnPrefferedSeat, SessionAdvanced log,
             List<string> playersInTableStatsMode, Dictionary<string, List<int>> hitedDisplayFilters, IReplayerViewModel replayerViewModel, bool isInitialHandState)
@@ -37,6 +40,7 @@ namespace ZenreVex.Hud
                 return null;
             }
 
+            hitedDisplayFilters = hitedDisplayFilters ?? GetHitedDisplayFilters(hand, profile);
             return new HudData
             {
                 Hand = hand,
@@ -52,6 +56,22 @@ namespace ZenreVex.Hud
                 PlayerDynamicDisplayDatas = hand.Players.Select(x => PlayerDynamicDisplayDataHelper.GetData(hand, x,
                     hitedDisplayFilters != null && hitedDisplayFilters.TryGetValue(x.Nickname, out var hits) ? hits : null)).ToList()
             };
+        }
+
+        /// <summary>
+        /// By nickname, the filters of the profile's display options (items' and cells') whose action
+        /// the player took in the hand (the filter check's case); null when there are none to check.
+        /// </summary>
+        private static Dictionary<string, List<int>> GetHitedDisplayFilters(Hand hand, HudProfile profile)
+        {
+            var filters = profile.Popup.GetAllStatPageItems().Select(x => x.DisplayOptions)
+                .Concat(profile.Popup.GetAllCells().Select(x => x.DisplayOptions)).Where(x => x != null)
+                .SelectMany(x => x.FiltersToHit.Concat(x.ExcludingFilters)).Distinct().GetEntities()
+                .Select((x, i) => new FilterCheckProxy(x, (short)(i + 1))).ToList();
+            if (filters.Count == 0)
+                return null;
+            return new BuildStatsDataHelper(null, Workflow.Get<PsdCache>()).GetBuildStatsHandData(hand, new List<FilterGroupProxy>(), filters)?.PlayerDatas
+                .ToDictionary(x => x.Player.Nickname, x => x.FilterDatas.Where(f => f.Value.HitCaseOpp.Case).Select(f => f.Key).ToList());
         }
     }
 }

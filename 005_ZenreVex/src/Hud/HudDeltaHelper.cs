@@ -6,24 +6,27 @@ namespace ZenreVex.Hud
 {
     /// <summary>
     /// Positions of the HUD's elements over a table. An element starts at its seat's place on an
-    /// ellipse around the table (HudOriginsProvider; seat 0 is the HUD menu), the items of one seat
-    /// stacked downwards by their IdInPage, the showdown board in the middle and a showdown seat
-    /// below its seat; the shifts the user drags are kept per room, table size, seat and element
+    /// ellipse around the table (HudOriginsProvider; seat 0 is the HUD menu), a stat page item at its
+    /// place in the profile from there, the showdown board in the middle and a showdown seat below
+    /// its seat; the shifts the user drags are kept per room, table size, seat and element
     /// (ConfigHudDeltas). Replayer HUDs keep their own shifts unless they are synchronised with the
     /// real game.
     /// </summary>
     public static class HudDeltaHelper
     {
-        private const double ItemStepY = 0.04;
         private const double ShowdownSeatShiftY = 0.08;
         private static readonly Point ShowdownBoardOrigin = new Point(0.4, 0.42);
 
-        /// <summary>The element's top-left corner in pixels of a table area of the given size.</summary>
-        public static Point GetPosition(HudDeltaParams hdp, Size tableAreaSize, double gapX, double gapY)
+        /// <summary>
+        /// The element's top-left corner in pixels of a table area of the given size; placeInProfile
+        /// (pixels) is a stat page item's place in its profile (StatPageItem.Bounds).
+        /// </summary>
+        public static Point GetPosition(HudDeltaParams hdp, Size tableAreaSize, double gapX, double gapY, Point placeInProfile = default)
         {
             var origin = GetOrigin(hdp);
             var delta = GetDelta(hdp);
-            return new Point(gapX + (origin.X + delta.X) * tableAreaSize.Width, gapY + (origin.Y + delta.Y) * tableAreaSize.Height);
+            return new Point(gapX + placeInProfile.X + (origin.X + delta.X) * tableAreaSize.Width,
+                gapY + placeInProfile.Y + (origin.Y + delta.Y) * tableAreaSize.Height);
         }
 
         public static Point GetOrigin(HudDeltaParams hdp)
@@ -32,7 +35,7 @@ namespace ZenreVex.Hud
                 return ShowdownBoardOrigin;
 
             var origin = HudOriginsProvider.GetOrigin(hdp.SeatNmb, hdp.TableSize);
-            return new Point(origin.X, origin.Y + (hdp.IsShowdown ? ShowdownSeatShiftY : hdp.IdInPage * ItemStepY));
+            return new Point(origin.X, origin.Y + (hdp.IsShowdown ? ShowdownSeatShiftY : 0));
         }
 
         /// <summary>The saved shift, a fraction of the table's size; (0, 0) when never moved.</summary>

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using Common;
 using ZenreVex.Common;
@@ -28,8 +29,7 @@ namespace ZenreVex.Hud
             _HeroIdProvider = new HeroIdProvider();
             DisplayDataChangedEventAggregator = new DisplayDataChangedEventAggregator();
             PlayerStacksizeDataChangedEventAggregator = new PlayerStacksizeDataChangedEventAggregator();
-            Offset = hudData.PlayerOnPrefferedSeat == null ? 0
-                : hudData.PlayerOnPrefferedSeat.SeatNmb - ConfigRooms.I.GetPreferedSeat(hand.TableSize, hand.Room);
+            Offset = ConfigRooms.I.GetSeatsOffset(hudData.PlayerOnPrefferedSeat, hand.TableSize, hand.Room);
 
             var subscription = LicenseProvider.LicenseInfoAnswer?.SubscriptionInfo(LicenseProvider.Decryptor);
             _DataProvidingParams = new StatisticsViewContext
@@ -47,7 +47,7 @@ namespace ZenreVex.Hud
                 PlayerStacksizeDataChangedEventAggregator = PlayerStacksizeDataChangedEventAggregator
             };
 
-            var menuParams = new HudDeltaParams(hand.Room, hand.TableSize, hudData.GameType, 0, 0, _DataProvidingParams.IsReplayer);
+            var menuParams = new HudDeltaParams(hand.Room, hand.TableSize, hudData.GameType, 0, Guid.Empty, _DataProvidingParams.IsReplayer);
             var menuPosition = HudDeltaHelper.GetPosition(menuParams, hudArea.PrescaledClientAreaSize, hudArea.PrescaledGapX, hudArea.PrescaledGapY);
             AddLogicalChild(new HudMenuLogical(_DataProvidingParams)
             {

@@ -331,7 +331,7 @@ namespace ZenreVex.Hud
                         statPageItem.IdInPage,
                         _DataProvidingParams.IsReplayer);
 
-            var pos = HudDeltaHelper.GetPosition(hdp, _HudArea.PrescaledClientAreaSize, _HudArea.PrescaledGapX, _HudArea.PrescaledGapY);
+            var pos = HudDeltaHelper.GetPosition(hdp, _HudArea.PrescaledClientAreaSize, _HudArea.PrescaledGapX, _HudArea.PrescaledGapY, statPageItem.Bounds.TopLeft);
             AddLogicalChild(new StatPageItemViewLogical(statPageItem, statisticsViewData, dataProvidingParams, hdp)
                 .WithMargin(pos.X, pos.Y, 0, 0)
                 .AlignTopLeft());
@@ -379,12 +379,9 @@ namespace ZenreVex.Hud
                 foreach (var seatInfo in showdownHudInfo.SeatInfos)
                 {
                     // The rotation is the hero's actual seat minus the configured preferred seat,
-                    // or 0 when there is no configured hero. For example, a hero in seat 5 with
-                    // preferred seat 2 gives an offset of 3.
-                    int index = showdownHudInfo.Hand.HeroPlayerByConfig == null
-                            ? 0
-                            : showdownHudInfo.Hand.HeroPlayerByConfig.SeatNmb
-                                - ConfigRooms.I.GetPreferedSeat(hudData.Hand.TableSize, hudData.Hand.Room);
+                    // or 0 when there is no configured hero or preferred seat. For example, a hero
+                    // in seat 5 with preferred seat 2 gives an offset of 3.
+                    int index = ConfigRooms.I.GetSeatsOffset(showdownHudInfo.Hand.HeroPlayerByConfig, hudData.Hand.TableSize, hudData.Hand.Room);
 
 
                     var offsetedCardsHudDeltaParams = new HudDeltaParams(

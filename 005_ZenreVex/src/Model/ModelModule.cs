@@ -1,12 +1,14 @@
 using System.Linq;
+using System.Windows;
 using Common;
 using ProtoBuf;
 using ZenreVex.Common;
+using ZenreVex.DataView;
 
 namespace ZenreVex.Model
 {
     /// <summary>
-    /// Registers the entity repositories.
+    /// Registers the entity repositories; saves the base profiles where there are none.
     /// </summary>
     public class ModelModule
     {
@@ -36,6 +38,29 @@ namespace ZenreVex.Model
             Workflow.RegisterInstance(new Repository<TemplatedBackground>());
             Workflow.RegisterInstance(new Repository<TemplatedBorder>());
             Workflow.RegisterInstance(new Repository<PlayerAlias>());
+            SaveBaseProfiles();
+        }
+
+        /// <summary>
+        /// Where there is no HUD (popup) profile, as at the first start, saves the plainest base one
+        /// (IsBase) for the user to start from: one page with a one-cell stats table of the stack size.
+        /// </summary>
+        public static void SaveBaseProfiles()
+        {
+            var hudProfiles = Workflow.Get<Repository<HudProfile>>();
+            if (hudProfiles.ListObjects.Count == 0)
+                hudProfiles.Save(new HudProfile { Name = "Base", IsBase = true, Popup = BasePopup() });
+            var popupProfiles = Workflow.Get<Repository<PopupProfile>>();
+            if (popupProfiles.ListObjects.Count == 0)
+                popupProfiles.Save(new PopupProfile { Name = "Base", IsBase = true, Popup = BasePopup() });
+        }
+
+        private static Popup BasePopup()
+        {
+            var cell = StatsTableCell.Default;
+            cell.Content = new SystemStatCellContent { EntityId = ManualTreeHelper.SystemStatStacksize };
+            var table = new StatsTable { ColumnCount = 1, RowCount = 1, Cells = { cell } };
+            return new Popup(new[] { new StatPage { Name = "Main", StatPageItems = { new StatPageItem { Bounds = new Rect(0, 0, double.NaN, double.NaN), Content = table } } } });
         }
 
         /// <summary>

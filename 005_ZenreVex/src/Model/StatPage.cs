@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using ProtoBuf;
 
@@ -15,6 +16,14 @@ namespace ZenreVex.Model
         [ProtoMember(4)]
         public List<StatPageItem> StatPageItems = new List<StatPageItem>();
 
-        public StatPage Clone() => this.CloneByProto();
+        /// <summary>
+        /// A copy whose items are new ones (their own IdInPage).
+        /// </summary>
+        public StatPage Clone()
+        {
+            var clone = this.CloneByProto();
+            clone.StatPageItems.ForEach(x => x.IdInPage = Guid.NewGuid());
+            return clone;
+        }
     }
 }

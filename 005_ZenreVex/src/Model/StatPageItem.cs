@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Windows;
 using ProtoBuf;
@@ -27,10 +28,11 @@ namespace ZenreVex.Model
         [ProtoMember(8)]
         public ProtoObject Content;
         /// <summary>
-        /// Tells the items of one page apart.
+        /// The item's identity from the editor (StatPageItemViewModel.IdInPage) to the HUD, which keeps
+        /// the places dragged there by it; a new item gets its own.
         /// </summary>
         [ProtoMember(9)]
-        public int IdInPage;
+        public Guid IdInPage = Guid.NewGuid();
 
         public Rect Bounds
         {

@@ -193,6 +193,7 @@ namespace ZenreVex.PopupHudEditor
 
         public override void SetModel(StatPageItem model)
         {
+            IdInPage = model.IdInPage;
             Bounds = new RectViewModel(model.Bounds.Rounded());
 
             DisplayOptions = new DisplayOptionsViewModel(model.DisplayOptions ?? new DisplayOptions());
