@@ -29,7 +29,7 @@ namespace CalsaLia.Tests
 	[Collection("Database")]
 	public class ImportTests : IClassFixture<ImportTestDatabase>
 	{
-		private const string Summary = @"PokerStars Tournament #3300000001, No Limit Hold'em
+		internal const string Summary = @"PokerStars Tournament #3300000001, No Limit Hold'em
 Buy-In: $1.98/$0.22 USD
 9 players
 Total Prize Pool: $17.82 USD
@@ -48,6 +48,7 @@ You finished in 2nd place and received $5.35.";
 			Workflow.RegisterInstance(new GamenumbersDatabaseProvider());
 			Workflow.RegisterInstance(new CheckDuplicates());
 			Workflow.RegisterInstance(new PlayersBaseStatsRepository());
+			Workflow.RegisterInstance(new PsdCache());
 			Workflow.RegisterInstance(new UnbuiltTournamentSummariesProvider());
 			Workflow.RegisterInstance<IUnbuiltHandsProvider>(new UnbuiltHandsProvider());
 		}
@@ -106,6 +107,21 @@ You finished in 2nd place and received $5.35.";
 			Directory.Delete(folder, true);
 		}
 
+		// The files that hold no hand and a hand cut off before its summary are reported as errors; nothing of them is stored.
+		[Fact]
+		public void AGarbageFileAndACutOffHandAreErrors()
+		{
+			var folder = NewFolder();
+			var hand = File.ReadAllText(Data("Parse/StarsCash.txt")).Replace("#230000000001", "#230000000801");
+			File.WriteAllText(Path.Combine(folder, "Garbage.txt"), "\u0001\u0007 garbage\r\nnot a hand");
+			File.WriteAllText(Path.Combine(folder, "Cut.txt"), hand.Substring(0, hand.IndexOf("*** SUMMARY", StringComparison.Ordinal)));
+
+			var observer = new LightImportFromHandsObserver();
+			Assert.Equal(0, new ImportStateProvider().ImportFiles(new[] { folder }, observer, DateTime.MinValue, CancellationToken.None));
+			Assert.Equal((2, 2, 0L), (observer.ErrorsCount, observer.FilesProcessedCount, Count("SELECT count(*) FROM handhistory WHERE gamenumber = 230000000801")));
+			Directory.Delete(folder, true);
+		}
+
 		[Fact]
 		public void IPokerGamesAreReadWholeAndLight()
 		{
@@ -140,7 +156,10 @@ You finished in 2nd place and received $5.35.";
 				Assert.Equal((0, 1, 0), (worker.ImportNewHands(), worker.ImportNewHands(), worker.ImportNewHands()));
 				File.AppendAllText(file, "\r\n\r\n" + Hand(3) + "\r\n\r\n");
 				Assert.Equal(1, worker.ImportNewHands());
-				Assert.Equal(3L, Count("SELECT count(*) FROM handhistory WHERE gamenumber BETWEEN 230000000901 AND 230000000903"));
+				// A hand cut off before its summary is an error; the hand after it is stored.
+				File.AppendAllText(file, Hand(4).Substring(0, Hand(4).IndexOf("*** SUMMARY", StringComparison.Ordinal)) + "\r\n\r\n" + Hand(5) + "\r\n\r\n");
+				Assert.Equal(1, worker.ImportNewHands());
+				Assert.Equal(4L, Count("SELECT count(*) FROM handhistory WHERE gamenumber BETWEEN 230000000901 AND 230000000905"));
 			}
 			finally
 			{

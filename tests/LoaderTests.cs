@@ -57,7 +57,7 @@ namespace CalsaLia.Tests
 
                 object[] fetched =
                 {
-                    Workflow.Get<IEventAggregator>(), Workflow.Get<Repository<Filter>>(),
+                    Workflow.Get<IEventAggregator>(), Workflow.Get<Repository<Filter>>(), Workflow.Get<Repository<FilterGroup>>(),
                     Workflow.Get<PsdCache>(), Workflow.Get<AliasPsdCache>(), Workflow.Get<IRegHelper>(),
                     Workflow.Get<PlayerNotesProvider>(), Workflow.Get<AliasNotesProvider>(), Workflow.Get<PlayersRepository>(),
                     Workflow.Get<PlayersBaseStatsRepository>(), Workflow.Get<IColorMarkersProvider>(), Workflow.Get<ILastHandsProvider>(),

@@ -165,6 +165,13 @@ namespace CalsaLia.Tests
             }
         }
 
+        // BuildStatsHelper saves ConfigHeronames from the build threads: the saves take turns on the file.
+        [Fact]
+        public void ASettingsFileSavedFromSeveralThreadsAtOnce()
+        {
+            System.Threading.Tasks.Parallel.For(0, 200, new System.Threading.Tasks.ParallelOptions { MaxDegreeOfParallelism = 4 }, i => ConfigHeronames.I.Save());
+        }
+
         [Fact]
         public void TheFilterEditorsSaveStoresTheFilterAndPublishesItSaved()
         {

@@ -6,11 +6,14 @@ using System.Runtime.CompilerServices;
 using System.Threading;
 using ClientServerCommon;
 using Common;
+using Common.CompositeEvents;
 using Xunit;
 using ZenreVex;
 using ZenreVex.Common;
+using ZenreVex.Config;
 using ZenreVex.Database;
 using ZenreVex.DataModel;
+using ZenreVex.DataView;
 using ZenreVex.Import;
 using ZenreVex.Import.Deals.Hands;
 using ZenreVex.Model;
@@ -133,8 +136,8 @@ namespace CalsaLia.Tests
 			return stats.Count == 0 ? "-" : stats.Sum(x => x.Cases) + "/" + stats.Sum(x => x.Opportunities);
 		}
 
-		[Fact]
-		public void StatsAreBuiltFromTheImportedHandsSavedAndLoadedBack()
+		/// <summary>The database, the four filters and the services that the import and the stats building fetch.</summary>
+		private static void UseServices(PsdCache psdCache)
 		{
 			ModelModule.LoadProtoMetadata();
 			ConnectionProvider.IConnectionProvider = ConfigDbServer.I.SetCustomServer(TestDb.Server, StatsTestDatabase.Name);
@@ -148,12 +151,28 @@ namespace CalsaLia.Tests
 			Workflow.RegisterInstance(filters);
 			Workflow.RegisterInstance(new PreparedFiltersRepository());
 			Workflow.Get<PreparedFiltersRepository>().GetFiltersGraphToImport(null);
-			TestDb.RegisterStatsServices(new Sender(), new PsdCache(), new TournamentInfoRepository());
+			TestDb.RegisterStatsServices(new Sender(), psdCache, new TournamentInfoRepository());
+		}
+
+		/// <summary>The players repository as DatabaseModule loads it at start; the players that the search of the reports and sessions finds.</summary>
+		private static Func<string, string> PlayersSearch()
+		{
+			var players = new PlayersRepository();
+			players.Load();
+			Workflow.RegisterInstance(players);
+			return text => string.Join(", ", new PlayerDialogViewModel(null) { SearchText = text }.FoundPlayers.Select(x => x.Nickname));
+		}
+
+		[Fact]
+		public void StatsAreBuiltFromTheImportedHandsSavedAndLoadedBack()
+		{
+			UseServices(new PsdCache());
+			int built = DatabaseService.GetBuiltHandsCount();
 
 			Assert.Equal(3, TestDb.ImportFolder(folder => TestDb.CopyHands(folder, "StarsCash", "StarsOmaha", "StarsTourney")));
 
 			var controller = TestDb.BuildStats();
-			Assert.Equal((0, 3, 3), (controller.ErrorsCount, controller.HandsProcessedCount, DatabaseService.GetBuiltHandsCount()));
+			Assert.Equal((0, 3, built + 3), (controller.ErrorsCount, controller.HandsProcessedCount, DatabaseService.GetBuiltHandsCount()));
 
 			// Read back from player_pdi and filters_ids. Without a licence the NL 0.50 hand gives nobody statistics; Hero's other
 			// hands: the Omaha hand (raise, flop bet) and the tournament (3-bet all-in preflop); Bb called the Omaha raise and
@@ -167,6 +186,63 @@ namespace CalsaLia.Tests
 			}
 			Assert.Equal("Hero 2: 2/2 2/2 1/1 -, Bb 1: 1/1 0/1 - 1/1, Sb 1: 0/1 0/1 - -, Alpha 1: 1/1 1/1 - -, Villain One none",
 				string.Join(", ", new[] { "Hero", "Bb", "Sb", "Alpha", "Villain One" }.Select(Stats)));
+		}
+
+		// Players other than those of the other tests: the database is shared.
+		// AutoImportWorker builds the hand at once: its new player is found without a restart, and the statistics reach
+		// player_pdi when the program closes (ApplicationHelper.ShutDownExecute publishes ApplicationClosing).
+		[Fact]
+		public void AutoImportedPlayersAreFoundAtOnceAndTheirStatsSavedOnClosing()
+		{
+			var psdCache = new PsdCache();
+			UseServices(psdCache);
+			Workflow.RegisterInstance(new BuildStatsHelper());
+			var search = PlayersSearch();
+			var folder = Path.Combine(Path.GetTempPath(), "calsalia_auto_" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(folder);
+			ConfigHeronames.I.HandHistoryFolders.Add(new FolderModel { Path = folder });
+			try
+			{
+				File.WriteAllText(Path.Combine(folder, "Omaha.txt"), File.ReadAllText(Data("StarsOmaha")).Replace("#230000000003", "#230000000701")
+					.Replace("Sb", "Sa").Replace("Bb", "Newcomer").Replace("Hero", "Hiro") + "\r\n\r\n");
+				Assert.Equal(1, new AutoImportWorker().ImportNewHands());
+				Assert.Equal(("Newcomer", true), (search("newcomer"), psdCache.HasChangedAfterAutoImport()));
+
+				Workflow.EventAggregator.GetEvent<ApplicationClosing>().Publish(null);
+				using (var connection = ConnectionProvider.Open())
+					Assert.Equal(1, connection.Scalar("SELECT hands_count FROM player_pdi WHERE nickname = 'Newcomer'"));
+				Assert.False(psdCache.HasChangedAfterAutoImport());
+			}
+			finally
+			{
+				ConfigHeronames.I.HandHistoryFolders.RemoveAll(x => x.Path == folder);
+				Directory.Delete(folder, true);
+			}
+		}
+
+		// The manual import builds the summary before the hands: the hero's result (2nd, $5.35) and the winner's ($8.91, not
+		// the 3rd place of the hand) come from it, once; its players are found without a restart.
+		[Fact]
+		public void AManualImportBuildsTheSummaryOnceBeforeTheHands()
+		{
+			UseServices(new PsdCache());
+			var search = PlayersSearch();
+			string Rename(string text) => text.Replace("Hero", "Hiro").Replace("Alpha", "Alfa");
+			var folder = Path.Combine(Path.GetTempPath(), "calsalia_summary_" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(folder);
+			File.WriteAllText(Path.Combine(folder, "Tourney.txt"), Rename(File.ReadAllText(Data("StarsTourney"))).Replace("#230000000002", "#230000000702"));
+			File.WriteAllText(Path.Combine(folder, "TS20211226 T3300000001 No Limit Hold'em $1.98 + $0.22.txt"), Rename(ImportTests.Summary));
+
+			Assert.Equal(1, new ImportStateProvider().RunManualImport(new[] { folder }, new LightImportFromHandsObserver(), DateTime.MinValue, CancellationToken.None));
+			TestDb.BuildStats();
+			Directory.Delete(folder, true);
+
+			string Result(string nickname)
+			{
+				var psd = new PsdCache().GetPsd(new NicknameRoom(nickname, Rooms.PokerStars));
+				return $"{psd.WinnningsSummary.TournamentsWinData.Prizes} {psd.WinnningsSummary.TournamentsWinData.CompletedTournamentsCount} {psd.TournamentSummaries.GetSummary(3300000001)?.Prize}";
+			}
+			Assert.Equal(("5.35 1 5.35", "8.91 1 8.91", "Alfa"), (Result("Hiro"), Result("Alfa"), search("alfa")));
 		}
 	}
 }

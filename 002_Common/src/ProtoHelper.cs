@@ -10,24 +10,31 @@ namespace Common
     /// </summary>
     public static class ProtoHelper
     {
+        /// <summary>One file access at a time: threads saving the same settings would collide on the file.</summary>
+        private static readonly object FileLocker = new object();
+
         /// <summary>
         /// Writes the object to the file, replacing it; the folder is created when missing.
         /// </summary>
         public static void SerializeToFile<T>(string path, T obj)
         {
-            FileHelper.CreateIfNotExists(path);
-            using (var stream = File.Create(path))
+            lock (FileLocker)
             {
-                Serializer.Serialize(stream, obj);
+                FileHelper.CreateIfNotExists(path);
+                using (var stream = File.Create(path))
+                {
+                    Serializer.Serialize(stream, obj);
+                }
             }
         }
 
         public static T DeserializeFromFile<T>(string path)
         {
-            using (var stream = File.OpenRead(path))
-            {
-                return Serializer.Deserialize<T>(stream);
-            }
+            lock (FileLocker)
+                using (var stream = File.OpenRead(path))
+                {
+                    return Serializer.Deserialize<T>(stream);
+                }
         }
 
         public static byte[] SerializeToBytes<T>(T obj)

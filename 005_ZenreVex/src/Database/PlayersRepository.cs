@@ -4,17 +4,26 @@ using System.Linq;
 using Common;
 using ProtoBuf;
 using ZenreVex.DataModel;
+using ZenreVex.Import;
+using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;
 
 namespace ZenreVex.Database
 {
     /// <summary>
     /// The players with built statistics (player_pdi): hands and winnings of each, for the players
-    /// list and the reports.
+    /// list and the reports. Kept up to date with the players that the imports build: read again
+    /// when a manual import stops, and from PsdCache for each auto-imported hand.
     /// </summary>
     public class PlayersRepository
     {
         private Dictionary<NicknameRoom, PlayerHandsData> players = new Dictionary<NicknameRoom, PlayerHandsData>();
+
+        public PlayersRepository()
+        {
+            Workflow.EventAggregator.GetEvent<ManualImportStopped>().Subscribe(a => Load());
+            Workflow.EventAggregator.GetEvent<HandAutoImported>().Subscribe(Update);
+        }
 
         public bool IsLoaded { get; private set; }
 
@@ -69,6 +78,24 @@ namespace ZenreVex.Database
             {
                 players = loaded;
                 IsLoaded = true;
+            }
+        }
+
+        /// <summary>
+        /// Takes the hands and winnings of the hand's players from their statistics (those without are left out).
+        /// </summary>
+        private void Update(Hand hand)
+        {
+            foreach (var player in hand.Players)
+            {
+                var psd = Workflow.Get<PsdCache>()?.GetPsd(player.Nickname.ToNicknameRoom(hand.Room));
+                if (psd == null)
+                    continue;
+                PlayerHandsData data;
+                lock (psd)
+                    data = new PlayerHandsData { Player = psd.Player, WinningsSummary = psd.WinnningsSummary.Clone(), HandsCount = psd.TotalHandsCount };
+                lock (this)
+                    players[psd.Player] = data;
             }
         }
 

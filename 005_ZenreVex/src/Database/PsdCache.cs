@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Common;
+using Common.CompositeEvents;
+using ZenreVex.Common;
 using ZenreVex.DataModel;
 using ZenreVex.Import;
 using ZenreVex.Poker;
@@ -22,6 +24,24 @@ namespace ZenreVex.Database
         /// Raised after Clear.
         /// </summary>
         public event Action<MemoryEventArgs> Cleared;
+
+        public PsdCache()
+        {
+            // ApplicationHelper.ShutDown shows ShutDownWindow while this saves what auto-import built.
+            EventAggregator.GetEvent<ApplicationClosing>().Subscribe(a => SaveOnClosing());
+        }
+
+        private void SaveOnClosing()
+        {
+            try
+            {
+                SaveChanges();
+            }
+            catch (Exception e)
+            {
+                LogSessions.Database.LogException("PsdCache: saving the statistics on closing failed", e);
+            }
+        }
 
         public bool ClearOnManualImportStopped
         {

@@ -1,10 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using Common;
 using ZenreVex.Common;
 using ZenreVex.Database;
+using ZenreVex.DataModel;
 using ZenreVex.ParseAndProcess;
+using ZenreVex.Poker;
 
 namespace ZenreVex.Import
 {
@@ -24,16 +27,46 @@ namespace ZenreVex.Import
             Helper = helper;
         }
 
-        /// <summary>Starts building the stored hands not built yet (IUnbuiltHandsProvider); returns the started worker.</summary>
+        /// <summary>
+        /// Builds the stored tournament summaries not built yet, then starts building the stored hands not built yet
+        /// (IUnbuiltHandsProvider); returns the started worker.
+        /// </summary>
         public static BuildStatsWorker BuildUnbuiltHands(IBuildStatsWorkerObserver observer = null, int threadsCount = 0)
         {
+            var helper = new BuildStatsHelper();
+            BuildUnbuiltSummaries(helper.PsdCache);
             var hands = Workflow.GetOrThrow<IUnbuiltHandsProvider>().GetUnbuiltHands().GetEnumerator();
-            var worker = new BuildStatsWorker(hands, new BuildStatsHelper(), threadsCount > 0 ? threadsCount : Environment.ProcessorCount)
+            var worker = new BuildStatsWorker(hands, helper, threadsCount > 0 ? threadsCount : Environment.ProcessorCount)
             {
                 EnumerationWorkerObserver = observer
             };
             worker.Start();
             return worker;
+        }
+
+        /// <summary>
+        /// Adds each summary's prize and place to the results of the players who finished, and saves them; from then on
+        /// the hands of these tournaments give no prize, place or rebuys (ProcessedSummariesProvider).
+        /// </summary>
+        private static void BuildUnbuiltSummaries(PsdCache psdCache)
+        {
+            var summaries = Workflow.Get<UnbuiltTournamentSummariesProvider>()?.GetUnbuiltSummaries();
+            if (summaries == null || summaries.Count == 0)
+                return;
+            foreach (var summary in summaries.Select(x => x.Value))
+            foreach (var player in summary.PlayersData.Where(x => x.Value.Place > 0))
+            {
+                var psd = psdCache.GetItem(player.Key.ToNicknameRoom(summary.Room));
+                lock (psd)
+                {
+                    psd.WinnningsSummary.TournamentsWinData.Add(PlayerWinningsSummary.FromTournamentSummary(player.Value, summary).TournamentsWinData);
+                    psd.TournamentSummaries.UpdateSummary(summary.TournamentId, player.Value.Prize, player.Value.Place, 0);
+                }
+            }
+
+            psdCache.SaveChanges();
+            DatabaseService.SetValue(ProcessedSummariesProvider.MaxBuiltSummaryIdKey, summaries.Last().Key.ToString());
+            Workflow.Get<ProcessedSummariesProvider>()?.Reset();
         }
 
         /// <summary>A hand that fails is reported to the observer and counts as handled.</summary>

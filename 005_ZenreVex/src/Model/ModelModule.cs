@@ -36,6 +36,7 @@ namespace ZenreVex.Model
             Workflow.RegisterInstance(new Repository<TemplatedBackground>());
             Workflow.RegisterInstance(new Repository<TemplatedBorder>());
             Workflow.RegisterInstance(new Repository<PlayerAlias>());
+            Workflow.RegisterInstance(new Repository<FilterGroup>());
         }
 
         /// <summary>

@@ -15,13 +15,16 @@ namespace ZenreVex.ParseAndProcess
 	{
 		private static readonly ParseHelper Parser = new ParseHelper();
 
-		/// <summary>Null when the text can't be parsed (unexpected errors are logged).</summary>
+		/// <summary>
+		/// Throws HandParsingException when the text can't be parsed or the hand is cut off before its
+		/// end, for the import to report; null on an unexpected error (logged).
+		/// </summary>
 		public static HandLightParseResult ParseLightOrCatch(string hh, Rooms? room)
 		{
 			return ParseOrNull(hh, null, room);
 		}
 
-		/// <summary>Null when the text can't be parsed; the room is read from the text.</summary>
+		/// <summary>As ParseLightOrCatch(hh, room); the room is read from the text.</summary>
 		public static HandLightParseResult ParseLightOrCatch(string hh, IList<string> strokes = null)
 		{
 			return ParseOrNull(hh, strokes, null);
@@ -31,11 +34,14 @@ namespace ZenreVex.ParseAndProcess
 		{
 			try
 			{
-				return ParseLight(Parser.Parse(hh, strokes, room));
+				var parsed = Parser.Parse(hh, strokes, room);
+				if (parsed.IsPartial)
+					throw new HandParsingException("The hand history is cut off", hh);
+				return ParseLight(parsed);
 			}
 			catch (HandParsingException)
 			{
-				return null;
+				throw;
 			}
 			catch (Exception e)
 			{
