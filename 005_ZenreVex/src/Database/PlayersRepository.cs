@@ -82,14 +82,14 @@ namespace ZenreVex.Database
         }
 
         /// <summary>
-        /// Takes the hands and winnings of the hand's players from their statistics (those without are left out).
+        /// Takes the hands and winnings of the hand's players from their statistics (players without built hands are left out).
         /// </summary>
         private void Update(Hand hand)
         {
             foreach (var player in hand.Players)
             {
                 var psd = Workflow.Get<PsdCache>()?.GetPsd(player.Nickname.ToNicknameRoom(hand.Room));
-                if (psd == null)
+                if (psd == null || psd.TotalHandsCount == 0)
                     continue;
                 PlayerHandsData data;
                 lock (psd)
