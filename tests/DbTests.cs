@@ -132,6 +132,18 @@ namespace CalsaLia.Tests
             }, new ConfigDbServer().Path);
         }
 
+        // From the settings the choice is saved for the next start; the running program keeps its database.
+        [Fact]
+        public void ADatabaseChosenInTheSettingsIsSavedForTheNextStart()
+        {
+            string running = ConfigDbServer.I.DatabaseName;
+            DataTests.WithoutSettingsFiles(() =>
+            {
+                Assert.True(DatabaseLoader.ChooseCustomServer(new ChosenDatabaseDialog(), false));
+                Assert.Equal((running, ChosenDatabase), (ConfigDbServer.I.DatabaseName, new ConfigDbServer().Load().CustomServerDatabaseName));
+            }, new ConfigDbServer().Path);
+        }
+
         [Fact]
         public void CopyInRowsAppearWhenDisposedAndReadBack()
         {

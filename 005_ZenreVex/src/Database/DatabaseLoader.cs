@@ -58,7 +58,9 @@ namespace ZenreVex.Database
 
 		/// <summary>
 		/// The database dialog on the configured server and database (at start or from the settings);
-		/// the chosen ones become the custom server, saved. False when the dialog is cancelled.
+		/// the chosen ones become the custom server, saved. At start they are used at once; from the
+		/// settings only the saved file changes, so the running program (whose connection provider is
+		/// ConfigDbServer.I) keeps its database until the next start. False when the dialog is cancelled.
 		/// </summary>
 		public static bool ChooseCustomServer(IDatabaseDialogService databaseDialogService, bool isStartupDialog)
 		{
@@ -66,7 +68,7 @@ namespace ZenreVex.Database
 			DatabaseDialogResult result = databaseDialogService.ShowDialog(config.ServerConnection, DatabaseTypes.H2N3, config.DatabaseName, isStartupDialog, true);
 			if (result == null)
 				return false;
-			config.SetCustomServer(result.ServerConnection, result.DatabaseName).Save();
+			(isStartupDialog ? config : new ConfigDbServer().Load()).SetCustomServer(result.ServerConnection, result.DatabaseName).Save();
 			return true;
 		}
 
