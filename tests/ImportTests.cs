@@ -130,18 +130,21 @@ You finished in 2nd place and received $5.35.";
 			Directory.Delete(folder, true);
 		}
 
-		// The files that hold no hand and a hand cut off before its summary are reported as errors; nothing of them is stored.
+		// The file that holds no hand and a hand cut off before its summary are reported as errors; the good hands beside the
+		// cut one are still read (left out as played before the lower bound: the other tests count the stored hands).
 		[Fact]
 		public void AGarbageFileAndACutOffHandAreErrors()
 		{
 			var folder = NewFolder();
-			var hand = File.ReadAllText(Data("Parse/StarsCash.txt")).Replace("#230000000001", "#230000000811");
+			string Hand(int n) => File.ReadAllText(Data("Parse/StarsCash.txt")).Replace("#230000000001", "#23000000081" + n);
 			File.WriteAllText(Path.Combine(folder, "Garbage.txt"), "\u0001\u0007 garbage\r\nnot a hand");
-			File.WriteAllText(Path.Combine(folder, "Cut.txt"), hand.Substring(0, hand.IndexOf("*** SUMMARY", StringComparison.Ordinal)));
+			File.WriteAllText(Path.Combine(folder, "Cut.txt"), Hand(2) + "\r\n\r\n\r\n" + Hand(1).Substring(0, Hand(1).IndexOf("*** SUMMARY", StringComparison.Ordinal))
+				+ "\r\n\r\n\r\n" + Hand(3) + "\r\n\r\n\r\n" + Hand(4));
 
 			var observer = new LightImportFromHandsObserver();
-			Assert.Equal(0, new ImportStateProvider().ImportFiles(new[] { folder }, observer, DateTime.MinValue, CancellationToken.None));
-			Assert.Equal((2, 2, 0L), (observer.ErrorsCount, observer.FilesProcessedCount, Count("SELECT count(*) FROM handhistory WHERE gamenumber = 230000000811")));
+			Assert.Equal(0, new ImportStateProvider().ImportFiles(new[] { folder }, observer, DateTime.MaxValue, CancellationToken.None));
+			Assert.Equal((2, 3, 2, 0L), (observer.ErrorsCount, observer.OutdatedCount, observer.FilesProcessedCount,
+				Count("SELECT count(*) FROM handhistory WHERE gamenumber BETWEEN 230000000811 AND 230000000814")));
 			Directory.Delete(folder, true);
 		}
 

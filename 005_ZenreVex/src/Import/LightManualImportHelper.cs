@@ -166,6 +166,8 @@ namespace ZenreVex.Import
 				{
 					if (CancellationToken.IsCancellationRequested || !it.MoveNext())
 						break;
+					if (it.Current.Error != null)
+						throw it.Current.Error;
 					
 					handLight = it.Current;
 

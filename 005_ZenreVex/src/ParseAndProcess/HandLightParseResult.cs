@@ -16,5 +16,7 @@ namespace ZenreVex.ParseAndProcess
 		public DateTime? DatePlayed;
 		public StringBuilder HH;
 		public List<PlayerLightParseData> PlayersParseData = new List<PlayerLightParseData>();
+		/// <summary>Set, and nothing else, for a text that can't be parsed or a hand cut off before its end.</summary>
+		public HandParsingException Error;
 	}
 }

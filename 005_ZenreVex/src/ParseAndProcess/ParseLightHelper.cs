@@ -16,8 +16,8 @@ namespace ZenreVex.ParseAndProcess
 		private static readonly ParseHelper Parser = new ParseHelper();
 
 		/// <summary>
-		/// Throws HandParsingException when the text can't be parsed or the hand is cut off before its
-		/// end, for the import to report; null on an unexpected error (logged).
+		/// A result holding the HandParsingException (Error) when the text can't be parsed or the hand is
+		/// cut off before its end, for the import to report; null on an unexpected error (logged).
 		/// </summary>
 		public static HandLightParseResult ParseLightOrCatch(string hh, Rooms? room)
 		{
@@ -39,9 +39,10 @@ namespace ZenreVex.ParseAndProcess
 					throw new HandParsingException("The hand history is cut off", hh);
 				return ParseLight(parsed);
 			}
-			catch (HandParsingException)
+			catch (HandParsingException e)
 			{
-				throw;
+				// Not thrown: in the import's parallel query a throw would stop the rest of the file.
+				return new HandLightParseResult { Error = e };
 			}
 			catch (Exception e)
 			{
