@@ -44,6 +44,7 @@ namespace CalsaLia.Tests
             var panel = new HandStrengthExpressionPanelViewModel(Cell(HandValues.LowPair), manager);
             Assert.Equal(2, panel.Cards.Count); // the loaded card and the empty one for typing
             Assert.True(panel.Cards[1].IsEmpty);
+            Assert.False(manager.HasUndoOperations); // the blank card is no step of its own
             panel.AddCard(new HandStrengthCardViewModel(Cell(HandValues.NoMadeHand), manager, panel));
 
             panel.Cards[2].AddNot();
@@ -86,6 +87,8 @@ namespace CalsaLia.Tests
             manager.Undo();
             manager.Undo();
             Assert.True(panel.Cards.Single().IsEmpty);
+            manager.Redo();
+            Assert.Equal(2, panel.Cards.Count); // one blank card again
         }
     }
 }

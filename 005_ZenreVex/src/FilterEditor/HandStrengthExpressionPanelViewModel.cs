@@ -364,10 +364,11 @@ namespace ZenreVex.FilterEditor
         public void UpdateEmptyCard()
         {
             var last = Cards.Last();
-            // The final card has content, so append a fresh one-cell placeholder. This goes
-            // through AddCard, so the append is recorded for undo.
+            // The final card has content, so append a fresh one-cell placeholder. Like the
+            // removals below, the append is not recorded for undo: undoing the change that
+            // filled the card runs this again and removes it.
             if (!last.IsEmpty)
-                AddCard(new HandStrengthCardViewModel(new HandStrengthCard() { Items = new List<ProtoObject>() { new HandStrengthCardCell() } }, undoRedoManager, this));
+                AddCard(new HandStrengthCardViewModel(new HandStrengthCard() { Items = new List<ProtoObject>() { new HandStrengthCardCell() } }, undoRedoManager, this), false);
             else
                 if (Cards.Count > 1 && Cards.PrevLast().IsEmpty)
                 Cards.Remove(last);
