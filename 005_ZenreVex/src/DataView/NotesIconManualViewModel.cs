@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Common;
 using ZenreVex.Database;
@@ -30,7 +31,18 @@ namespace ZenreVex.DataView
 			Context = context;
 			var uncheckedHandsService = Workflow.Get<IUncheckedHandsService>();
 			UncheckedHandsCount = uncheckedHandsService.GetUncheckedHandsCount(NotesPlayer);
-			uncheckedHandsService.UncheckedHandsCountChanged += OnUncheckedHandsCountChanged;
+			// The service lives as long as the program and a HUD makes new icons for each hand: it
+			// holds the icon weakly and lets go of it once the icon is gone.
+			var icon = new WeakReference<NotesIconManualViewModel>(this);
+			EventHandler<UncheckedHandsCountChangedEventArgs> handler = null;
+			handler = (s, e) =>
+			{
+				if (icon.TryGetTarget(out var target))
+					target.OnUncheckedHandsCountChanged(s, e);
+				else
+					uncheckedHandsService.UncheckedHandsCountChanged -= handler;
+			};
+			uncheckedHandsService.UncheckedHandsCountChanged += handler;
 			MarkerColor = Workflow.Get<IColorMarkersProvider>().GetMarkerSetByUser(NotesPlayer)?.Color;
 			Workflow.EventAggregator.GetEvent<ColorMarkerChanged>().Subscribe(OnColorMarkerChanged);
 		}

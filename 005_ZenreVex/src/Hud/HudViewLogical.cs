@@ -586,7 +586,7 @@ namespace ZenreVex.Hud
                 {
                     Point pos = new Point();
                     if (child is StatPageItemViewLogical)
-                        pos = HudDeltaHelper.GetPosition(((StatPageItemViewLogical)child).HudDeltaParams, hudArea.PrescaledClientAreaSize, hudArea.PrescaledGapX, hudArea.PrescaledGapY);
+                        pos = HudDeltaHelper.GetPosition(((StatPageItemViewLogical)child).HudDeltaParams, hudArea.PrescaledClientAreaSize, hudArea.PrescaledGapX, hudArea.PrescaledGapY, ((StatPageItemViewLogical)child).StatPageItem.Bounds.TopLeft);
                     else if (child is HudMenuLogical)
                         pos = HudDeltaHelper.GetPosition(((HudMenuLogical)child).HudDeltaParams, hudArea.PrescaledClientAreaSize, hudArea.PrescaledGapX, hudArea.PrescaledGapY);
 

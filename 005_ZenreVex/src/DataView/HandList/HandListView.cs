@@ -24,6 +24,8 @@ namespace ZenreVex.DataView.HandList
             Content = panel;
             DataContextChanged += (s, e) => Attach(e.NewValue as HandViewsLazyCollection);
             ScrollChanged += OnScrollChanged;
+            // An empty list until one is given: a hands container adds the new hands to it.
+            DataContext = new HandViewsLazyCollection(new List<HandViewProps>());
         }
 
         public static HandListView Create(List<HandIdViewProps> handIds)
