@@ -28,6 +28,10 @@ namespace ZenreVex.Replayer
             {
                 this.ViewModel.StreetCardsAnimated += OnStreetCardsAnimated;
                 this.ViewModel.StreetCardsBackAnimated += OnStreetCardsBackAnimated;
+                // A new hand is laid out for the view's present size: SizeChanged comes only when
+                // the size changes.
+                if (ActualWidth > 0)
+                    this.ViewModel.ReplayerSize = new Size(ActualWidth, ActualHeight);
             }
         }
 
