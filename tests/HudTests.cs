@@ -183,21 +183,23 @@ namespace CalsaLia.Tests
 			Assert.Equal((3, 0, 0), (rooms.GetSeatsOffset(hero, 6, Rooms.Winamax), rooms.GetSeatsOffset(hero, 9, Rooms.Winamax), rooms.GetSeatsOffset(null, 6, Rooms.Winamax)));
 		}
 
-		// The HUD menu's switches run on the UI thread and wait on DispatcherHelper.Invoke: there it runs at once.
+		// The HUD menu's switches run on the UI thread and wait on DispatcherHelper.Invoke: there it runs at once;
+		// a note box's focus (Input priority) still waits for the work queued before it.
 		[Fact]
 		public void InvokeOnTheDispatchersThreadRunsAtOnce()
 		{
 			var mainDispatcher = typeof(Common.DispatcherHelper).GetField("mainDispatcher", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
-			bool ran = false, completed = false;
+			bool ran = false, completed = false, focused = false;
 			var uiThread = new System.Threading.Thread(() =>
 			{
 				mainDispatcher.SetValue(null, System.Windows.Threading.Dispatcher.CurrentDispatcher);
 				completed = Common.DispatcherHelper.Invoke(() => ran = true).Wait(2000);
+				Common.DispatcherHelper.Invoke(() => focused = true, System.Windows.Threading.DispatcherPriority.Input);
 			});
 			uiThread.Start();
 			uiThread.Join();
 			mainDispatcher.SetValue(null, null);
-			Assert.True(ran && completed);
+			Assert.True(ran && completed && !focused);
 		}
 	}
 }

@@ -61,12 +61,13 @@ namespace Common
         /// <summary>
         /// Queues the action on the application's thread; the task completes when it has run.
         /// On that thread, or without an application, the action runs now, so a caller there may
-        /// wait on the task.
+        /// wait on the task; there a priority below Normal (as Input, to focus an element after
+        /// its layout) still queues it behind the work already queued.
         /// </summary>
         public static Task Invoke(Action action, DispatcherPriority priority = DispatcherPriority.Normal)
         {
             Dispatcher dispatcher = MainDispatcher;
-            if (dispatcher == null || dispatcher.CheckAccess())
+            if (dispatcher == null || dispatcher.CheckAccess() && priority >= DispatcherPriority.Normal)
             {
                 action();
                 return Task.CompletedTask;
