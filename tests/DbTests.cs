@@ -132,6 +132,14 @@ namespace CalsaLia.Tests
             }, new ConfigDbServer().Path);
         }
 
+        // A database on the server that the program did not build (here postgres) can't be used: the start offers the dialog.
+        [Fact]
+        public void AnExistingDatabaseThatWasNotBuiltCountsAsOneThatCantBeOpened()
+        {
+            ConfigDbServer.I.SetCustomServer(TestDb.Server, "postgres");
+            Assert.False(DatabaseLoader.TryLoadAsync(null).Result);
+        }
+
         // From the settings the choice is saved for the next start; the running program keeps its database.
         [Fact]
         public void ADatabaseChosenInTheSettingsIsSavedForTheNextStart()

@@ -160,22 +160,29 @@ namespace CalsaLia.Tests
             Assert.Equal(20.0, ((TextCellContent)saved.Cells[1].Content).FontOptions.FontSize);
         }
 
+        // The Add... popup's items; selecting cells makes their table the focused one (postflop diagram, keys, Find filter).
         [Fact]
-        public void HandsContainersAndDiagramsAreAddedToAPage()
+        public void HandsContainersDiagramsAndTheNotesIconAreAddedToAPage()
         {
-            StatPageViewModel page = NewPopup("T").StatPages[0];
+            var editor = new EditorViewModel();
+            StatPageViewModel page = new PopupViewModel(new Popup(new[] { new StatPage { Name = "T" } }), editor).StatPages[0];
             page.AddHandsContainerCommand.Execute(null);
             page.AddPreflopDiagramCommand.Execute(null);
             Assert.False(page.AddPostflopDiagramCommand.CanExecute(null));
             var table = (StatsTableViewModel)page.AddTable(2, 2).Content;
+            page.AddNotesIconCommand.Execute(null);
+            editor.AllowNotesContainer = false;
+            Assert.False(page.AddNotesIconCommand.CanExecute(null));
             table.SelectCells(table.Cells.Where(x => x.Row == 1));
+            Assert.Same(table, page.FocusedStatsTable);
 
             page.AddPostflopDiagramCommand.Execute(null);
             StatsTableCellViewModel diagramCell = table.Cells.Single(x => x.Content is PostflopDiagramCellContentViewModel);
             Assert.Equal((0, 1, 2), (diagramCell.Column, diagramCell.Row, diagramCell.ColumnSpan));
             Assert.Equal(3, table.Cells.Count);
-            Assert.Equal(new[] { typeof(HandsContainer), typeof(PreflopDiagramOptions), typeof(StatsTable) },
+            Assert.Equal(new[] { typeof(HandsContainer), typeof(PreflopDiagramOptions), typeof(StatsTable), typeof(StatsTable) },
                 page.GetModel(new StatPage()).StatPageItems.Select(x => x.Content.GetType()));
+            Assert.Equal(ManualTreeHelper.SystemStatNotesIcon, ((SystemStatCellContent)((StatsTable)page.GetModel(new StatPage()).StatPageItems[3].Content).Cells.Single().Content).EntityId);
             Assert.IsType<PostflopDiagramCellContent>(((StatsTable)page.GetModel(new StatPage()).StatPageItems[2].Content).Cells.Single(x => x.Row == 1).Content);
 
             page.UndoRedoManager.Undo();

@@ -106,7 +106,8 @@ namespace CalsaLia.Tests
 		}
 
 		// The HUD data of a hand holds each player's hits (cases) of the filters that the profile's display options
-		// (items' and cells') name, so that those options show and hide.
+		// (items' and cells') name, so that those options show and hide; on the HUD menu's switch to another profile
+		// (TableHudManager.OnProfileUpdated) the hits are those of the profile shown.
 		[Fact]
 		public void HudDataHoldsThePlayersHitsOfTheProfilesDisplayFilters()
 		{
@@ -118,6 +119,7 @@ namespace CalsaLia.Tests
 			var profiles = new Repository<HudProfile>();
 			profiles.ListObjects.Clear();
 			profiles.ListObjects.Add(new HudProfile { Id = 1, Popup = new Popup(new[] { new StatPage { StatPageItems = { item } } }) });
+			var chosen = new HudProfile { Id = 2, Popup = new Popup(new[] { new StatPage { StatPageItems = { new StatPageItem { DisplayOptions = new DisplayOptions { FiltersToHit = { 9 } } } } } }) };
 			var previous = (Workflow.Get<Repository<Filter>>(), Workflow.Get<Repository<HudProfile>>());
 			Workflow.RegisterInstance(filters);
 			Workflow.RegisterInstance(profiles);
@@ -128,6 +130,9 @@ namespace CalsaLia.Tests
 
 				Assert.Equal("Villain One 7 8, Hero 7, BlindGuy , BigB , Sleeper ", string.Join(", ", datas.Select(x => x.Player.Nickname + " " + string.Join(" ", x.HitedDisplayFiltersIds.OrderBy(f => f)))));
 				Assert.Equal(new[] { true, true, false, false, false }, datas.Select(x => ZenreVex.DataView.DisplayOptionsHelper.HitsDynamicOptions(item.DisplayOptions, x)));
+				datas = ZenreVex.Hud.HudDataHelper.GetHudDataOnActionInHand(hand, ZenreVex.Hud.HandSources.AutoImport, hand.HeroPlayer, null, null,
+					ZenreVex.Hud.HudDataHelper.GetHitedDisplayFilters(hand, chosen), null).PlayerDynamicDisplayDatas;
+				Assert.Equal(new[] { "Hero" }, datas.Where(x => x.HitedDisplayFiltersIds.Contains(9)).Select(x => x.Player.Nickname));
 			}
 			finally
 			{

@@ -50,8 +50,6 @@ namespace ZenreVex.Database
             foreach (var nick in aliasEntity.Players)
             {
                 var psd = psdCache.GetPsd(nick);
-                // Nicks with no cached statistics are skipped, so an alias without data still
-                // yields an empty result.
                 if (psd == null)
                     continue;
                 // Each nick's data and report data are both merged into the alias total.

@@ -27,8 +27,7 @@ namespace ZenreVex.Database
             PlayerStatisticsData psd = player.PlayerAliasKey.IsAlias
                 ? _aliasPsdCache.GetAliasPsd(player.PlayerAliasKey.AliasId)
                 : _psdCache.GetPsd(player.PlayerAliasKey.SinglePlayer);
-            // Either cache may return null; psd?. then yields null and the player gets an empty
-            // list, never null.
+            // A player with no statistics of the game type gets an empty list, never null.
             GameTypeStatData gameTypeStatData = psd?.GetGameTypeDataFull(player.GameTypeId);
             List<int> badges = new();
             if (gameTypeStatData == null)

@@ -39,14 +39,18 @@ namespace ZenreVex.Database
 		/// <summary>
 		/// LoadAsync, then the configured database is created when its server has none, for a custom
 		/// server as for the bundled one. False (logged) when the server or the database can't be
-		/// reached or made.
+		/// reached or made, or when a custom server's database was not built by the program (the
+		/// bundled one's is rebuilt by the Loader).
 		/// </summary>
 		public static async Task<bool> TryLoadAsync(ILoadStatusObserver observer)
 		{
 			try
 			{
+				ConfigDbServer config = ConfigDbServer.I;
 				await LoadAsync(observer);
-				await CreateDatabaseIfNotExists(ConfigDbServer.I.DatabaseName, ConfigDbServer.I.ServerConnection, observer);
+				await CreateDatabaseIfNotExists(config.DatabaseName, config.ServerConnection, observer);
+				if (config.IsUsingCustomServer && !await Task.Run(() => DatabaseService.IsBuilt(config.ServerConnection, config.DatabaseName)))
+					throw new InvalidOperationException($"The database {config.DatabaseName} was not built by the program");
 				return true;
 			}
 			catch (Exception e)

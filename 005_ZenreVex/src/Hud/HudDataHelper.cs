@@ -62,7 +62,7 @@ namespace ZenreVex.Hud
         /// By nickname, the filters of the profile's display options (items' and cells') whose action
         /// the player took in the hand (the filter check's case); null when there are none to check.
         /// </summary>
-        private static Dictionary<string, List<int>> GetHitedDisplayFilters(Hand hand, HudProfile profile)
+        public static Dictionary<string, List<int>> GetHitedDisplayFilters(Hand hand, HudProfile profile)
         {
             var filters = profile.Popup.GetAllStatPageItems().Select(x => x.DisplayOptions)
                 .Concat(profile.Popup.GetAllCells().Select(x => x.DisplayOptions)).Where(x => x != null)

@@ -616,17 +616,20 @@ _lastProcessedMessageIndex={_lastProcessedMessageIndex}
         private void OnProfileUpdated(GameTypeOption gameType, int profileId)
         {
             HudData hudData = null;
+            HudProfile profile = MultyEntityExtensions.GetEntity<HudProfile>(profileId);
+            // The display options' hits are those of the profile shown, not of the hand's game type.
+            var hitedDisplayFilters = HudDataHelper.GetHitedDisplayFilters(CurrentHudData.Hand, profile);
             if (CurrentHudData.IsInitialHandState)
                 hudData = HudDataHelper.GetHudDataOnHandStart(CurrentHudData.Hand, CurrentHudData.HandSource,
-                    CurrentHudData.PlayerOnPrefferedSeat, Log, _playersInTableStatsMode.ToList(), null, CurrentHudData.ReplayerViewModel);
+                    CurrentHudData.PlayerOnPrefferedSeat, Log, _playersInTableStatsMode.ToList(), hitedDisplayFilters, CurrentHudData.ReplayerViewModel);
             else
                 hudData = HudDataHelper.GetHudDataOnActionInHand(CurrentHudData.Hand, CurrentHudData.HandSource,
-                    CurrentHudData.PlayerOnPrefferedSeat, Log, _playersInTableStatsMode.ToList(), null, CurrentHudData.ReplayerViewModel);
+                    CurrentHudData.PlayerOnPrefferedSeat, Log, _playersInTableStatsMode.ToList(), hitedDisplayFilters, CurrentHudData.ReplayerViewModel);
 
             if (hudData != null)
             {
                 hudData.GameTypeOption = gameType;
-                hudData.HudProfile = MultyEntityExtensions.GetEntity<HudProfile>(profileId);
+                hudData.HudProfile = profile;
                 hudData.HudPopupProxy = Workflow.Get<HudProfileProxyProvider>().GetProxy(profileId);
                 hudData.TableHudManager = this;
             

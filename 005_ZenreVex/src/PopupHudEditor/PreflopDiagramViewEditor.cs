@@ -11,7 +11,8 @@ namespace ZenreVex.PopupHudEditor
     public class PreflopDiagramViewEditor : Grid
     {
         /// <summary>
-        /// Defaults to size id 6; every change rebuilds the whole grid through the callback.
+        /// Defaults to size id 6; every change rebuilds the whole grid through the callback, and
+        /// loading builds it for the size it has (also the default, which calls no callback).
         /// </summary>
         public static readonly DependencyProperty SizeIdProperty =
             DependencyProperty.Register("SizeId", typeof(int), typeof(PreflopDiagramViewEditor), new PropertyMetadata(6, SizeIdChangedCallback));
@@ -59,6 +60,8 @@ namespace ZenreVex.PopupHudEditor
             base.OnInitialized(e);
             // Set after base initialization so that filters can be dropped onto the diagram.
             DragDropController.SetIsDropTarget(this, true);
+            // Once loaded, the adorner layer that ReloadData's adorners need is there.
+            Loaded += (sender, args) => ReloadData();
         }
     }
 }

@@ -9,6 +9,7 @@ using PopupHudEditor.Popup.Commands.CreateTable;
 using ZenreVex.Common;
 using ZenreVex.Common.UndoRedo.Zenmenia;
 using ZenreVex.Config;
+using ZenreVex.DataView;
 using ZenreVex.Model;
 
 namespace ZenreVex.PopupHudEditor
@@ -35,6 +36,7 @@ namespace ZenreVex.PopupHudEditor
             AddHandsContainerCommand = new RelayCommand(() => AddContent(new HandsContainer()));
             AddPreflopDiagramCommand = new RelayCommand(() => AddContent(new PreflopDiagramOptions { SizeId = ConfigPreflopDiagram.I.LastCreatedDiagramSizeId }));
             AddPostflopDiagramCommand = new RelayCommand(AddPostflopDiagram, () => FocusedStatsTable?.SelectedCells.Count > 0);
+            AddNotesIconCommand = new RelayCommand(AddNotesIcon, () => this.FindParent<EditorViewModel>()?.AllowNotesContainer == true);
             SetModel(model);
         }
 
@@ -57,6 +59,11 @@ namespace ZenreVex.PopupHudEditor
         /// merges them and grows the table as for a dropped diagram).
         /// </summary>
         public ICommand AddPostflopDiagramCommand { get; }
+
+        /// <summary>
+        /// Adds a one-cell table holding the notes icon, where the editor allows it (not for popups).
+        /// </summary>
+        public ICommand AddNotesIconCommand { get; }
 
         public string Name
         {
@@ -235,6 +242,13 @@ namespace ZenreVex.PopupHudEditor
                 Columns = cells.Max(x => x.Column + x.ColumnSpan) - column,
                 Rows = cells.Max(x => x.Row + x.RowSpan) - row
             });
+        }
+
+        private void AddNotesIcon()
+        {
+            StatsTableCell cell = StatsTableCell.Default;
+            cell.Content = new SystemStatCellContent { EntityId = ManualTreeHelper.SystemStatNotesIcon };
+            AddContent(new StatsTable { ColumnCount = 1, RowCount = 1, Cells = { cell } });
         }
 
         public void UpdateWorkingAreaSize()

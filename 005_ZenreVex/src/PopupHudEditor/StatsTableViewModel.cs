@@ -424,6 +424,9 @@ namespace ZenreVex.PopupHudEditor
                 // Add and remove are idempotent, so repeated notifications for the same cell do
                 // not duplicate or fail.
                 SelectedCells.AddIfNotContains(cell);
+                // Selecting a cell selects its item, as a click on the item's frame does, so this
+                // table becomes the page's focused one.
+                this.FindParent<StatPageItemViewModel>()?.Select();
             }
             else
             {
