@@ -61,7 +61,7 @@ namespace ZenreVex.PopupHudEditor
         public ICommand AddPostflopDiagramCommand { get; }
 
         /// <summary>
-        /// Adds a one-cell table holding the notes icon, where the editor allows it (not for popups).
+        /// Adds a one-cell table holding the notes icon, where the editor allows it (AllowNotesContainer).
         /// </summary>
         public ICommand AddNotesIconCommand { get; }
 
