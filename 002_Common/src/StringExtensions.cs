@@ -385,6 +385,7 @@ namespace Common
 
       if (brush != null)
       {
+        brush = brush.Clone();
         brush.Opacity = opacity;
         // Frozen after setting opacity so the brush can be shared across threads and no longer
         // changed.
