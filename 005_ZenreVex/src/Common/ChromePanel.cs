@@ -113,7 +113,7 @@ namespace ZenreVex.Common
 		/// <param name="e">The original event's data.</param>
 		void OnDragInitiated(object sender, RoutedEventArgs e)
 		{
-			if (!dragging)
+			if (!dragging && !dragEnded)
 			{
 				DragItem(Mouse.GetPosition(this), sender as FrameworkElement);
 			}
@@ -194,6 +194,7 @@ namespace ZenreVex.Common
 			if (Mouse.LeftButton != MouseButtonState.Pressed)
 			{
 				ReleaseDraggedItem();
+				return;
 			}
 
 			// Deltas are measured from the previous processed move, not from the press point.
@@ -226,7 +227,7 @@ namespace ZenreVex.Common
 				var draggedSlotRightPoint = draggedSlotBounds.TopRight.X;
 				var draggedSlotLeftPoint = draggedSlotBounds.X;
 
-				foreach (var slot in slots.Where(x => !x.IsDragInitiatorSlot).ToList())
+				foreach (var slot in (deltaX > 0 ? slots.Where(x => !x.IsDragInitiatorSlot) : slots.Where(x => !x.IsDragInitiatorSlot).Reverse()).ToList())
 				{
 					if (deltaX > 0)
 					{
@@ -260,7 +261,7 @@ namespace ZenreVex.Common
 				var draggedSlotTopPoint = draggedSlotBounds.Y;
 				var draggedSlotBottomPoint = draggedSlotBounds.BottomRight.Y;
 
-				foreach (var slot in slots.Where(x => !x.IsDragInitiatorSlot).ToList())
+				foreach (var slot in (deltaY > 0 ? slots.Where(x => !x.IsDragInitiatorSlot) : slots.Where(x => !x.IsDragInitiatorSlot).Reverse()).ToList())
 				{
 					if (deltaY > 0)
 					{
