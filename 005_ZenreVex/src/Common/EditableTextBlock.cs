@@ -145,7 +145,7 @@ namespace ZenreVex.Common
 		protected override void OnMouseDown(MouseButtonEventArgs e)
 		{
 			// A double click enters edit mode only when AllowEdit is true.
-			if (e.MiddleButton == MouseButtonState.Pressed) IsInEditMode = true;
+			if (e.MiddleButton == MouseButtonState.Pressed && AllowEdit) IsInEditMode = true;
 			else if (e.ClickCount == 2)
 				if (AllowEdit) IsInEditMode = true;
 		}
