@@ -165,12 +165,15 @@ namespace ZenreVex.Common
             // The key is a struct, so equal nickname and table name find the same session. The
             // session name is "nickname,tableName".
             PlayerTable pt = new PlayerTable(player, tableName);
-            if (!dicPlayerTableSessions.TryGetValue(pt, out ses))
+            lock (locker)
             {
-                dicPlayerTableSessions.Add(pt, ses = new SessionAdvanced(SiAuto.Si, player.Nickname + "," + tableName)
+                if (!dicPlayerTableSessions.TryGetValue(pt, out ses))
                 {
-                    Active = ConfigLogging.I.EnableHudLogging
-                });
+                    dicPlayerTableSessions.Add(pt, ses = new SessionAdvanced(SiAuto.Si, player.Nickname + "," + tableName)
+                    {
+                        Active = ConfigLogging.I.EnableHudLogging
+                    });
+                }
             }
 
             return ses;
