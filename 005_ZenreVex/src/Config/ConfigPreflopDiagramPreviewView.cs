@@ -135,15 +135,15 @@ namespace ZenreVex.Config
 
 					if (raiseHands > 0)
 					{
-						// Index 13 * j + i swaps row and column relative to the cell index i * 13
-						// + j used below; a hand count of 3 in a cell of weight 6 adds 0.5.
-						percentageInRaise += (double)raiseHands / (double)PreflopDiagramHelper.GetCellWeight(13 * j + i);
+						// Index i * 13 + j matches the cell index used below; a hand count of 3
+						// in a cell of weight 6 adds 0.5.
+						percentageInRaise += (double)raiseHands / (double)PreflopDiagramHelper.GetCellWeight(i * 13 + j);
 						cellsInRaise++;
 					}
 
 					if (callHands > 0)
 					{
-						percentageInCall += (double)callHands / (double)PreflopDiagramHelper.GetCellWeight(13 * j + i);
+						percentageInCall += (double)callHands / (double)PreflopDiagramHelper.GetCellWeight(i * 13 + j);
 						cellsInCall++;
 					}
 				}
