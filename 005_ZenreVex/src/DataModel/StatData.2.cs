@@ -20,9 +20,9 @@ namespace ZenreVex.DataModel
         /// </summary>
         public StatDataPeriodical AddData(StatDataPeriodical data)
         {
-            // ushort sums wrap past 65535, e.g. 65000 + 1000 gives 464.
-            Cases += data.Cases;
-            Opps += data.Opps;
+            // ushort sums stop at 65535, e.g. 65000 + 1000 gives 65535.
+            Cases = (ushort)Math.Min(Cases + data.Cases, ushort.MaxValue);
+            Opps = (ushort)Math.Min(Opps + data.Opps, ushort.MaxValue);
             return this;
         }
 
