@@ -83,5 +83,19 @@ namespace CalsaLia.Tests
 			var data = new PlayerDynamicDisplayData { CurrentStreet = street, PlayersLeftCount = playersLeft, IsFolded = folded };
 			Assert.Equal(shown, DisplayOptionsHelper.HitsDynamicOptions(options, data));
 		}
+
+		[Theory]
+		[InlineData(true, false, true)]   // "Hero posted straddle" and he did
+		[InlineData(false, true, false)]  // "Hero didn't" and he did
+		[InlineData(false, false, true)]
+		public void HeroStraddleOptionsFollowWhoStraddled(bool heroPosted, bool heroNotPosted, bool shown)
+		{
+			var hand = new Hand { ActivePlayersCount = 6, BBAmount = 1, Straddle = 2 };
+			var hero = new PlayerInHand(hand) { IsHero = true, Position = Positions.Straddle, PostedStraddle = true };
+			var villain = new PlayerInHand(hand) { Position = Positions.BTN };
+			hand.PlayerOnStraddle = hero;
+			var options = new DisplayOptions { HeroPostedStraddle = heroPosted, HeroNotPostedStraddle = heroNotPosted };
+			Assert.Equal(shown, DisplayOptionsHelper.HitsInitialOptions(hand, villain, hero, options, 10, false, null, 0));
+		}
 	}
 }

@@ -54,7 +54,7 @@ namespace ZenreVex.DataView
             if (displayOptions.PlayerPostedStraddle && !player.PostedStraddle) return false;
             if (displayOptions.PlayerNotPostedStraddle && player.PostedStraddle) return false;
             if (displayOptions.HeroPostedStraddle && (hand.PlayerOnStraddle == null || !hand.PlayerOnStraddle.IsHero)) return false;
-            if (displayOptions.HeroPostedStraddle && hand.PlayerOnStraddle != null && hand.PlayerOnStraddle.IsHero) return false;
+            if (displayOptions.HeroNotPostedStraddle && hand.PlayerOnStraddle != null && hand.PlayerOnStraddle.IsHero) return false;
             if (displayOptions.HandHasStraddle && !hand.HasStraddle) return false;
             if (displayOptions.HandHasNotStraddle && hand.HasStraddle) return false;
 
@@ -216,7 +216,7 @@ namespace ZenreVex.DataView
             if (displayOptions.HandHasStraddle && !hand.HasStraddle) return false;
             if (displayOptions.HandHasNotStraddle && hand.HasStraddle) return false;
             if (displayOptions.PlayerNotPostedStraddle && player.PostedStraddle) return false;
-            if (displayOptions.HeroPostedStraddle && hand.PlayerOnStraddle != null && hand.PlayerOnStraddle.IsHero) return false;
+            if (displayOptions.HeroNotPostedStraddle && hand.PlayerOnStraddle != null && hand.PlayerOnStraddle.IsHero) return false;
 
             if (displayOptions.PokerGame != null && displayOptions.PokerGame != hand.PokerGame) return false;
 
