@@ -36,6 +36,11 @@ namespace ZenreVex.DataView
         /// </summary>
         public void OnColoraDependancyFilterDataChanged()
         {
+            if (m_viewContext.IsRestrictionsApplied || m_statCellContent.ColorRangesDependancyId == StatType.ST_CategoryDummy)
+            {
+                return;
+            }
+
             string color = ColorRangesHelper.GetColor(m_statCellContent.ColorRanges, m_userData.GameTypeStatData?.GetStatData(m_statCellContent.ColorRangesDependancyId)?.StatValueDouble())
                            ?? FontOptions.Foreground;
             if (color == null || color == FontOptions.Foreground)
