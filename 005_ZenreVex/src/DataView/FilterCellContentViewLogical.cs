@@ -93,9 +93,9 @@ namespace ZenreVex.DataView
 			if (statData != null && m_filter != null &&
 				(!m_filter.IsLocked || context.IsPackPurchased(m_filter.PackId)))
 			{
-				// Values below the small-sample threshold are drawn faded; this only lowers
-				// Opacity, which starts at 1 and is not reset here, so a later Update never
-				// restores full opacity.
+				// Values below the small-sample threshold are drawn faded; Opacity is reset to 1
+				// first, so a later Update with enough data restores full opacity.
+				Opacity = 1;
 				if (statData.Opportunities < ConfigDataViewGeneral.I.MaxOppsToEnableStatOpacity)
 				{
 					Opacity = ConfigDataViewGeneral.I.StatOpacityInCaseOfSmallSample;
@@ -126,6 +126,7 @@ namespace ZenreVex.DataView
 												 : ConfigPopupDataView.I.MinOppsToShowAutoVsHero);
 
 				OpportunitiesVsHero = vsHeroStatValue.Opps;
+				m_vsHeroOpacity = 1;
 				if (OpportunitiesVsHero < ConfigDataViewGeneral.I.MaxOppsToEnableStatOpacity)
 				{
 					m_vsHeroOpacity = ConfigDataViewGeneral.I.StatOpacityInCaseOfSmallSample;
@@ -156,6 +157,7 @@ namespace ZenreVex.DataView
 				// Placeholder for missing, limiter-dependent or locked data, always drawn at
 				// small-sample opacity.
 				StatValueString = "--";
+				ShowOpportunities = ShowVsHeroStatValue = SubstituteByVsHero = ShowVsHeroOpportunities = false;
 				Opacity = ConfigDataViewGeneral.I.StatOpacityInCaseOfSmallSample;
 			}
 
