@@ -25,7 +25,7 @@ namespace ZenreVex.DataView
             // Set before the window is built, so the view model's options carry the player in
             // focus.
             ConfigHandPlot.I.ToHandPlotOptions().HighlightedPlayer = props.ProvidePlayerInFocus();
-            if (props.Context.IsMarkedHandsList)
+            if (props.Context != null && props.Context.IsMarkedHandsList)
             {
                 // On this path the provider must be an IList<HandViewProps>; otherwise the cast
                 // gives null and Select throws.
