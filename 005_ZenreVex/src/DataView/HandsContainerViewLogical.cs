@@ -65,14 +65,14 @@ namespace ZenreVex.DataView
                     else
                     {
                         List<PreflopCellHandData> preflopCellDatas = statisticsViewData.StatData.PreflopDiagramData.PreflopCellDatas;
-                        if (preflopCellDatas == null)
+                        if (preflopCellDatas == null || preflopCellDatas.Count == 0)
                         {
                             lastUpdateHandUniqueId = (int?)null;
                         }
                         else
                         {
-                            // Last() throws on an empty list, so a non-null but empty preflop cell
-                            // list is not handled here. Only the final entry is queued, on the
+                            // An empty preflop cell list queues nothing, like a null one.
+                            // Only the final entry is queued, on the
                             // assumption that the newest hand is appended last.
                             lastUpdateHandUniqueId = preflopCellDatas.Last().HandId;
                         }
@@ -95,13 +95,13 @@ namespace ZenreVex.DataView
                     else
                     {
                         List<PostflopCellHandData> handsIds = postflopDiagramData.HandsIds;
-                        if (handsIds == null)
+                        if (handsIds == null || handsIds.Count == 0)
                         {
                             lastUpdateHandUniqueId = (int?)null;
                         }
                         else
                         {
-                            // Same rule as the preflop branch: an empty HandsIds list throws, and
+                            // Same rule as the preflop branch: an empty HandsIds list queues nothing, and
                             // only the last entry is taken as the new hand.
                             lastUpdateHandUniqueId = handsIds.Last().HandId;
                         }
