@@ -173,8 +173,11 @@ namespace ZenreVex.DataView
         public void SetCaretAfterFirstBlock()
         {
             DispatcherHelper.Invoke(() => Focus(), DispatcherPriority.Input);
-            CaretPosition =
-                Document.Blocks.FirstBlock.Cast<Paragraph>().Inlines.FirstInline.ContentEnd;
+            Paragraph paragraph = Document.Blocks.FirstBlock as Paragraph;
+            if (paragraph != null)
+                CaretPosition = paragraph.Inlines.FirstInline == null
+                    ? paragraph.ContentEnd
+                    : paragraph.Inlines.FirstInline.ContentEnd;
         }
 
         /// <summary>
