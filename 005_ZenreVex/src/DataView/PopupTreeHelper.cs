@@ -277,8 +277,9 @@ namespace ZenreVex.DataView
                 return false;
             }
 
-            // Compares the id stored on the element under the cursor itself, not on its window.
-            return GetGuid(element) == popupTreeGuid;
+            // Compares the id stored on the window that holds the element under the cursor.
+            var window = element.FindParentWindow();
+            return window != null && GetGuid(window) == popupTreeGuid;
         }
 
         /// <summary>
