@@ -26,11 +26,6 @@ namespace ZenreVex.DataView
             for (var i = 0; i < 13; i++)
             {
                 var text = GetFormattedText(cardsLabels.Substring(i, 1));
-                // Index 0 (the ace) is skipped, so no label is drawn for the first row or column.
-                if (i == 0)
-                {
-                    continue;
-                }
 
                 // X is a quarter cell minus a full cell, placing the row label one cell left of
                 // the grid, outside its bounds.
