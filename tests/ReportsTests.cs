@@ -193,6 +193,7 @@ namespace CalsaLia.Tests
         [Theory]
         [InlineData("rangeUnknownCards", false)]
         [InlineData("rangeHit", true)]
+        [InlineData("rangeEmpty", true)]
         [InlineData("fishVpipWithoutFish", false)]
         [InlineData("noLimitOnPotLimit", false)]
         [InlineData("straddleRequired", false)]
@@ -205,6 +206,7 @@ namespace CalsaLia.Tests
             {
                 case "rangeUnknownCards": filter.PreflopRange = new PreflopRangeHoldem(Enumerable.Repeat(true, 169).ToArray()); break;
                 case "rangeHit": filter.PreflopRange = new PreflopRangeHoldem(); filter.PreflopRange.AddHandNumber(7); data.HoleCardsCellNmb = 7; break;
+                case "rangeEmpty": filter.PreflopRange = new PreflopRangeHoldem(); break;
                 case "fishVpipWithoutFish": filter.MaxFishVpip = new Range(40, 100); break;
                 case "noLimitOnPotLimit": filter.IsNoLimit = true; break;
                 case "straddleRequired": filter.HasStraddle = true; break;

@@ -130,9 +130,9 @@ namespace ZenreVex.DataView
         /// </summary>
         public bool Hits(ReportHandData data)
         {
-            // When a preflop range is set, hands with unknown hole cards are rejected. The cell
+            // When a non-empty preflop range is set, hands with unknown hole cards are rejected. The cell
             // number indexes the range's array.
-            if (PreflopRange != null && (!data.HoleCardsCellNmb.HasValue || !PreflopRange.Range[data.HoleCardsCellNmb.Value]))
+            if (PreflopRange != null && !PreflopRange.IsEmpty && (!data.HoleCardsCellNmb.HasValue || !PreflopRange.Range[data.HoleCardsCellNmb.Value]))
                 return false;
 
             if (!HitsDatePlayedHour(data.Date))
