@@ -45,7 +45,7 @@ namespace ZenreVex.DataView
 				return converter.Convert(values[0]);
 			}
 
-			return values[0].ToString();
+			return values[0] == null ? string.Empty : values[0].ToString();
 		}
 
 		/// <summary>
