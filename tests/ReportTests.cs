@@ -197,5 +197,14 @@ namespace CalsaLia.Tests
             Assert.Equal(15, summary.NetWon);
             Assert.Equal(3, summary.TournamentsCount);
         }
+
+        [Fact]
+        public void TournamentSummary_FreerollsAddNoRoiTerm()
+        {
+            var summary = new TournamentWinGraphSummary();
+            summary.IncrementWinnings(5, 0);
+            summary.IncrementWinnings(30, 10);
+            Assert.Equal(2.0, summary.Roi, 6);
+        }
     }
 }

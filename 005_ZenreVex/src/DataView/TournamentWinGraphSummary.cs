@@ -18,6 +18,8 @@ namespace ZenreVex.DataView
 
 		public int TournamentsCount { get; private set; }
 
+		private int roiCount;
+
 		public double Prizes { get; private set; }
 
 		public double BuyIns { get; private set; }
@@ -41,9 +43,13 @@ namespace ZenreVex.DataView
 
             // Running mean of (prize - buy-in) / buy-in; zero buy-ins leave it unchanged. E.g. Roi
             // 0.5 over 2, prize 30, buy-in 10: (1 + 2) / 3 = 1.
-            if (buyins > 0) Roi = (Roi * TournamentsCount + (prize - buyins) / buyins) / (TournamentsCount + 1);
+            if (buyins > 0)
+            {
+                Roi = (Roi * roiCount + (prize - buyins) / buyins) / (roiCount + 1);
+                roiCount++;
+            }
 
-            // Incremented after Roi, which needs the old count.
+            // Counts every tournament, freerolls included.
             TournamentsCount++;
 		}
 
