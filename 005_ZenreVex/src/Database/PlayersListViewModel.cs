@@ -373,11 +373,10 @@ namespace ZenreVex.Database
             if (player.PlayerAliasKey.IsAlias && !MultyEntityExtensions.IsValidEntityId<PlayerAlias>(player.PlayerAliasKey.AliasId))
                 return;
 
-            // The statistics are loaded off the UI thread. Missing data throws, which surfaces
-            // through this async void handler.
+            // The statistics are loaded off the UI thread. Missing data opens nothing.
             PlayerStatisticsData psd = await Task<PlayerStatisticsData>.Factory.StartNew(() => PsdCacheHelper.GetPsd(player.PlayerAliasKey));
             if (psd == null)
-                throw new InvalidOperationException("no data on the player");
+                return;
 
             // GetMajorGameType is first called with !IsInCashMode, and the result of the call with
             // IsInCashMode is used only when the first returns null.
