@@ -192,7 +192,7 @@ namespace ZenreVex.Database.Queries
         {
             // BuildDatabase already creates winnings_summary, as bytea, so for a database built by
             // this class the column is already present.
-            PgDatabaseHelper.AddColumnIfNotExists("player_pdi", "winnings_summary", "text");
+            PgDatabaseHelper.AddColumnIfNotExists("player_pdi", "winnings_summary", "bytea");
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
