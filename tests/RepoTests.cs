@@ -110,6 +110,9 @@ namespace CalsaLia.Tests
                 Assert.True(regHelper.IsReg(AddAlias(101, "tight", "loose").Id, GameType));
                 Assert.False(regHelper.IsReg(AddAlias(102, "loose", "few").Id, GameType));
                 Assert.False(regHelper.IsReg(999, GameType));
+                // Changed game type settings reach the aliases' answers too.
+                Workflow.EventAggregator.GetEvent<Common.CompositeEvents.SingletonChanged<ConfigGameTypes>>().Publish(ConfigGameTypes.I);
+                Assert.True(regHelper.IsReg(102, new GameTypeOption { Id = 1, FishRegOption = { MinHands = 0, MaxVpip = 100, MaxVpipPfrGap = 100 } }));
             }
             finally
             {

@@ -141,13 +141,14 @@ namespace ZenreVex.Database
 		}
 
 		/// <summary>
-		/// Only the nickname cache is cleared here; cached alias answers stay until removed.
+		/// Both the nickname cache and the alias cache are cleared here.
 		/// </summary>
 		private void OnConfigGameTypesChanged(ConfigGameTypes configGameTypes)
 		{
 			lock (_lockObject)
 			{
 				_cache.Clear();
+				_aliasCache.Clear();
 			}
 		}
 
