@@ -578,8 +578,8 @@ namespace ZenreVex.Hud
         {
             try
             {
-                // Only stat panels and the menu are repositioned from their delta parameters. Any
-                // other child gets a default Point, which is the (0,0) margin. The root view's
+                // Stat panels, the menu and the showdown board and seat views are repositioned from
+                // their delta parameters. Any other child gets a default Point, which is the (0,0) margin. The root view's
                 // margin is kept in sync because the visual element does not follow the logical
                 // margin by itself.
                 foreach (FrameworkElementLogical child in Children)
@@ -589,6 +589,10 @@ namespace ZenreVex.Hud
                         pos = HudDeltaHelper.GetPosition(((StatPageItemViewLogical)child).HudDeltaParams, hudArea.PrescaledClientAreaSize, hudArea.PrescaledGapX, hudArea.PrescaledGapY, ((StatPageItemViewLogical)child).StatPageItem.Bounds.TopLeft);
                     else if (child is HudMenuLogical)
                         pos = HudDeltaHelper.GetPosition(((HudMenuLogical)child).HudDeltaParams, hudArea.PrescaledClientAreaSize, hudArea.PrescaledGapX, hudArea.PrescaledGapY);
+                    else if (child is ShowdownHudBoardViewLogical)
+                        pos = HudDeltaHelper.GetPosition(((ShowdownHudBoardViewLogical)child).HudDeltaParams, hudArea.PrescaledClientAreaSize, hudArea.PrescaledGapX, hudArea.PrescaledGapY);
+                    else if (child is ShowdownHudSeatViewLogical)
+                        pos = HudDeltaHelper.GetPosition(((ShowdownHudSeatViewLogical)child).HudDeltaParams, hudArea.PrescaledClientAreaSize, hudArea.PrescaledGapX, hudArea.PrescaledGapY);
 
                     child.Margin = new Thickness(pos.X, pos.Y, 0, 0);
                     child.RootView.Margin = child.Margin;

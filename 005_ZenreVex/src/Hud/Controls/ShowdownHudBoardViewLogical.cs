@@ -8,10 +8,12 @@ namespace ZenreVex.Hud.Controls
     public class ShowdownHudBoardViewLogical : FrameworkElementLogical
     {
         public readonly Board Board;
+        public readonly HudDeltaParams HudDeltaParams;
 
         public ShowdownHudBoardViewLogical(Board board, StatisticsViewContext context, HudDeltaParams hudDeltaParams)
         {
             Board = board;
+            HudDeltaParams = hudDeltaParams;
         }
 
         public override FrameworkElement GetRootView() => SetProperties(ShowdownCardsHelper.Plate(ShowdownCardsHelper.CardsPanel(Board.Cards)));

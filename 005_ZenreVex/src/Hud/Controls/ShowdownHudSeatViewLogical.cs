@@ -14,10 +14,12 @@ namespace ZenreVex.Hud.Controls
     public class ShowdownHudSeatViewLogical : FrameworkElementLogical
     {
         public readonly ShowdownSeatHudInfo SeatInfo;
+        public readonly HudDeltaParams HudDeltaParams;
 
         public ShowdownHudSeatViewLogical(int seatNmb, StatisticsViewContext context, HudDeltaParams hudDeltaParams, ShowdownSeatHudInfo seatInfo)
         {
             SeatInfo = seatInfo;
+            HudDeltaParams = hudDeltaParams;
         }
 
         public override FrameworkElement GetRootView()
