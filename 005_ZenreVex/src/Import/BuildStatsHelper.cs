@@ -131,8 +131,8 @@ namespace ZenreVex.Import
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void UpdateInBothCaches(PlayerStatisticsData psd, PlayerCheckData playerData, Hand hand, bool updateCachedDatas, bool markPsdAsChangedByAutoImport, bool useF2P = true)
         {
-            // The lock guards only this player's record. The villain records below are updated
-            // outside it, and PsdCache returns them without any lock taken here.
+            // The lock guards only this player's record. The villain records below take their own
+            // lock, and PsdCache returns them without any lock taken here.
             lock (psd)
             {
                 UpdateFiltersData(psd, playerData, hand, updateCachedDatas);
@@ -170,6 +170,8 @@ namespace ZenreVex.Import
             foreach (var villainNickname in villainNicknames)
             {
                 var villainPsd = PsdCache.GetItem(villainNickname.ToNicknameRoom(hand.Room));
+                lock (villainPsd)
+                {
                 foreach (var data in playerData.FilterDatas.Where(x => x.Value.HitCaseOpp.Opp))
                 {
                     var heroStat = villainPsd.GetHerosFilterStatDataOrCreate(data.Key, hand.GameTypeOption.Id, heroId);
@@ -185,6 +187,7 @@ namespace ZenreVex.Import
                 // The hero's winnings are stored in big blinds under each villain's record, keyed
                 // by heroId. For example, 250 won at a big blind of 50 adds 5.
                 villainPsd.GetHerosGameTypeDateOrCreate(hand.GameTypeOption.Id, heroId).IncrementHandsCount().IncrementAmountWon(playerData.AmountWon / hand.BBAmount);
+                }
             }
         }
 
