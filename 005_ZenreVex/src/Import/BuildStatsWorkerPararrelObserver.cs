@@ -18,9 +18,9 @@ namespace ZenreVex.Import
 
         public void OnItemHandled(ZenreVex.ParseAndProcess.Hand item)
         {
-            // Runs once per hand, possibly from several tasks at once, with no synchronisation
-            // around the increment.
-            HandsProcessedCount++;
+            // Runs once per hand, possibly from several tasks at once, so the increment
+            // is atomic.
+            System.Threading.Interlocked.Increment(ref HandsProcessedCount);
         }
 
         public void OnPreviewStarted()
@@ -77,7 +77,7 @@ namespace ZenreVex.Import
 
         public void OnErrorInHand(ZenreVex.ParseAndProcess.Hand hand)
         {
-            ErrorsCount++;
+            System.Threading.Interlocked.Increment(ref ErrorsCount);
         }
     }
 }
