@@ -106,6 +106,27 @@ You finished in 2nd place and received $5.35.";
 			Assert.Equal(0, new ImportStateProvider().ImportFiles(new[] { folder }, again, DateTime.MinValue, CancellationToken.None));
 			Assert.Equal((6, 0, 5L), (again.DuplicateFilesCount, again.HandsProcessedCount, Count("SELECT count(*) FROM handhistory")));
 			Directory.Delete(folder, true);
+
+			// A file left half read by a cancel is not marked imported: the next import reads the rest of it.
+			folder = NewFolder();
+			string Hand(int n) => File.ReadAllText(Data("Parse/StarsCash.txt")).Replace("#230000000001", "#23000000082" + n);
+			File.WriteAllText(Path.Combine(folder, "Cut.txt"), Hand(1) + "\r\n\r\n\r\n" + Hand(2));
+			var cancelling = new CancellingObserver();
+			new ImportStateProvider().ImportFiles(new[] { folder }, cancelling, DateTime.MinValue, cancelling.Cts.Token);
+			new ImportStateProvider().ImportFiles(new[] { folder }, new LightImportFromHandsObserver(), DateTime.MinValue, CancellationToken.None);
+			Assert.Equal(2L, Count("SELECT count(*) FROM handhistory WHERE gamenumber BETWEEN 230000000821 AND 230000000822"));
+			Directory.Delete(folder, true);
+		}
+
+		private class CancellingObserver : LightImportFromHandsObserver
+		{
+			public readonly CancellationTokenSource Cts = new CancellationTokenSource();
+
+			public override void OnHandImported(HandLightParseResult hand)
+			{
+				base.OnHandImported(hand);
+				Cts.Cancel();
+			}
 		}
 
 		/// <summary>The files the user picks in the main window's ImportView, imported and built off the calling thread.</summary>

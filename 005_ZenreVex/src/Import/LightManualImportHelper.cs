@@ -118,6 +118,9 @@ namespace ZenreVex.Import
 						}
 					}
 
+					if (CancellationToken.IsCancellationRequested)
+						break;
+
 					observer.OnFileProcessed(file);
 					if (outdatedCount == 0)
 						ImportedFilesService.MarkFileAsImported(file);
