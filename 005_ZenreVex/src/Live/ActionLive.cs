@@ -93,7 +93,7 @@ namespace ZenreVex.Live
             unchecked
             {
                 var hashCode = (Player != null ? Player.GetHashCode() : 0);
-                hashCode = (hashCode * 397) ^ Amount.GetHashCode();
+                hashCode = (hashCode * 397) ^ Amount.Rounded(2).GetHashCode();
                 hashCode = (hashCode * 397) ^ (int)Type;
                 return hashCode;
             }
