@@ -242,7 +242,7 @@ namespace ZenreVex.Live
             {
                 playerNextFrame = nextState.GetPlayerFrame(playerState.SeatNmb);
                 playerLastActionType = playerNextFrame.LastActionType;
-                if (playerLastActionType != ActionTypes.Fold)
+                if (playerLastActionType != ActionTypes.Fold && !playerNextFrame.Player.IsSame(player))
                 {
                     return playerNextFrame;
                 }
