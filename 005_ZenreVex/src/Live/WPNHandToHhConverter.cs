@@ -34,10 +34,10 @@ namespace ZenreVex.Live
             if (hand.Ante > 0.0)
             {
                 // The ante line is written for every seated player, and the amount is formatted
-                // with the current culture, unlike the blind amounts.
+                // with the invariant culture, like the blind amounts.
                 foreach (PlayerInHand antePlayer in hand.Players)
                 {
-                    stringBuilder.AppendLine($"Player {antePlayer.Nickname} ante ({hand.Ante})");
+                    stringBuilder.AppendLine($"Player {antePlayer.Nickname} ante ({hand.Ante.ToStringInv()})");
                 }
             }
             stringBuilder.AppendLine($"Player {hand.GetSmallBlindPlayer().Nickname} has small blind ({hand.SBAmount.ToStringInv()})");
@@ -152,9 +152,7 @@ namespace ZenreVex.Live
                         summaryLine += "*";
                     }
                     summaryLine = ((summaryPlayer.PocketCards != null) ? (summaryLine + $"Player {summaryPlayer.Nickname} shows: [{summaryPlayer.PocketCards?.AbbreviationAhJs.SplitCards()}].") : (summaryLine + $"Player {summaryPlayer.Nickname} doesn't show cards."));
-                    // These three amounts use default formatting, not ToStringInv, so their
-                    // decimal separator follows the current culture.
-                    summaryLine += $" Bets: {summaryPlayer.InvestmentInHand}. Collects: {summaryPlayer.PotWonAtSd}. Wins: {summaryPlayer.AmountWonInHand}";
+                    summaryLine += $" Bets: {summaryPlayer.InvestmentInHand.ToStringInv()}. Collects: {summaryPlayer.PotWonAtSd.ToStringInv()}. Wins: {summaryPlayer.AmountWonInHand.ToStringInv()}";
                     stringBuilder.AppendLine(summaryLine);
                 }
                 stringBuilder.AppendLine($"Game ended at: {hand.DatePlayed.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture)}");
