@@ -38,7 +38,7 @@ namespace ZenreVex.Live
             {
                 foreach (PlayerSeatInfoLive anteSeat in startHandLive.Seats)
                 {
-                    stringBuilder.AppendLine($"Player {anteSeat.Nickname} ante ({startHandLive.Ante})");
+                    stringBuilder.AppendLine($"Player {anteSeat.Nickname} ante ({startHandLive.Ante.ToStringInv()})");
                 }
             }
             stringBuilder.AppendLine($"Player {startHandLive.GetSmallBlind().Nickname} has small blind ({startHandLive.SBAmount.ToStringInv()})");
@@ -159,7 +159,7 @@ namespace ZenreVex.Live
                         // written as 0 because the live data does not supply them.
                         SummaryPlayerInfoLive summaryPlayerInfoLive = summaryLive.FindPlayerInfo(summarySeat.SeatNmb);
                         double? potWon = summaryPlayerInfoLive?.PotWon;
-                        summaryLine += $" Bets: 0. Collects: {(potWon.HasValue ? potWon.GetValueOrDefault() : 0.0)}. Wins: 0";
+                        summaryLine += $" Bets: 0. Collects: {(potWon.HasValue ? potWon.GetValueOrDefault() : 0.0).ToStringInv()}. Wins: 0";
                         stringBuilder.AppendLine(summaryLine);
                     }
                 }
