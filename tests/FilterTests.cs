@@ -45,6 +45,7 @@ namespace CalsaLia.Tests
 			action.Positions = Positions.BTN;
 			Assert.False(action.IsDefault());
 			Assert.False(ActionInFilter.Build().Player.Call.With(ActionParameters.IsLimp, 1).Build().IsDefault());
+			Assert.False(new ActionInFilter(ActionTypes.Call, true) { PositionsDeprecated = Positions.BTN }.IsDefault()); // stored before PositionsUpdated
 		}
 
 		[Theory]

@@ -131,13 +131,13 @@ namespace ZenreVex.Model
 
         /// <summary>
         /// Counts as default when nothing narrows the action beyond its type and side.
-        /// PositionsDeprecated is not checked because the Positions getter ignores it whenever
-        /// PositionsUpdated is set.
+        /// The position limit is read through the Positions getter, so older stored data that holds
+        /// only PositionsDeprecated is taken into account as well.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool IsDefault()
         {
-            return Pars.Count == 0 && StatRanges.Count == 0 && PositionsUpdated == null && PlayerId == 0;
+            return Pars.Count == 0 && StatRanges.Count == 0 && Positions == AnyPositions && PlayerId == 0;
         }
         /// <summary>
         /// Yields the title and then every detail line, each prefixed with the configured indent.
