@@ -47,7 +47,7 @@ namespace ZenreVex.Poker
 		/// Only Suitless abbreviations (rank followed by "blind") are longer than three characters;
 		/// parsed cards have two.
 		/// </summary>
-		public bool IsBlind() => Abbreviation.Length > 3;
+		public bool IsBlind() => Abbreviation?.Length > 3;
 
 		/// <summary>
 		/// Преображает строку длинной два символа в эклемпляр класса карты.
