@@ -93,7 +93,7 @@ namespace ZenreVex.Poker
         {
             // Each clause fails when the other type demands a feature this one does not demand; a
             // plain no-limit type still counts as a subtype of a no-limit-or-pot-limit type.
-            if (other.IsNoLimitOrPotLimit && !IsNoLimitOrPotLimit && !IsNoLimit || other.IsNoLimit && !IsNoLimit || other.IsLimit && !IsLimit ||
+            if (other.IsNoLimitOrPotLimit && !IsNoLimitOrPotLimit && !IsNoLimit && !IsPotLimit || other.IsNoLimit && !IsNoLimit || other.IsLimit && !IsLimit ||
                 other.IsCash && !IsCash || other.IsTourney && !IsTourney || other.IsCap && !IsCap ||
                 other.IsHoldem && !IsHoldem || other.IsOmaha && !IsOmaha || other.IsPotLimit && !IsPotLimit ||
                 other.IsZoom && !IsZoom || !(other.HasStraddlePoster ? HasStraddlePoster : true) ||
