@@ -199,7 +199,7 @@ namespace ZenreVex.Poker
                 return hasStraddle ? Positions.Straddle : (Positions) (1 << (playerCount - 1));
 
             if (pos == Positions.Straddle)
-                return (Positions) (1 << (playerCount - 1));
+                return (Positions) (1 << (playerCount - 2));
 
             // Other seats halve their flag value, the reverse of GetNextPosition.
             return (Positions) ((int) pos >> 1);
