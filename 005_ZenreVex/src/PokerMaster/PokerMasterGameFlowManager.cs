@@ -52,6 +52,7 @@ namespace ZenreVex.PokerMaster
                 {
                     // then complete prev hand
                     var prevHandState = _currentHandStates.GetValue(prevGameUuid);
+                    RemoveFromCache(prevGameUuid.gameNumber);
                     if (prevHandState != null)
                     {
                         // The previous hand is marked complete here because its final state
