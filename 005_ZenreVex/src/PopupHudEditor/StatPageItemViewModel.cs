@@ -265,6 +265,7 @@ namespace ZenreVex.PopupHudEditor
             DragObserver.OnDragStarted();
 
             PreviewDragBounds = Bounds.GetModel();
+            IsBoundsNan = false;
             // Auto-sized items have NaN bounds. During the drag they use the rendered size so the
             // resize arithmetic works. OnDragCompleted sets them back to NaN if IsBoundsNan was
             // set.
