@@ -38,6 +38,7 @@ namespace ZenreVex.PopupHudEditor
             base.OnInitialized(e1);
 
             Unloaded += TextCellContentViewRevised_Unloaded;
+            Loaded += TextCellContentViewRevised_Loaded;
             Background = Brushes.Transparent;
 
             if (ViewModel.IsInEditMode)
@@ -80,6 +81,7 @@ namespace ZenreVex.PopupHudEditor
                 if (e.NewValue is TextCellContentViewModel)
                 {
                     (e.OldValue as TextCellContentViewModel).PropertyChanged -= ViewModel_PropertyChanged;
+                    Child = null;
                     viewModel = e.NewValue as TextCellContentViewModel;
                     BindToDataContext();
                 }
@@ -109,6 +111,14 @@ namespace ZenreVex.PopupHudEditor
         private void TextCellContentViewRevised_Unloaded(object sender, RoutedEventArgs e)
         {
             ViewModel.PropertyChanged -= ViewModel_PropertyChanged;
+        }
+
+        private void TextCellContentViewRevised_Loaded(object sender, RoutedEventArgs e)
+        {
+            ViewModel.PropertyChanged -= ViewModel_PropertyChanged;
+            ViewModel.PropertyChanged += ViewModel_PropertyChanged;
+            VerticalAlignment = ViewModel.VerticalAlignment;
+            HorizontalAlignment = ViewModel.HorizontalAlignment;
         }
 
         private void ApplyIsInEditMode(bool isInEditMode)
