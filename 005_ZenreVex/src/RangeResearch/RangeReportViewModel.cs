@@ -596,7 +596,7 @@ namespace ZenreVex.RangeResearch
                 Data = data,
                 Header = new RangeReportResultHeader(
                     report,
-                    data.PlayersFound,
+                    data?.PlayersFound ?? 0,
                     reportObserver.PlayersProcessedWhileFinding,
                     reportObserver.LoadedPlayers,
                     reportObserver.HandsProcessed,
