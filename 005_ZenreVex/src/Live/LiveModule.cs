@@ -40,7 +40,7 @@ namespace ZenreVex.Live
         public TrafficCapture Capture;
 
         /// <summary>
-        /// The HUD's hook: hands the licence lets the HUD show (HUD issue joins its manager here).
+        /// The HUD's hook: hands the licence lets the HUD show (HudManager subscribes).
         /// </summary>
         public event EventHandler<LiveHandEventArgs> HandReceived;
 
