@@ -45,11 +45,11 @@ namespace ZenreVex
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private HandValues GetHandValue(Streets street, PlayerInHand player, Board board, bool flag)
+        private HandValues GetHandValue(Streets street, PlayerInHand player, Board board, bool isOmaha)
         {
             // Unknown cards give a zero mask, which fails every filter street whose mask is
             // nonzero.
-            return !player.IsCardsKnown ? 0 : HandValueEvaluator.GetHandValueMask(player.PocketCards.Cards, board, street, flag);
+            return !player.IsCardsKnown ? 0 : HandValueEvaluator.GetHandValueMask(player.PocketCards.Cards, board, street, isOmaha);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -75,11 +75,11 @@ namespace ZenreVex
             // Any remaining negated cell that an opponent could hit counts as True, so a negation
             // does not rule out the opponent.
             oppExpression = oppExpression.Replace("!True", "True");
-            var flag = HandStrengthExpressionHelper.Evaluate(expression);
+            var isCase = HandStrengthExpressionHelper.Evaluate(expression);
             var caseOpp = new CaseOpp
             {
-                Case = flag,
-                Opp = flag || HandStrengthExpressionHelper.Evaluate(oppExpression)
+                Case = isCase,
+                Opp = isCase || HandStrengthExpressionHelper.Evaluate(oppExpression)
             };
             return caseOpp;
         }
@@ -130,7 +130,7 @@ namespace ZenreVex
         {
             // In this mode only the river hand value is checked, and it must share a bit with the
             // filter. A zero river filter mask therefore never matches here.
-            var flag = Settings.Instance.ShowHandstrengthPf
+            var isCase = Settings.Instance.ShowHandstrengthPf
                 ? (handMask.RiverHandValueMask & filterCellMask.RiverHandValueMask) > 0 &&
                   CompareBoard(filterCellMask, handMask)
                 : (filterCellMask.FlopHandValueMask == 0 ||
@@ -142,11 +142,11 @@ namespace ZenreVex
                   CompareBoard(filterCellMask, handMask);
             var result = new CaseOpp
             {
-                Case = flag
+                Case = isCase
             };
             // && binds tighter than ||. The test is true when the filter has no hand-value masks
             // or the hand has any flop value, and in both cases the board must also match.
-            result.Opp = flag || (filterCellMask.FlopHandValueMask == 0 && filterCellMask.TurnHandValueMask == 0 &&
+            result.Opp = isCase || (filterCellMask.FlopHandValueMask == 0 && filterCellMask.TurnHandValueMask == 0 &&
                                   filterCellMask.RiverHandValueMask == 0 ||
                                   handMask.FlopHandValueMask > 0) && CompareBoard(filterCellMask, handMask);
             return result;

@@ -88,11 +88,10 @@ namespace ZenreVex
 		{
 			// Distinct board ranks, highest first, so the first is the top board card and the
 			// second the next rank down.
-			List<int> list = (from x in boardCards.GetCardValuesSorted()
-				select x).ToList().Distinct().ToList();
-			int num = list.ElementAt(0);
-			int num2 = ((list.Count > 1) ? list.ElementAt(1) : 0);
-			if (pokerHand.TopCardNmb >= num)
+			List<int> list = boardCards.GetCardValuesSorted().Distinct().ToList();
+			int topBoardRank = list.ElementAt(0);
+			int secondBoardRank = ((list.Count > 1) ? list.ElementAt(1) : 0);
+			if (pokerHand.TopCardNmb >= topBoardRank)
 			{
 				if (!isPocket)
 				{
@@ -100,7 +99,7 @@ namespace ZenreVex
 				}
 				return ZenreVex.Poker.PairTypes.OverPair;
 			}
-			if (pokerHand.TopCardNmb < num && pokerHand.TopCardNmb >= num2)
+			if (pokerHand.TopCardNmb < topBoardRank && pokerHand.TopCardNmb >= secondBoardRank)
 			{
 				// A pair between the top and second board ranks is only "middle" from rank 7
 				// upward; lower ones fall through to low pair.
@@ -115,7 +114,7 @@ namespace ZenreVex
 			}
 			// Any pair not classified above satisfies this, so the exception is only reached if
 			// neither branch applies.
-			if (pokerHand.TopCardNmb < num2 || pokerHand.TopCardNmb <= 6)
+			if (pokerHand.TopCardNmb < secondBoardRank || pokerHand.TopCardNmb <= 6)
 			{
 				if (isPocket)
 				{

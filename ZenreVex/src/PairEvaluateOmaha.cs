@@ -34,24 +34,24 @@ namespace ZenreVex
             List<Card> boardCardsInHand = boardCards.Where(x => pokerHand.Cards.Contains(x)).ToList();
             // A pocket pair together with trips from the board counts as a pair hit.
             bool hittedBoardPair = PairEvaluateOmaha.HitBoardPair(pocketCardsInHand, boardCardsInHand, pokerHand);
-            bool flag2 = PairEvaluateOmaha.IsPair(pocketCardsInHand);
-            bool flag3 = (pokerHand.Type == PokerHands.TwoPairs) && flag2;
+            bool isPocketPair = PairEvaluateOmaha.IsPair(pocketCardsInHand);
+            bool isTwoPairWithPocketPair = (pokerHand.Type == PokerHands.TwoPairs) && isPocketPair;
             // Two pair from two unpaired pocket cards counts only when the board cards in the hand
             // are themselves paired.
-            bool pairedCardsInHand = !flag2 && (pokerHand.Type == PokerHands.TwoPairs) ? PairEvaluate.HasPairedCards(boardCardsInHand) : false;
-            if ((!(pokerHand.Type != PokerHands.Pair) || flag3) || (hittedBoardPair || pairedCardsInHand))
+            bool pairedCardsInHand = !isPocketPair && (pokerHand.Type == PokerHands.TwoPairs) ? PairEvaluate.HasPairedCards(boardCardsInHand) : false;
+            if ((pokerHand.Type == PokerHands.Pair || isTwoPairWithPocketPair) || (hittedBoardPair || pairedCardsInHand))
             {
                 pairEvalRes.IsPair = true;
-                if (flag2)
+                if (isPocketPair)
                 {
                     // A pocket pair is typed on a hand re-evaluated from the pocket cards and
                     // board cards, not on pokerHand, and its kicker index is fixed at 1.
                     PokerHand handWithoutBoard = PokerHandEvaluator.Evaluate(pocketCardsInHand.Union(boardCardsInHand.SelectDistictCards()).ToList<Card>());
-                    pairEvalRes.PairType = PairEvaluate.PairType(handWithoutBoard, boardCards, flag2);
+                    pairEvalRes.PairType = PairEvaluate.PairType(handWithoutBoard, boardCards, isPocketPair);
                     pairEvalRes.KickerIndex = 1;
                     return pairEvalRes;
                 }
-                pairEvalRes.PairType = PairEvaluate.PairType(pokerHand, boardCards, flag2);
+                pairEvalRes.PairType = PairEvaluate.PairType(pokerHand, boardCards, isPocketPair);
                 // With no kicker index found, 14 is used.
                 pairEvalRes.KickerIndex = PairEvaluate.KickerIndex(pokerHand, pocketCardsInHand) ?? 14;
             }

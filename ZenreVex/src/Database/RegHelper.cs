@@ -95,9 +95,9 @@ namespace ZenreVex.Database
 				{
 					// Re-entering the lock is allowed because C# monitors are reentrant on the
 					// same thread.
-					bool flag = IsReg(player.Nickname, player.Room, gameTypeOption);
+					bool isReg = IsReg(player.Nickname, player.Room, gameTypeOption);
 					BaseStats baseStats = _playersBaseStatsRepository.Get(player.Nickname, player.Room);
-					if (flag)
+					if (isReg)
 					{
 						regHands += baseStats?.Hands ?? 0;
 					}

@@ -129,7 +129,7 @@ namespace ZenreVex.Hud
 			{
 				return true;
 			}
-			bool flag = false;
+			bool nonFoldActionSeen = false;
 			foreach (ActionInHand allAction in hand.GetAllActions())
 			{
 				// The size check runs before the fold check, so a large fold still counts. For
@@ -142,11 +142,11 @@ namespace ZenreVex.Hud
 				{
 					continue;
 				}
-				if (flag)
+				if (nonFoldActionSeen)
 				{
 					return true;
 				}
-				flag = true;
+				nonFoldActionSeen = true;
 			}
 			return false;
 		}
