@@ -13,7 +13,7 @@ namespace ZenreVex.Database
 		private static readonly string[,] KeyValueSeeds =
 		{
 			{ DatabaseService.DbVersionKey, "20160521" }, { DatabaseService.ImportNumberKey, "1" }, { DatabaseService.BuiltHandsCountKey, "0" },
-			{ DatabaseService.HhCountKey, "0" }, { DatabaseService.LastBuiltHandIdKey, "0" }, { "max_imported_summary_id", "0" },
+			{ DatabaseService.HhCountKey, "0" }, { DatabaseService.LastBuiltHandIdKey, "0" }, { ProcessedSummariesProvider.MaxBuiltSummaryIdKey, "0" },
 			{ DatabaseService.TournamentSummariesCountKey, "0" }, { "tournament_summaries_built_count", "0" },
 			{ DatabaseService.IsHandHistoryConsistentKey, "1" }, { "is_players_pdi_consistent", "1" },
 			{ DatabaseService.MinDatePlayedKey, "" }, { DatabaseService.MaxDatePlayedKey, "" }
