@@ -137,13 +137,13 @@ namespace ZenreVex.Config
 					{
 						// Index i * 13 + j matches the cell index used below; a hand count of 3
 						// in a cell of weight 6 adds 0.5.
-						percentageInRaise += (double)raiseHands / (double)PreflopDiagramHelper.GetCellWeight(i * 13 + j);
+						percentageInRaise += (double)raiseHands / PreflopDiagramHelper.GetCellWeight(i * 13 + j);
 						cellsInRaise++;
 					}
 
 					if (callHands > 0)
 					{
-						percentageInCall += (double)callHands / (double)PreflopDiagramHelper.GetCellWeight(i * 13 + j);
+						percentageInCall += (double)callHands / PreflopDiagramHelper.GetCellWeight(i * 13 + j);
 						cellsInCall++;
 					}
 				}

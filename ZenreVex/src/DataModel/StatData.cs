@@ -645,7 +645,7 @@ namespace ZenreVex.DataModel
             // returns null when there are no opportunities rather than 0.
             if (Opportunities > 0)
             {
-                return ((double)Cases / (double)Opportunities)*100;
+                return ((double)Cases / Opportunities)*100;
             }
 
             return null;
