@@ -74,6 +74,7 @@ namespace CalsaLia.Tests
             Assert.Equal("Hero", "Dealt to Hero [Ah Kd]".GetNextWord("to "));
             Assert.Equal("[Ah", "Dealt to Hero [Ah".GetLastWord());
             Assert.Equal(new[] { "one", "two", "" }, "one\r\ntwo\n".GetStrokes());
+            Assert.Equal(new[] { "one", "", "two" }, "one\r\n\r\ntwo".GetStrokes());
             Assert.Equal("two", "one\ntwo".RemoveFirstStroke());
             Assert.Equal("Big Blind NL", "big-blind NL".ToTitleCase());
         }

@@ -104,6 +104,14 @@ namespace CalsaLia.Tests
             Assert.Equal(1, Cell(0, 0).ColumnSpan);
             history.Redo();
             Assert.Equal(5, table.GetModel(new StatsTable()).Cells.Count);
+
+            // A row three cells wide, or a merged cell with the cells under it, is a rectangle; a corner is not.
+            table.SelectCells(new[] { Cell(0, 1), Cell(1, 1), Cell(2, 1) });
+            Assert.True(table.MergeCellsCommand.CanExecute(null));
+            table.SelectCells(new[] { Cell(0, 0), Cell(0, 1), Cell(1, 1) });
+            Assert.True(table.MergeCellsCommand.CanExecute(null));
+            table.SelectCells(new[] { Cell(0, 0), Cell(0, 1) });
+            Assert.False(table.MergeCellsCommand.CanExecute(null));
         }
 
         [Fact]

@@ -118,6 +118,20 @@ You finished in 2nd place and received $5.35.";
 			Directory.Delete(folder, true);
 		}
 
+		// A build whose hands fail to be read (the task reading them faults) ends as stopped, not as completed.
+		[Fact]
+		public void ABuildWhoseHandsFailToBeReadEndsStopped()
+		{
+			var hands = new[] { 0 }.Select<int, Hand>(x => throw new InvalidOperationException("the read failed")).GetEnumerator();
+			var worker = new BuildStatsWorker(hands, new BuildStatsHelper(), 2);
+			var ended = new TaskCompletionSource<string>();
+			worker.Completed += w => ended.TrySetResult("completed");
+			worker.Stopped += w => ended.TrySetResult("stopped");
+			worker.Start();
+			Assert.True(ended.Task.Wait(TimeSpan.FromSeconds(30)));
+			Assert.Equal("stopped", ended.Task.Result);
+		}
+
 		private class CancellingObserver : LightImportFromHandsObserver
 		{
 			public readonly CancellationTokenSource Cts = new CancellationTokenSource();

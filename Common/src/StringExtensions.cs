@@ -445,10 +445,9 @@ namespace Common
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static string RemoveStrokeEndings(this string str)
     {
-      // Strings shorter than two chars are returned as they are, so a lone "\n" or "\r" is not
-      // stripped.
+      // A lone "\n" or "\r" is stripped too, so an empty line of CRLF text becomes "".
       if (str.Length < 2)
-        return str;
+        return str.Trim('\r', '\n');
 
       var lastChar = str[str.Length - 1];
 

@@ -4,6 +4,7 @@ namespace ZenreVex.Import
 	{
 		private readonly int threadsCount;
 		private System.Collections.Generic.List<System.Threading.Tasks.Task> tasksList;
+		private bool anyTaskFaulted;
 
 		protected EnumerationWorkerThreaded (System.Collections.Generic.IEnumerator<T> enumerator, int threadsCount) : 
 		    base(enumerator)
@@ -61,16 +62,18 @@ namespace ZenreVex.Import
 			lock (tasksList)
 			{
 				tasksList.Remove (task);
+				anyTaskFaulted |= task.IsFaulted;
 
 	            // Only the last task to finish goes on, so Stopped or Completed is raised once per
-	            // run.
+	            // run; a run in which a task failed ends as stopped, not completed.
 	            if (tasksList.Count != 0)
 	                return;
 			}
 
-            if (StopRequested)
+            if (StopRequested || anyTaskFaulted)
             {
                 StopRequested = false;
+                anyTaskFaulted = false;
                 OnStopped();
                 IsStopping = false;
             }

@@ -465,9 +465,9 @@ namespace ZenreVex.ParseAndProcess
 				return false;
 			}
 
-			// Any bet or call in the first street's actions means the player is not counted as the
-			// small blind.
-			if (StreetDatas.First().Actions.Any(a => a.TypeOfAction == ActionTypes.Bet || a.TypeOfAction == ActionTypes.Call))
+			// A bet or call by the player in the first street's actions means the player is not
+			// counted as the small blind.
+			if (StreetDatas.First().Actions.Any(a => a.Nickname == p.Nickname && (a.TypeOfAction == ActionTypes.Bet || a.TypeOfAction == ActionTypes.Call)))
 			{
 				return false;
 			}

@@ -559,20 +559,21 @@ namespace ZenreVex.PopupHudEditor
                 return false;
             }
 
-            // Every grid position in the bounding box must have a cell that starts there.
+            // Every grid position in the bounding box must lie in a cell, a merged cell covering
+            // all the positions of its span.
             for (var col = minColumn; col <= maxColumn; col++)
             {
                 for (var row = minRow; row <= maxRow; row++)
                 {
-                    if (!cells.Any(c => c.Column == col && c.Row == row))
+                    if (!cells.Any(c => c.Column <= col && col < c.Column + c.ColumnSpan && c.Row <= row && row < c.Row + c.RowSpan))
                     {
                         return false;
                     }
                 }
             }
 
-            // Every cell must also touch the left or right edge of the box.
-            return cells.All(x => x.Column == minColumn || x.Column + x.ColumnSpan - 1 == maxColumn);
+            // The cells must also fill the box once, their areas adding up to the box's.
+            return cells.Sum(x => x.ColumnSpan * x.RowSpan) == (maxColumn - minColumn + 1) * (maxRow - minRow + 1);
         }
 
         /// <summary>
