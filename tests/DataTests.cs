@@ -235,6 +235,11 @@ namespace CalsaLia.Tests
             summary = PlayerWinningsSummary.FromTournamentSummary(new PlayerTournamentSummaryParseData { Prize = 20 },
                 new TournamentSummaryParseData { BuyInWithRake = 10, Currency = ConfigCurrencies.I.MainCurrency });
             Assert.Equal(1.0, summary.TournamentsWinData.Roi);
+            // A summary in another currency: the prize is converted as the buy-in is.
+            ConfigCurrencies.I.EuroToUsdRatio = 1.1;
+            summary = PlayerWinningsSummary.FromTournamentSummary(new PlayerTournamentSummaryParseData { Prize = 20 },
+                new TournamentSummaryParseData { BuyInWithRake = 10, Currency = Currencies.Euro });
+            Assert.Equal(1.0, summary.TournamentsWinData.Roi, 6);
         }
 
         [Fact]

@@ -114,6 +114,21 @@ namespace CalsaLia.Tests
             Assert.False(table.MergeCellsCommand.CanExecute(null));
         }
 
+        // A diagram dropped partly over a merged cell takes the whole block of the cells it touches.
+        [Fact]
+        public void ADiagramDroppedOverAMergedCellTakesItsWholeBlock()
+        {
+            StatPageViewModel page = new PopupViewModel(new Popup(new[] { new StatPage { Name = "T" } }), null).StatPages[0];
+            var table = (StatsTableViewModel)page.AddTable(4, 3).Content;
+            table.MergeCells(table.Cells.Where(x => x.Column >= 1 && x.Column <= 2 && x.Row >= 1).ToList());
+
+            table.Receive(new PostflopDiagramDragInfo { Diagram = new PostflopDiagramCellContent(), DropColumn = 2, DropRow = 0, Columns = 2, Rows = 2 });
+
+            StatsTableCellViewModel diagramCell = table.Cells.Single(x => x.Content is PostflopDiagramCellContentViewModel);
+            Assert.Equal((1, 0, 3, 3), (diagramCell.Column, diagramCell.Row, diagramCell.ColumnSpan, diagramCell.RowSpan));
+            Assert.Equal(4, table.Cells.Count);
+        }
+
         [Fact]
         public void AFilterDroppedOnACellBecomesItsStat()
         {

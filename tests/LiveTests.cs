@@ -80,6 +80,18 @@ namespace CalsaLia.Tests
             state.CompareOrThrow(HandStateLive.FromHand(hand));
         }
 
+        // A player whose stack is below the ante is all in on it; the pot is built all the same.
+        [Fact]
+        public void PotIsBuiltWithAPlayerAllInOnTheAnte()
+        {
+            var info = new HandInfo { GameNumber = 7, TableSize = 6, SBAmount = 1, BBAmount = 2, Ante = 1 };
+            var start = Frame(info, Streets.Preflop, null, (1, 0, 0, null, null), (2, 98, 1, null, null), (3, 97, 2, null, null));
+            start.GetPlayerFrame(1).Player.InitialStacksize = 0.5;
+            var state = HandStateLive.FromInitialHandFrame(start);
+            state.HandleHandFrame(start);
+            Assert.NotNull(state.PotState);
+        }
+
         [Fact]
         public void FrameThatNoActionExplainsIsRejected()
         {

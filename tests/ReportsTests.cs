@@ -182,6 +182,20 @@ namespace CalsaLia.Tests
             Directory.Delete(Path.GetDirectoryName(path), true);
         }
 
+        // "Won hand" alone narrows the report: the applied filter is reported and keeps the hands won only.
+        [Fact]
+        public void WonHandAloneIsAppliedAndKeepsTheHandsWon()
+        {
+            var observer = new StateObserver();
+            var state = new ReportFilterStateViewModel(observer, new ZenreVex.DataView.Reports.ReportFilterSaveLoad(), null);
+            state.ReportFilter.ReportHandDataFilter.WonHand = true;
+            state.ApplyFilterCommand.Execute(null);
+            var data = new ReportHandData { BBAmount = 25, BbAmountInDollarsOrChips = 0.25, TableSize = 6, InitialPlayersCount = 6, InitialStackSize = 2500, AmountWon = -2.5 };
+            Assert.False(observer.State.CustomFilter.ReportHandDataFilter.Hits(data));
+            data.AmountWon = 4;
+            Assert.True(observer.State.CustomFilter.ReportHandDataFilter.Hits(data));
+        }
+
         [Fact]
         public void ASessionEndsAfterMoreThanHalfAnHourWithoutHands()
         {

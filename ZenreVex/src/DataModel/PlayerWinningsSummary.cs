@@ -55,9 +55,9 @@ namespace ZenreVex.DataModel
         {
             var result = new PlayerWinningsSummary();
 
-            // The buy-in is converted into the win data's currency, while the prize is passed as
-            // it stands.
-            result.TournamentsWinData.OnFinishedTournament(playerSummary.Prize,
+            // The prize and the buy-in are converted from the tournament's currency into the win
+            // data's currency.
+            result.TournamentsWinData.OnFinishedTournament(playerSummary.Prize.ConvertCurrencies(tournamentSummary.Currency, result.TournamentsWinData.Currency),
                 tournamentSummary.BuyInWithRake.ConvertCurrencies(tournamentSummary.Currency, result.TournamentsWinData.Currency));
 
             return result;

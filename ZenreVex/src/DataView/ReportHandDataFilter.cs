@@ -192,6 +192,9 @@ namespace ZenreVex.DataView
             if (WentToShowdown != null && data.WentToSd != WentToShowdown)
                 return false;
 
+            if (WonHand && data.AmountWon <= 0)
+                return false;
+
             // The VPIP limit applies only when it has been narrowed so that it no longer overlaps
             // 0 to 100. In that case, hands without any fish are rejected.
             if (!MaxFishVpip.Overlaps(Range.ZeroTo100))
@@ -280,6 +283,7 @@ namespace ZenreVex.DataView
                 MaxFishVpip.Overlaps(newFilter.MaxFishVpip) &&
                 
                 WentToShowdown == null &&
+                !WonHand &&
 
                 !IsInPositionFlop &&
                 !IsOutOfPositionFlop &&
@@ -351,6 +355,7 @@ namespace ZenreVex.DataView
                 TableSize.Equals(other.TableSize) &&
                 InitialStacksize.Equals(other.InitialStacksize) &&
                 WentToShowdown == other.WentToShowdown &&
+                WonHand == other.WonHand &&
                 DistanceToFish == other.DistanceToFish &&
                 MaxFishVpip.Equals(other.MaxFishVpip) &&
                 IsNoLimit == other.IsNoLimit &&

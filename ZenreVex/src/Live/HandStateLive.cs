@@ -162,7 +162,7 @@ namespace ZenreVex.Live
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		bool IsPotStateReadyToBuild() => PlayersStatesSet.IsBlindsAndPositionsFilled() && 
-											(Info.HasAnte == false || PlayersStatesSet.EnumeratePlayerStates.All(x => x.Stacksize.IsLessOrEqual(x.PlayerInfo.InitialStacksize - Info.Ante, 1e-05)));
+											(Info.HasAnte == false || PlayersStatesSet.EnumeratePlayerStates.All(x => x.Stacksize.IsLessOrEqual(Math.Max(0, x.PlayerInfo.InitialStacksize - Info.Ante), 1e-05)));
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public ExtractLiveActionResult ExtractLiveAction(HandFrame handFrame)

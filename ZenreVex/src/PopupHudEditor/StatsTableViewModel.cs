@@ -651,9 +651,18 @@ namespace ZenreVex.PopupHudEditor
                 }
 
                 // The merge must come after the table has grown, or some positions in the area
-                // would have no cell. All steps share one undo transaction, so a single undo
-                // reverts the growth, the merge and the content.
-                var cell = MergeCells(GetCells(area).ToList());
+                // would have no cell. A merged cell that sticks out of the area widens it to its
+                // edges, until no cell found sticks out. All steps share one undo transaction, so a
+                // single undo reverts the growth, the merge and the content.
+                var cells = GetCells(area).ToList();
+                for (var count = 0; count < cells.Count; )
+                {
+                    count = cells.Count;
+                    int column = cells.Min(x => x.Column), row = cells.Min(x => x.Row);
+                    cells = GetCells(new IntRect(column, row, cells.Max(x => x.Column + x.ColumnSpan) - column, cells.Max(x => x.Row + x.RowSpan) - row)).ToList();
+                }
+
+                var cell = MergeCells(cells);
                 cell.SetContent(new PostflopDiagramCellContentViewModel(dragInfo.Diagram, cell, UndoRedoManager, true));
                 // Clears the drag highlight that OnDragOver left on the previous cells once the
                 // drop is complete.
